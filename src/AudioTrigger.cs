@@ -1,0 +1,6 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no members; adding it to an object adds no behaviour.
+/// </summary>
+public class AudioTrigger : MonoBehaviour {}
