@@ -25,6 +25,37 @@ namespace UnityEngine
             return new Quaternion(axis.x * s, axis.y * s, axis.z * s, (float)Math.Cos(half));
         }
 
+        public static Quaternion Inverse(Quaternion q)
+        {
+            float n = q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w;
+            return n > 0f ? new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n) : identity;
+        }
+
+        public static Quaternion FromToRotation(Vector3 from, Vector3 to)
+        {
+            Vector3 a = from.normalized, b = to.normalized;
+            float dot = a.x * b.x + a.y * b.y + a.z * b.z;
+            Vector3 axis = new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
+            if (axis.magnitude < 1E-06f)
+            {
+                if (dot > 0f) return identity;
+                axis = Math.Abs(a.x) < 0.9f ? new Vector3(0f, -a.z, a.y) : new Vector3(a.z, 0f, -a.x);
+            }
+            return AngleAxis((float)(Math.Acos(Math.Max(-1f, Math.Min(1f, dot))) * 180.0 / Math.PI), axis);
+        }
+
+        public static Quaternion LookRotation(Vector3 forward) { return LookRotation(forward, Vector3.up); }
+        public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
+        {
+            Quaternion toForward = FromToRotation(Vector3.forward, forward);
+            Vector3 up = toForward * Vector3.up;
+            Vector3 f = forward.normalized;
+            float along = upwards.x * f.x + upwards.y * f.y + upwards.z * f.z;
+            Vector3 wanted = upwards - f * along;
+            if (wanted.magnitude < 1E-06f) return toForward;
+            return FromToRotation(up, wanted) * toForward;
+        }
+
         // Unity's order: rotate about z, then x, then y (q = qy * qx * qz).
         public static Quaternion Euler(float x, float y, float z)
         {

@@ -1,0 +1,42 @@
+// Stand-in for UnityEngine.Application (Unity engine): the player runs as an Android build; its
+// data folder comes from the GAME_DATA_PATH environment variable (default: "save" in the
+// working folder).
+using System;
+using System.IO;
+
+namespace UnityEngine
+{
+    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
+    public enum SystemLanguage { English = 10, German = 15, Unknown = 43 }
+    public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
+
+    public static partial class Application
+    {
+        public static string persistentDataPath
+        {
+            get
+            {
+                string path = Environment.GetEnvironmentVariable("GAME_DATA_PATH");
+                if (string.IsNullOrEmpty(path)) path = Path.Combine(Environment.CurrentDirectory, "save");
+                Directory.CreateDirectory(path);
+                return path;
+            }
+        }
+        public static string dataPath { get { return persistentDataPath; } }
+        public static bool isPlaying { get { return true; } }
+        public static bool isEditor { get { return false; } }
+        public static bool isMobilePlatform { get { return true; } }
+        public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
+        public static string identifier { get { return "com.game.player"; } }
+        public static string version { get { return "1.0"; } }
+        public static string productName { get { return "Game"; } }
+        public static int targetFrameRate { get; set; } = -1;
+        public static bool runInBackground { get; set; }
+        public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
+        public static NetworkReachability internetReachability { get { return NetworkReachability.NotReachable; } }
+        public static bool isQuitting { get; private set; }
+
+        public static void Quit() { isQuitting = true; }
+        public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
+    }
+}
