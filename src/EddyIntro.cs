@@ -8,14 +8,6 @@ using Spine.Unity;
 /// <summary>
 /// Spine states for the guide; each maps to a serialized animation name in PlayAnimation.
 /// </summary>
-public enum EddyAnimations
-{
-    idle,
-    appear,
-    dissapear,
-    talk,
-    hidden
-}
 /// <summary>
 /// Tutorial guide: on first player contact it freezes the player, runs dialog and effects, logs
 /// tutorial steps, may start the quest, and later runs the level-1 ending.

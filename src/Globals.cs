@@ -4,12 +4,6 @@ using DG.Tweening;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
-// used for debugging the states and changing the menu
-public enum MainGameState {
-	editor,
-	mainMenu,
-	levels
-}
 public class Globals : MonoBehaviour {
 
 	/// <summary>

@@ -169,8 +169,3 @@ public class UI_CharacterSkinButton : MonoBehaviour
     }
 }
 
-public enum SkinState
-{
-	Locked,
-	Unlocked
-}

@@ -4,7 +4,6 @@ using UnityEngine.UI;
 using DG.Tweening;
 using UnityEngine.Events;
 
-public enum UI_MenuStates { Start, MainMenu, LevelSelect, CharacterSelect, Shop, Workshop, Settings, Play, Hidden }
 /// <summary>
 /// Bottom navigation bar. Each menu state maps to one button, which is enlarged, recoloured and
 /// labelled while active and shrunk, tinted and unlabelled otherwise. Workshop shares the character

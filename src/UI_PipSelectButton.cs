@@ -6,13 +6,6 @@ using UnityEngine.UI;
 /// <summary>
 /// PressableDisabled only records the state; SwitchState changes no visuals for it.
 /// </summary>
-public enum UI_ButtonState
-{
-    PressableDisabled,
-    Locked,
-    Unlocked,
-    Selected
-}
 /// <summary>
 /// Selection button for a character or one of its skins. It shows the name, or the name and price,
 /// depending on the unlock state stored in the save file, and shows a selection highlight.

@@ -1,0 +1,23 @@
+using UnityEngine;
+
+namespace Player
+{
+    /// <summary>
+    /// The start: registers every scene the game loads by name, then builds the boot scene, as the
+    /// Unity player does with the first scene of the build.
+    /// </summary>
+    public static class Start
+    {
+        public const string BootScene = "Boot";
+
+        public static void Boot()
+        {
+            PlayerLoop.Reset(true);
+            PlayerLoop.RegisterScene(BootScene, Scenes.BootScene.Build);
+            PlayerLoop.RegisterScene("Loader", Scenes.LoaderScene.Build);
+            PlayerLoop.RegisterScene("IntroCinematic", () => Scenes.PlainScene.Build("IntroCinematic"));
+            PlayerLoop.RegisterScene("CharacterSelect", () => Scenes.PlainScene.Build("CharacterSelect"));
+            PlayerLoop.LoadScene(BootScene);
+        }
+    }
+}

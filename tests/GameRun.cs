@@ -1,0 +1,64 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Player;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// One run of the game through the start, as `dotnet run --project player` makes it, with its
+/// save in a folder of its own. Restart starts the program again on the same save: the game's
+/// static state goes back to what a new process has.
+/// </summary>
+public sealed class GameRun : IDisposable
+{
+    public readonly string DataPath;
+    readonly bool ownsData;
+
+    public GameRun() : this(Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N")), true) { }
+
+    GameRun(string dataPath, bool ownsData)
+    {
+        DataPath = dataPath;
+        this.ownsData = ownsData;
+        Directory.CreateDirectory(dataPath);
+        Environment.SetEnvironmentVariable("GAME_DATA_PATH", dataPath);
+        ResetStatics(typeof(MainMenu).Assembly);
+        ResetStatics(typeof(Start).Assembly);
+        Start.Boot();
+    }
+
+    /// <summary>Quits and starts the program again on the same save.</summary>
+    public GameRun Restart() { return new GameRun(DataPath, false); }
+
+    public string Do(params string[] commands)
+    {
+        string output = "";
+        foreach (string c in commands) output += Commands.Run(c);
+        return output;
+    }
+
+    public string Show() { return Commands.Show(); }
+
+    public string Scene { get { return UnityEngine.SceneManagement.SceneManager.GetActiveScene().name; } }
+
+    public static T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
+
+    public void Dispose()
+    {
+        if (ownsData && Directory.Exists(DataPath)) Directory.Delete(DataPath, true);
+    }
+
+    static void ResetStatics(Assembly assembly)
+    {
+        foreach (Type t in assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
+        {
+            foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+            t.TypeInitializer?.Invoke(null, null);
+        }
+    }
+}
