@@ -155,5 +155,14 @@ namespace UnityEngine
         }
         public Vector3 anchoredPosition3D { get { return localPosition; } set { localPosition = value; } }
         public Rect rect { get { return new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y); } }
+
+        public void GetLocalCorners(Vector3[] fourCornersArray)
+        {
+            Rect r = rect;
+            fourCornersArray[0] = new Vector3(r.x, r.y, 0f);
+            fourCornersArray[1] = new Vector3(r.x, r.y + r.height, 0f);
+            fourCornersArray[2] = new Vector3(r.x + r.width, r.y + r.height, 0f);
+            fourCornersArray[3] = new Vector3(r.x + r.width, r.y, 0f);
+        }
     }
 }
