@@ -133,7 +133,9 @@ namespace Spine
 
         public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)
         {
-            return SetAnimation(trackIndex, Data.SkeletonData.FindAnimation(animationName), loop);
+            Animation animation = Data.SkeletonData.FindAnimation(animationName);
+            if (animation == null) throw new ArgumentException("Animation not found: " + animationName, "animationName");
+            return SetAnimation(trackIndex, animation, loop);
         }
 
         public TrackEntry SetAnimation(int trackIndex, Animation animation, bool loop)
@@ -161,7 +163,9 @@ namespace Spine
 
         public TrackEntry AddAnimation(int trackIndex, string animationName, bool loop, float delay)
         {
-            return AddAnimation(trackIndex, Data.SkeletonData.FindAnimation(animationName), loop, delay);
+            Animation animation = Data.SkeletonData.FindAnimation(animationName);
+            if (animation == null) throw new ArgumentException("Animation not found: " + animationName, "animationName");
+            return AddAnimation(trackIndex, animation, loop, delay);
         }
 
         /// <summary>Queues an entry after the track's last one; a delay of 0 or less starts it when

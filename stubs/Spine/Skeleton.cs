@@ -1,5 +1,6 @@
 // Stand-in for Spine.Skeleton, Bone and Slot (spine-csharp runtime): the pose holds the values set
-// on it. Bones are made when first found by name; slots are the ones the data lists.
+// on it. Bones are made when first found by name (any name but the empty one); slots are the
+// ones the data lists.
 using System;
 using System.Collections.Generic;
 
@@ -26,14 +27,16 @@ namespace Spine
         public Bone FindBone(string boneName)
         {
             if (boneName == null) throw new ArgumentNullException("boneName", "boneName cannot be null.");
+            if (boneName.Length == 0) return null;
             if (!bones.TryGetValue(boneName, out Bone bone)) bones[boneName] = bone = new Bone(new BoneData(boneName), this);
             return bone;
         }
 
-        /// <summary>Any skin name is accepted.</summary>
+        /// <summary>Any skin name but the empty one is accepted.</summary>
         public void SetSkin(string skinName)
         {
             if (skinName == null) throw new ArgumentNullException("skinName", "skinName cannot be null.");
+            if (skinName.Length == 0) throw new ArgumentException("Skin not found: " + skinName, "skinName");
             currentSkin = new Skin(skinName);
         }
 

@@ -25,10 +25,12 @@ namespace Spine
                 foreach (string s in asset.slotNames) Slots.Add(new SlotData(Slots.Count, s));
         }
 
-        /// <summary>Any name is found: a name that the asset does not list lasts one second.</summary>
+        /// <summary>Any name but the empty one is found: a name that the asset does not list lasts
+        /// one second. (An unset serialized name is empty in Unity, and no skeleton has that animation.)</summary>
         public Animation FindAnimation(string animationName)
         {
             if (animationName == null) throw new ArgumentNullException("animationName", "animationName cannot be null.");
+            if (animationName.Length == 0) return null;
             if (animations.TryGetValue(animationName, out Animation found)) return found;
             float duration = DefaultDuration;
             if (asset != null && asset.animationDurations != null && asset.animationDurations.TryGetValue(animationName, out float d)) duration = d;

@@ -1,6 +1,7 @@
 // Stand-in for Spine.Unity.SkeletonGraphic (spine-unity): the UI version of SkeletonAnimation.
 // Initialize builds the skeleton with the initial skin and starts startingAnimation on track 0;
-// Update advances it by Time.deltaTime * timeScale. Nothing is drawn.
+// Update advances it by Time.deltaTime * timeScale. Nothing is drawn; color and material, which
+// Unity's Graphic gives it, are held here until the UI stand-in's MaskableGraphic is its base.
 using System;
 using UnityEngine;
 
@@ -14,10 +15,10 @@ namespace Spine.Unity
         public bool startingLoop;
         public float timeScale = 1f;
         public Color color = Color.white;
+        public Material material;
 
         [NonSerialized] protected Skeleton skeleton;
         [NonSerialized] protected AnimationState state;
-        [NonSerialized] public UpdateBonesEvent UpdateLocal, UpdateWorld, UpdateComplete;
 
         public RectTransform rectTransform { get { return transform as RectTransform; } }
         public SkeletonDataAsset SkeletonDataAsset { get { return skeletonDataAsset; } }
@@ -49,11 +50,6 @@ namespace Spine.Unity
             deltaTime *= timeScale;
             state.Update(deltaTime);
             state.Apply(skeleton);
-            UpdateBonesEvent.Raise(UpdateLocal, this);
-            UpdateBonesEvent.Raise(UpdateWorld, this);
-            UpdateBonesEvent.Raise(UpdateComplete, this);
         }
-
-        public void LateUpdate() { }
     }
 }
