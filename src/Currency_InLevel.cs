@@ -1,6 +1,6 @@
 using UnityEngine;
 using DG.Tweening;
-using Globals;
+using static Globals;
 
 public class Currency_InLevel : MonoBehaviour {
 

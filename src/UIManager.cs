@@ -1,5 +1,5 @@
 using Com.LuisPedroFonseca.ProCamera2D;
-using Globals;
+using static Globals;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.SceneManagement;

@@ -1,5 +1,5 @@
 using DG.Tweening;
-using Globals;
+using static Globals;
 using UnityEngine;
 using UnityEngine.Analytics.Experimental;
 using UnityEngine.UI;
