@@ -50,7 +50,7 @@ namespace Player
 
         static string Click(string name)
         {
-            foreach (Selectable s in Object.FindObjectsOfType<Selectable>())
+            foreach (Selectable s in UnityEngine.Object.FindObjectsOfType<Selectable>())
             {
                 if (s.name != name || !s.IsInteractable()) continue;
                 if (s is Button || s is Toggle)
@@ -72,7 +72,7 @@ namespace Player
                 sb.AppendLine("scene " + scene.name);
                 foreach (GameObject root in scene.GetRootGameObjects()) Show(sb, root.transform, 1);
             }
-            GameObject[] kept = Object.FindObjectsOfType<GameObject>().Where(g => g.transform.parent == null && g.scene.name == "DontDestroyOnLoad").ToArray();
+            GameObject[] kept = UnityEngine.Object.FindObjectsOfType<GameObject>().Where(g => g.transform.parent == null && g.scene.name == "DontDestroyOnLoad").ToArray();
             if (kept.Length > 0) sb.AppendLine("scene DontDestroyOnLoad");
             foreach (GameObject root in kept) Show(sb, root.transform, 1);
             return sb.ToString().TrimEnd();

@@ -46,6 +46,15 @@ public class Loader : MonoBehaviour
 
     }
 
+    void Start()
+    {
+        // The "Loader" scene loads the scene SceneLoader was given, under its header.
+        if (SceneLoader.SceneNameToLoad == string.Empty) return;
+        LevelHeaderField.text = SceneLoader.useHeader ? SceneLoader.levelHeader : string.Empty;
+        SubTextField.text = SceneLoader.useHeader ? SceneLoader.subText : string.Empty;
+        LoadScene(SceneLoader.SceneNameToLoad);
+    }
+
     public void LoadScene(string _sceneToLoad)
     {
         loadingTime = 0;

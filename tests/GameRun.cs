@@ -1,4 +1,7 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -52,13 +55,29 @@ public sealed class GameRun : IDisposable
         if (ownsData && Directory.Exists(DataPath)) Directory.Delete(DataPath, true);
     }
 
+    static readonly Dictionary<FieldInfo, object> firstValues = new Dictionary<FieldInfo, object>();
+
+    /// <summary>
+    /// Puts every static field of the assembly back to the value it had when the program started:
+    /// the first call records those values, later calls restore them (lists as new copies).
+    /// </summary>
     static void ResetStatics(Assembly assembly)
     {
         foreach (Type t in assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
         {
+            RuntimeHelpers.RunClassConstructor(t.TypeHandle);
             foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-            t.TypeInitializer?.Invoke(null, null);
+            {
+                if (f.IsLiteral || f.IsInitOnly) continue;
+                if (!firstValues.TryGetValue(f, out object value))
+                {
+                    firstValues[f] = value = f.GetValue(null);
+                    continue;
+                }
+                if (value is Array array) value = array.Clone();
+                else if (value is IList list) value = Activator.CreateInstance(value.GetType(), list);
+                f.SetValue(null, value);
+            }
         }
     }
 }

@@ -8,6 +8,7 @@ namespace Player.Scenes
     {
         public static void Build()
         {
+            Player.Build.Add<ES2Init>("ES2Init");
             Camera camera = Player.Build.Camera();
             Transform canvas = Player.Build.Add<Canvas>("Canvas").transform;
             Loader loader = LoaderScene.LoaderUI(canvas);
