@@ -27,6 +27,15 @@ public class LevelData_Save
     public int Q_Puzzle_Score = -1;
 
     /// <summary>
+    /// The last run's results, kept while the level is played and not written to the save.
+    /// </summary>
+    public QuestType QuestType = QuestType.None;
+    public int StarScore;
+    public float Score;
+    public float QuestDuration;
+    public DeathType deathType = DeathType.None;
+
+    /// <summary>
     /// A new save starts locked, with zeroed counters and no quest scores.
     /// </summary>
     public LevelData_Save()
