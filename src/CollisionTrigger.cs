@@ -5,19 +5,19 @@ using UnityEngine;
 /// </summary>
 public class CollisionTrigger : MonoBehaviour {
 
-    GP_ToxicBubble bubble;
+    ToxicBubble bubble;
 
 	// Use this for initialization
 	void Start () {
-        bubble = GetComponentInParent<GP_ToxicBubble>();
+        bubble = GetComponentInParent<ToxicBubble>();
 	}
 
     private void OnCollisionEnter2D(Collision2D collision)
     {
-        // Without a GP_ToxicBubble parent, contacts are ignored.
+        // Without a ToxicBubble parent, contacts are ignored.
         if(collision.collider.CompareTag("Player") && bubble != null)
         {
-            bubble.SwitchState(GP_ToxicBubble.States.Exploded);
+            bubble.Triggered();
         }
     }
 }

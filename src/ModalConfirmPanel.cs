@@ -33,11 +33,10 @@ public class ModalPanelDetails
     public EventButtonDetails button2Details;
     public EventButtonDetails button3Details;
     public EventButtonDetails button4Details;
-    public BuildDetails buildingDetails;
-    public EventSliderDetails sliderDetails;
+    public EventButtonDetails buildingDetails;
     public EventButtonDetails yesButtonDetails;
     public EventButtonDetails removeBuildingDetails;
-    public BuildDetails addProduceDetails;
+    public EventButtonDetails addProduceDetails;
     public EventButtonDetails chooseProduceTypeDetails;
     public EventButtonDetails confirmButtonDetails;
     public EventButtonDetails confirmProduceDetails;

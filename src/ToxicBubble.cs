@@ -53,7 +53,7 @@ public class ToxicBubble : MonoBehaviour
         _graphic.DOFade(0, 0.15f);
     }
 
-    void Triggered()
+    public void Triggered()
     {
         
         // Stops the endless idle pulse so it does not fight the pop scale tween.

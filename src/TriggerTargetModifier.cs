@@ -23,7 +23,7 @@ public class TriggerTargetModifier : MonoBehaviour
     {       
 
         // Needs a TriggerObjectListener on the same object.
-        if (!Application.isPlaying && _Listener._ListenerAction != OnTriggerAction.none)
+        if (!Application.isPlaying)
         {            
             _Listener._Pivot = (m_TargetPosition + this.transform.position);    
         }      
