@@ -111,13 +111,6 @@ public class GameManager : MonoBehaviour
 
         characterConstructor.CreateCharacter();
         localCharacter.transform.position = spawnPoint.transform.position;
-        ProCamera2D.Instance.RemoveAllCameraTargets();
-        ProCamera2D.Instance.AddCameraTarget(localCharacter.transform);
-
-        if (!FirstRun)
-        {
-            Globals.GameGlobals.energyControl.UseEnergy();
-        }
 
         pip_questController.LoadLevelData(activeLevelData);
         pip_questController.SetupQuest();

@@ -165,7 +165,7 @@ namespace Com.LuisPedroFonseca.ProCamera2D
                 if (sumH > 0f) pos.x = Mathf.SmoothDamp(pos.x, x / sumH, ref velocityX, FollowSmoothness, float.PositiveInfinity, dt);
                 if (sumV > 0f) pos.y = Mathf.SmoothDamp(pos.y, y / sumV, ref velocityY, FollowSmoothness, float.PositiveInfinity, dt);
             }
-            if (rooms != null) pos = rooms.OverridePosition(dt, pos);
+            if (rooms != null && rooms.enabled) pos = rooms.OverridePosition(dt, pos);
             transform.position = pos;
         }
     }
