@@ -39,7 +39,7 @@ public class Brain : MonoBehaviour {
 	public void SetRoutine(Routine newRoutine)
 	{
 		// During the day a new routine preempts the current one; duplicates are ignored.
-		if(DayNightCycle.phase != DayPhase.night)
+		if(DayNightCycle.phase != DayNightCycle.DayPhase.Night)
 		{
 			if(activeRoutines.Contains(newRoutine) == false)
 			{

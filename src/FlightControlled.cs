@@ -1265,6 +1265,9 @@ public class FlightControlled : MonoBehaviour
         flightEnded,
         freeFlight,
         flightFinished,
-        DisabledKeepVelocity
+        DisabledKeepVelocity,
+        None,
+        Launch,
+        Inactive
     }
 }

@@ -5,6 +5,7 @@
 public enum BalloonFlicker {
     None = 0,
     All = 1,
+    Last = 2,
 }
 
 public enum BezierControlPointMode {
@@ -209,6 +210,7 @@ public enum TriggerType {
     Enter = 0,
     Stay = 1,
     Exit = 2,
+    OneShot = 3,
 }
 
 public enum UI_ButtonState {

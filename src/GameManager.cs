@@ -268,8 +268,9 @@ public class GameManager : MonoBehaviour
         QuestFinished = true;
 
         PipQuest quest = pip_questController.ActiveQuest;
-        if (quest != null && quest.progress == QuestProgress.Finish)
+        if (quest != null && quest.progress == QuestProgress.ReadyToFinish)
         {
+            quest.SetQuestProgress(QuestProgress.Finish);
             QuestsFinished++;
         }
 

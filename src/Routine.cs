@@ -74,6 +74,7 @@ public abstract class Routine {
 		Success,
 		Running,
 		Failure,
+		Idle,
 	}
 
 	public enum RoutineIcon
@@ -84,6 +85,7 @@ public abstract class Routine {
 		Location,
 		Search,
 		Valuable,
-		Wait
+		Wait,
+		None
 	}
 }

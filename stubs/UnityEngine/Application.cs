@@ -37,6 +37,13 @@ namespace UnityEngine
         public static bool isQuitting { get; private set; }
 
         public static void Quit() { isQuitting = true; }
+        /// <summary>Nothing is rendered, so the screenshot is an empty file.</summary>
+        public static void CaptureScreenshot(string filename, int superSize)
+        {
+            string path = Path.Combine(persistentDataPath, filename);
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            File.WriteAllBytes(path, new byte[0]);
+        }
         public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
     }
 }
