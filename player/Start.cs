@@ -13,10 +13,13 @@ namespace Player
         public static void Boot()
         {
             PlayerLoop.Reset(true);
+            GameData.Make();
+            Wire.Mixer = new UnityEngine.Audio.AudioMixer { name = "Mixer" };
+            Resources.Register("AudioObjectPrefab", Scenes.AudioPrefab.Build());
             PlayerLoop.RegisterScene(BootScene, Scenes.BootScene.Build);
             PlayerLoop.RegisterScene("Loader", Scenes.LoaderScene.Build);
             PlayerLoop.RegisterScene("IntroCinematic", () => Scenes.PlainScene.Build("IntroCinematic"));
-            PlayerLoop.RegisterScene("CharacterSelect", () => Scenes.PlainScene.Build("CharacterSelect"));
+            PlayerLoop.RegisterScene("CharacterSelect", Scenes.MenuScene.Build);
             PlayerLoop.LoadScene(BootScene);
         }
     }

@@ -83,7 +83,9 @@ namespace DG.Tweening
             foreach (Tween t in tweens.ToArray())
             {
                 if (!t.active || !t.isPlaying || t.isComplete || t.sequenceParent != null) continue;
-                t.Advance((t.isIndependentUpdate ? udt : dt) * t.timeScale);
+                try { t.Advance((t.isIndependentUpdate ? udt : dt) * t.timeScale); }
+                catch (NullReferenceException) { Debug.LogWarning("DOTween: a tween's target or field is missing; the tween is killed."); t.Kill(false); }
+                catch (Exception e) { Debug.LogException(e); t.Kill(false); }
             }
             tweens.RemoveAll(t => !t.active);
         }

@@ -43,9 +43,9 @@ namespace UnityEngine
         {
             get
             {
-                if (isPrefab || destroyed) return false;
+                if (destroyed) return false;
                 for (Transform t = transformField; t != null; t = t.parentField)
-                    if (!t.go.activeSelfField) return false;
+                    if (!t.go.activeSelfField || t.go.isPrefab) return false;
                 return true;
             }
         }
@@ -73,6 +73,8 @@ namespace UnityEngine
             PlayerLoop.ComponentAdded(c);
             return c;
         }
+
+        internal bool InPrefab { get { return transformField.root.go.isPrefab; } }
 
         internal IEnumerable<Component> Live() { return components.Where(c => !c.destroyed); }
 

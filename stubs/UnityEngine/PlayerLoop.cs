@@ -83,8 +83,8 @@ namespace UnityEngine
         /// awoken or found, and Instantiate makes live copies of it.</summary>
         public static GameObject MakePrefab(GameObject root)
         {
-            foreach (GameObject g in root.Subtree(true)) g.isPrefab = true;
             root.transform.SetParent(null, false);
+            root.isPrefab = true;
             return root;
         }
 
@@ -129,7 +129,7 @@ namespace UnityEngine
             objects.Add(go);
         }
 
-        internal static IEnumerable<GameObject> LiveObjects() { return objects.Where(g => !g.destroyed && !g.isPrefab).ToList(); }
+        internal static IEnumerable<GameObject> LiveObjects() { return objects.Where(g => !g.destroyed && !g.InPrefab).ToList(); }
 
         internal static List<GameObject> ActiveSubtree(GameObject go) { return go.Subtree(false).ToList(); }
 
