@@ -106,6 +106,7 @@ namespace Player
             Wire.Set(c, "_agility", 3);
             Wire.Set(c, "_weight", 3);
             Wire.Set(c, "_flightSettings", Asset<FlightSettings>("Flight_" + name));
+            c._model = Scenes.CharacterPrefabs.Model(name);
             c.skins = new CharacterSkin[skins.Length];
             for (int i = 0; i < skins.Length; i++)
             {

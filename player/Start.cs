@@ -6,7 +6,7 @@ namespace Player
     /// The start: registers every scene the game loads by name, then builds the boot scene, as the
     /// Unity player does with the first scene of the build.
     /// </summary>
-    public static class Start
+    public static partial class Start
     {
         public const string BootScene = "Boot";
 
@@ -20,7 +20,17 @@ namespace Player
             PlayerLoop.RegisterScene("Loader", Scenes.LoaderScene.Build);
             PlayerLoop.RegisterScene("IntroCinematic", () => Scenes.PlainScene.Build("IntroCinematic"));
             PlayerLoop.RegisterScene("CharacterSelect", Scenes.MenuScene.Build);
+            LevelScenes();
+            IntroScenes();
+            RunnerScenes();
+            TownScenes();
             PlayerLoop.LoadScene(BootScene);
         }
+
+        // Each group of scenes registers itself here.
+        static partial void LevelScenes();
+        static partial void IntroScenes();
+        static partial void RunnerScenes();
+        static partial void TownScenes();
     }
 }

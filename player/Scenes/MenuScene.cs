@@ -57,6 +57,12 @@ namespace Player.Scenes
             Transform gameCanvas = Player.Build.Add<Canvas>("GameCanvas", globals._LevelsObject.transform).transform;
             globals._gameManager.gameUI = Player.Build.Add<GameUI>("GameUI", gameCanvas);
 
+            Settings(globals);
+            LevelMap(globals);
+            Characters(globals);
+            ShopAndEnergy(globals);
+            LevelRoot(globals);
+
             Permanent(globals.ui_perm);
             Player.Build.Add<UI_MenuProgress>("MenuProgress", menuCanvas);
             Wire.Fill(globals.ui_managerMenu);
@@ -65,6 +71,13 @@ namespace Player.Scenes
             Wire.Fill(globals);
             Details();
         }
+
+        // Each part of the menu scene adds its objects here, before Wire fills what is left.
+        static partial void Settings(Globals globals);
+        static partial void LevelMap(Globals globals);
+        static partial void Characters(Globals globals);
+        static partial void ShopAndEnergy(Globals globals);
+        static partial void LevelRoot(Globals globals);
 
         /// <summary>Parts that the game's scripts find beside the objects they are given.</summary>
         static void Details()
