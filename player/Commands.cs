@@ -11,8 +11,8 @@ using UnityEngine.UI;
 namespace Player
 {
     /// <summary>
-    /// The typed commands: frames N, click NAME, touch X Y [FINGER], release [FINGER],
-    /// key NAME down|up, show, quit.
+    /// The typed commands: frames N, click NAME, slider NAME VALUE, touch X Y [FINGER],
+    /// release [FINGER], key NAME down|up, show, quit.
     /// </summary>
     public static class Commands
     {
@@ -28,6 +28,8 @@ namespace Player
                     return "";
                 case "click":
                     return Click(string.Join(" ", words.Skip(1)));
+                case "slider":
+                    return Slide(string.Join(" ", words.Skip(1).Take(words.Length - 2)), Number(words[words.Length - 1]));
                 case "touch":
                     Input.SetTouch(words.Length > 3 ? int.Parse(words[3]) : 0, new Vector2(Number(words[1]), Number(words[2])));
                     return "";
@@ -60,6 +62,17 @@ namespace Player
                 }
             }
             return "no active button or toggle named " + name;
+        }
+
+        static string Slide(string name, float value)
+        {
+            foreach (Slider s in UnityEngine.Object.FindObjectsOfType<Slider>())
+            {
+                if (s.name != name || !s.IsInteractable()) continue;
+                s.value = value;
+                return "";
+            }
+            return "no active slider named " + name;
         }
 
         /// <summary>Prints the loaded scenes and their active objects, with texts and controls.</summary>
