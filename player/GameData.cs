@@ -84,7 +84,8 @@ namespace Player
             l.Name = title;
             l.SubText = subText;
             l.SceneName = scene;
-            l.LevelQuestCatalogs = new[] { QuestCatalogs[area], QuestCatalogs[area + 1] };
+            l.Costs = level * 2;
+            l.LevelQuestCatalogs = new[] { QuestCatalogs[area], QuestCatalogs[area + 1], QuestCatalogs[(area + 2) % 3] };
             l.Text_PickupQuest = "Find the lost parts";
             l.Text_TimeTrialQuest = "Pop the balloons in time";
             l.Text_PuzzleQuest = "Tape the points together";

@@ -21,8 +21,8 @@ public static class SaveLoad
     public static int SoftCurrency;
     public static int HardCurrency;
 
-    /// <summary>The save of the level being played, with the last run's results.</summary>
-    public static LevelData_Save data_level = new LevelData_Save();
+    /// <summary>The save of the level being played, with the last run's results; none before the first.</summary>
+    public static LevelData_Save data_level;
 
     /// <summary>Ads shown this session, and when.</summary>
     public static int AD_Count;
@@ -69,7 +69,7 @@ public static class SaveLoad
         EnergyTime = DateTime.Now;
         SoftCurrency = 0;
         HardCurrency = 0;
-        data_level = new LevelData_Save();
+        data_level = null;
     }
 
     public static int GetTutorialSteps()

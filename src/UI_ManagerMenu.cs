@@ -463,6 +463,7 @@ public class UI_ManagerMenu : MonoBehaviour
 		{
             _eddyTown.EnterMap();
             EnableEddyCam(false);
+            ui_levelSelectManager.ActivateLevelSelect();
 		}
 		else if (state == UI_MenuStates.CharacterSelect)
 		{
