@@ -62,6 +62,7 @@ namespace Player.Scenes
             Characters(globals);
             ShopAndEnergy(globals);
             LevelRoot(globals);
+            Town(globals);
 
             Permanent(globals.ui_perm);
             Player.Build.Add<UI_MenuProgress>("MenuProgress", menuCanvas);
@@ -78,6 +79,7 @@ namespace Player.Scenes
         static partial void Characters(Globals globals);
         static partial void ShopAndEnergy(Globals globals);
         static partial void LevelRoot(Globals globals);
+        static partial void Town(Globals globals);
 
         /// <summary>Parts that the game's scripts find beside the objects they are given.</summary>
         static void Details()
