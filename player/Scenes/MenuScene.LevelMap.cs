@@ -14,6 +14,8 @@ namespace Player.Scenes
         static partial void LevelMap(Globals globals)
         {
             UI_ManagerMenu menu = globals.ui_managerMenu;
+            // The camera's arrival in a room finishes the menu's room switch; on the map it starts the reward.
+            menu.cameraRooms.OnFinishedTransition.AddListener((current, previous) => menu.FinishRoomSwitch());
             UI_LevelSelectManager map = Player.Build.Add<UI_LevelSelectManager>("LevelMap", globals._MainMenuObject.transform);
             map.transform.position = new Vector3(60f, 10f, 0f);
             map.ui_managerMenu = menu;

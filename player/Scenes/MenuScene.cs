@@ -51,7 +51,6 @@ namespace Player.Scenes
             Transform menuCanvas = Player.Build.Add<Canvas>("MenuCanvas", globals._MainMenuObject.transform).transform;
             globals.ui_managerMenu = Player.Build.Add<UI_ManagerMenu>("UI_ManagerMenu", menuCanvas);
             globals.ui_managerMenu.cameraRooms = rooms;
-            rooms.OnFinishedTransition.AddListener((current, previous) => globals.ui_managerMenu.FinishRoomSwitch());
 
             globals._LevelsObject = Player.Build.Object("Levels");
             globals._gameManager = Player.Build.Add<GameManager>("GameManager", globals._LevelsObject.transform);
