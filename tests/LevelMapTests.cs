@@ -130,7 +130,7 @@ public class LevelMapTests
         UI_StageQuest chosen = Array.Find(UnityEngine.Object.FindObjectsOfType<UI_StageQuest>(), q => q.name == button);
         Assert.True(chosen._border.gameObject.activeSelf);
         // A time trial shows the level's best time beside the info.
-        Assert.Equal(type == QuestType.TimeTrial, run.Show().Contains("_currentTime \"12s:500\""));
+        Assert.Equal(type == QuestType.TimeTrial, run.Show().Contains("CurrentTime \"12s:500\""));
     }
 
     [Fact]
@@ -184,7 +184,7 @@ public class LevelMapTests
         if (!canUnlock) return;
 
         run.Do("click QuestUnlock1", "frames 40");
-        Assert.Contains("MessageText \"Unlock level now for 1?\"", run.Show());
+        Assert.Equal("Unlock level now for 1?", Globals.GameGlobals.ui_perm.ui_confirm.MessageText.text);
         run.Do("click ConfirmBtn", "frames 40");
         Assert.Contains("QuestText1 \"Bring Ben three parts\"", run.Show());
         Assert.DoesNotContain("QuestCountdown1", run.Show());

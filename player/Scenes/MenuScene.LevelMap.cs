@@ -74,9 +74,14 @@ namespace Player.Scenes
             info.questIcon = Player.Build.Image("StageQuestIcon", panel);
             info.playButton = Player.Build.Button("StagePlay", panel, info.Play);
             Player.Build.Button("StageClose", panel, info.ClosePanel);
-            info.ui_leaderboardPanel = Player.Build.Add<UI_LeaderboardPanel>("StageBestTime", panel);
-            info.ui_leaderboardPanel.gameObject.AddComponent<CanvasGroup>();
-            Wire.Fill(info.ui_leaderboardPanel);
+            UI_LeaderboardPanel board = info.ui_leaderboardPanel = Player.Build.Add<UI_LeaderboardPanel>("LeaderboardPanel", info.transform);
+            board._mainCanvasGroup = board.gameObject.AddComponent<CanvasGroup>();
+            board._currentTimeHeader = Player.Build.Text("CurrentTimeHeader", board.transform);
+            board._currentTime = Player.Build.Text("CurrentTime", board.transform);
+            board._bestTimeHeader = Player.Build.Text("BestTimeHeader", board.transform);
+            board._bestTime = Player.Build.Text("BestTime", board.transform);
+            board._BestTimeStamp = Player.Build.Image("BestTimeStamp", board.transform);
+            board._LeaderboardsButton = Player.Build.Button("LeaderboardsButton", board.transform, Object.FindObjectOfType<SocialManager>().ShowLeaderboards);
             return Wire.Fill(info);
         }
 
