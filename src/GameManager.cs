@@ -28,7 +28,7 @@ public class GameManager : MonoBehaviour
     public FlightControlled localCharacter;
     public FlightControlled flightControl;
     public CharacterConstructor characterConstructor;
-    public SpawnPoint spawnPoint;
+    [HideInInspector] public SpawnPoint spawnPoint;
 
     [Header("UI")]
     public GameUI gameUI;
@@ -141,6 +141,9 @@ public class GameManager : MonoBehaviour
                 activeFlightData.PipID = PersistantData.selectedPipID;
                 spawnPoint.balloon.SetState(Balloon.BalloonState.Landing, FirstRun);
                 break;
+            case GameStates.Ready:
+                localCharacter.SetFlightState(FlightControlled.Flight_States.wait);
+                break;
             case GameStates.Crashed:
                 StartCoroutine(RetryAfterCrash());
                 break;
@@ -243,6 +246,7 @@ public class GameManager : MonoBehaviour
     void ResetLevel()
     {
         localCharacter.ContinueFlight();
+        spawnPoint.balloon.CharacterOnboard = true;
         pip_questController.SetupQuest();
         gameUI.Init();
         SetGameState(GameStates.PreGame);

@@ -110,7 +110,7 @@ namespace Player.Scenes
             game.levelCatalog = GameData.Levels;
             Wire.Fill(game.gameUI);
             Wire.Fill(game);
-            cameraScene._characterTarget = game.characterConstructor.transform;
+            cameraScene._characterTarget = game.characterConstructor.characterBase.transform;
         }
     }
 }

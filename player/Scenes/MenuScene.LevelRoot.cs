@@ -1,0 +1,141 @@
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Player.Scenes
+{
+    /// <summary>
+    /// The "Levels" root's parts: the character that CharacterConstructor dresses, the quest
+    /// controller, the effects, the storm, the in-game HUD and the end screens with their buttons.
+    /// </summary>
+    public static partial class MenuScene
+    {
+        /// <summary>The layer the character flies on; its own rays look past it.</summary>
+        public const int CharacterLayer = 8;
+
+        static partial void LevelRoot(Globals globals)
+        {
+            GameManager game = globals._gameManager;
+            Transform root = globals._LevelsObject.transform;
+            Transform canvas = game.gameUI.transform.parent;
+
+            CharacterConstructor constructor = Player.Build.Add<CharacterConstructor>("CharacterConstructor", root);
+            constructor.characterCatalog = GameData.Characters;
+            constructor.characterBase = CharacterBase(constructor.transform);
+            constructor.characterBaseRef = Player.Build.Prefab(CharacterBase(null));
+            game.characterConstructor = constructor;
+
+            Pip_QuestController quests = Player.Build.Add<Pip_QuestController>("Pip_QuestController", root);
+            quests.tutorialQuest = GameData.Quest("Tutorial", QuestType.Tutorial, 1, "Learn to fly");
+            quests.activationQuest = GameData.Quest("Activation", QuestType.Activation, 1, "Wake the robot up");
+            quests.pickupQuest = GameData.Quest("Pickup", QuestType.Pickup, 3, "Find the lost parts");
+            quests.photoQuest = GameData.Quest("Photo", QuestType.Photo, 1, "Take a photo");
+            quests.puzzleQuest = GameData.Quest("Puzzle", QuestType.Puzzle, 3, "Tape the points together");
+            quests.timeTrialQuest = GameData.Quest("TimeTrial", QuestType.TimeTrial, 3, "Pop the balloons in time");
+            game.pip_questController = quests;
+
+            game.fx_Manager = Player.Build.Add<FX_Manager>("FX_Manager", root);
+            game.fx_Manager.Prefab_List_FX = new System.Collections.Generic.List<ParticleSystem>();
+            foreach (string fx in new[] { "FX_Pickup", "FX_ToPaper_Blue", "FX_HitWall" })
+            {
+                ParticleSystem prefab = Player.Build.Add<ParticleSystem>(fx, null);
+                prefab.gameObject.tag = fx;
+                Player.Build.Prefab(prefab.gameObject);
+                game.fx_Manager.Prefab_List_FX.Add(prefab);
+            }
+            Wire.Fill(game.fx_Manager);
+            game.thunderStorm = Player.Build.Add<Thunderstorm>("Thunderstorm", root);
+            Wire.Fill(game.thunderStorm);
+
+            InGameUI(game, canvas);
+            EndScreens(game, canvas);
+        }
+
+        /// <summary>The flying character without its model: CharacterConstructor adds the model.</summary>
+        static GameObject CharacterBase(Transform parent)
+        {
+            GameObject character = Player.Build.Object("CharacterBase", parent);
+            character.tag = "Player";
+            character.layer = CharacterLayer;
+            Rigidbody2D body = character.AddComponent<Rigidbody2D>();
+            body.isKinematic = true;
+            character.AddComponent<CircleCollider2D>().radius = 0.5f;
+            character.AddComponent<CharacterForce_absolute2Finger>();
+            character.AddComponent<CharacterSpecial_Dash>();
+            PickupBackpack backpack = character.AddComponent<PickupBackpack>();
+            AnimationAnticipation anticipation = character.AddComponent<AnimationAnticipation>();
+            anticipation.mask = ~(1 << CharacterLayer | Physics2D.IgnoreRaycastLayer);
+            AudioSource audio = character.AddComponent<AudioSource>();
+            FlightControlled flight = character.AddComponent<FlightControlled>();
+
+            UI_InGame inGame = Player.Build.Add<UI_InGame>("UI_InGame", character.transform);
+            inGame.useEnergyBar = true;
+            Wire.Fill(inGame);
+            flight.ui_ingame = inGame;
+            backpack.ui_ingame = inGame;
+            flight.pickupBackpack = backpack;
+            flight.animationAnticipation = anticipation;
+            flight.characterAudioSource = audio;
+            flight.CollectableBag = body;
+            Wire.Fill(flight);
+            Wire.Fill(backpack);
+            // The push away from walls and ground starts only when they are close.
+            CharacterForce_absolute2Finger force = character.GetComponent<CharacterForce_absolute2Finger>();
+            force.AntiCollisionVectorCurve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1.2f, 0f), new Keyframe(1.3f, 1f));
+            Wire.Fill(force);
+            return character;
+        }
+
+        /// <summary>The HUD's controls: pause and resume, the energy meter, the camera and the reversed controls.</summary>
+        static void InGameUI(GameManager game, Transform canvas)
+        {
+            GameUI ui = game.gameUI;
+            ui.PauseButton = Player.Build.Button("PauseButton", ui.transform, game.PauseGame).gameObject;
+            ui.PausePanel = Player.Build.Object("PausePanel", ui.transform);
+            Player.Build.Text("PauseTitle", ui.PausePanel.transform, "Paused");
+            Player.Build.Button("ResumeButton", ui.PausePanel.transform, game.PauseGame);
+            Player.Build.Button("PauseHomeButton", ui.PausePanel.transform, game.BackToTown);
+
+            ui.UI_EnergyPanel = Player.Build.Object("EnergyPanel", ui.transform);
+            ui.UI_EnergyMeter = Player.Build.Add<Slider>("EnergyMeter", ui.UI_EnergyPanel.transform);
+            ui.UI_EnergyMeter.interactable = false;
+            ui.ui_balloonFeedback = Player.Build.Add<TtFeedback>("BalloonFeedback", ui.transform);
+            ui.ui_balloonFeedback.gameObject.AddComponent<CanvasGroup>();
+            Wire.Fill(ui.ui_balloonFeedback);
+            ui.CameraButton = Player.Build.Button("CameraButton", ui.transform);
+            ui.ReverseControlToggle = Player.Build.Add<Toggle>("ReverseControls", ui.transform);
+            ui.ReverseControlToggle.onValueChanged.AddListener(on => ui.ReverseControl());
+        }
+
+        /// <summary>The score screen and the stage clear panel with the end screen's buttons.</summary>
+        static void EndScreens(GameManager game, Transform canvas)
+        {
+            game.finishLevelScreen = Player.Build.Add<FinishLevelScreen>("FinishLevelScreen", canvas);
+            Wire.Fill(game.finishLevelScreen);
+
+            UI_StageClear clear = Player.Build.Add<UI_StageClear>("UI_StageClear", canvas);
+            clear.mainPanel = Player.Build.Add<CanvasGroup>("StageClearPanel", clear.transform);
+            clear.StageName = Player.Build.Text("StageName", clear.mainPanel.transform);
+            clear.subHeader = Player.Build.Text("SubHeader", clear.mainPanel.transform);
+            clear.Nextbutton = Player.Build.Button("TotalsRewardsButton", clear.mainPanel.transform);
+            Player.Build.Text("Label", clear.Nextbutton.transform);
+            Player.Build.Button("RetryButton", clear.mainPanel.transform, game.RetryLevel);
+            UI_EndContentElement[] rows = new UI_EndContentElement[6];
+            for (int i = 0; i < rows.Length; i++)
+            {
+                rows[i] = Player.Build.Add<UI_EndContentElement>("Row" + (i + 1), clear.mainPanel.transform);
+                rows[i].Panel = rows[i].gameObject.AddComponent<CanvasGroup>();
+                rows[i].HeaderText = Player.Build.Text("Header", rows[i].transform);
+                rows[i].AmountText = Player.Build.Text("Amount", rows[i].transform);
+                Wire.Fill(rows[i]);
+            }
+            clear.e_1 = rows[0]; clear.e_2 = rows[1]; clear.e_3 = rows[2];
+            clear.e_4 = rows[3]; clear.e_5 = rows[4]; clear.e_6 = rows[5];
+            clear.Home = Player.Build.Button("Home", clear.transform, game.BackToTown);
+            clear.NextStage = Player.Build.Button("NextStage", clear.transform, game.NextLevel);
+            Wire.Fill(clear);
+            clear.ClosePanel();
+            game.ui_stageClear = clear;
+        }
+    }
+}
