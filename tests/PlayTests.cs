@@ -93,6 +93,27 @@ public class PlayTests
         Assert.DoesNotContain("scene LVL_Forest", run.Show());
         Assert.True(Globals.GameGlobals._MainMenuObject.activeSelf);
         Assert.False(Globals.GameGlobals._LevelsObject.activeSelf);
+        Assert.Empty(PlayerLoop.Errors);
+    }
+
+    [Fact]
+    public void TheFirstRunStartsTheIntroductionAtTheSpawnPointAndSpendsNoEnergy()
+    {
+        using GameRun first = new GameRun();
+        first.Do("frames 60");
+        SaveLoad.SaveTutorialStep(1);
+        GameRun run = first.Restart();
+        run.Do("frames 120");
+
+        Assert.Contains("scene LVL_Introduction", run.Show());
+        Assert.True(Game.FirstRun);
+        Assert.Equal(Spawn, Character.transform.position);
+        run.Do("frames 20");
+        Assert.Equal(GameManager.GameStates.Ready, Game.getGameState);
+        run.Do("key RightArrow down", "frames 40");
+        Assert.Equal(GameManager.GameStates.Flight, Game.getGameState);
+        Assert.Equal(Character.flightSettings.E_energy, Character.currentEnergy);
+        Assert.DoesNotContain("EnergyMeter", run.Show());
     }
 
     [Fact]
