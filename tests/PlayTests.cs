@@ -59,6 +59,9 @@ public class PlayTests
         float spent = Character.currentEnergy;
         Assert.InRange(spent, 0.1f, Character.flightSettings.E_energy - 0.5f);
         Assert.Contains("EnergyMeter [slider 0.", run.Show());
+        Assert.InRange(Character.ui_ingame._energyBar.material.GetFloat("_Cutoff"), 0.1f, 0.9f);
+        Spine.AnimationState body = Character.Model.GetComponentInChildren<Spine.Unity.SkeletonAnimation>().state;
+        Assert.Equal("flyAnimationName", body.GetCurrent(0).Animation.Name);
         run.Do("frames 40", "key RightArrow up", "frames 40");
         Assert.True(Character.currentEnergy > spent - 0.7f);
         run.Do("frames 90");

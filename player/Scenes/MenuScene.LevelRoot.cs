@@ -1,4 +1,3 @@
-using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -47,7 +46,7 @@ namespace Player.Scenes
             game.thunderStorm = Player.Build.Add<Thunderstorm>("Thunderstorm", root);
             Wire.Fill(game.thunderStorm);
 
-            InGameUI(game, canvas);
+            InGameUI(game);
             EndScreens(game, canvas);
         }
 
@@ -79,15 +78,16 @@ namespace Player.Scenes
             flight.CollectableBag = body;
             Wire.Fill(flight);
             Wire.Fill(backpack);
-            // The push away from walls and ground starts only when they are close.
+            // The push away from walls and ground starts only when they are close; a bounce fades out.
             CharacterForce_absolute2Finger force = character.GetComponent<CharacterForce_absolute2Finger>();
             force.AntiCollisionVectorCurve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1.2f, 0f), new Keyframe(1.3f, 1f));
+            force._bounceforceFalloff = new AnimationCurve(new Keyframe(0f, 1f), new Keyframe(1f, 0f));
             Wire.Fill(force);
             return character;
         }
 
         /// <summary>The HUD's controls: pause and resume, the energy meter, the camera and the reversed controls.</summary>
-        static void InGameUI(GameManager game, Transform canvas)
+        static void InGameUI(GameManager game)
         {
             GameUI ui = game.gameUI;
             ui.PauseButton = Player.Build.Button("PauseButton", ui.transform, game.PauseGame).gameObject;
