@@ -9,7 +9,7 @@ namespace Player.Scenes
     /// level's quests and the balloon that takes the character home. One method per piece, so
     /// other parts can add theirs.
     /// </summary>
-    public static class LevelScene
+    public static partial class LevelScene
     {
         public static readonly Vector3 SpawnPosition = new Vector3(0f, -4f, 0f);
         public static readonly Vector3 EndPosition = new Vector3(12f, -4f, 0f);
@@ -23,7 +23,15 @@ namespace Player.Scenes
             EndBalloon();
             Obstacle();
             QuestGiver(level);
+            QuestPieces(level);
+            LevelPieces(level);
+            TutorialPieces(level);
         }
+
+        // The quests' items, the level pieces and the tutorial's guides add themselves here.
+        static partial void QuestPieces(LevelData level);
+        static partial void LevelPieces(LevelData level);
+        static partial void TutorialPieces(LevelData level);
 
         public static GameObject Ground()
         {
