@@ -15,12 +15,24 @@ namespace Player
         public static GameplayData Gameplay;
         public static DialogDB Dialog;
         public static List<QuestCatalog> QuestCatalogs;
+        /// <summary>The quests of the robots' lines, one per type: every robot's line and the levels'
+        /// quest controller hold the same ones, so a quest played in a level moves its robot's line on.</summary>
+        public static Dictionary<QuestType, PipQuest> Quests;
 
         public static void Make()
         {
             Gameplay = Asset<GameplayData>("GameplayData");
             Resources.Register("GameplayData", Gameplay);
             Dialog = Asset<DialogDB>("DialogDB");
+            Dialog.moods.Add(new DialogDB.MoodDialog { mood = Mood.Nothing, flyAwayStart = new[] { "Hey, come back soon!" }, flyAwayComplete = new[] { "Thanks again!" } });
+
+            Quests = new Dictionary<QuestType, PipQuest>
+            {
+                { QuestType.Activation, Quest("Activation", QuestType.Activation, 1, "Wake {0} up") },
+                { QuestType.Pickup, Quest("Pickup", QuestType.Pickup, 3, "Bring {0} three parts") },
+                { QuestType.TimeTrial, Quest("TimeTrial", QuestType.TimeTrial, 3, "Pop {0}'s balloons") },
+                { QuestType.Puzzle, Quest("Puzzle", QuestType.Puzzle, 3, "Tape {0}'s points") },
+            };
 
             QuestCatalogs = new List<QuestCatalog>
             {
@@ -55,10 +67,17 @@ namespace Player
             c.RobotName_Fancy = name;
             c.QuestCatalog_Color = color;
             c.QuestGiver_Icon = Build.Sprite("icon_" + name);
-            c.pip_ActivationQuest = Quest(name + "_activation", QuestType.Activation, 1, "Wake {0} up");
-            c.pip_Quests.Add(Quest(name + "_pickup", QuestType.Pickup, 3, "Bring {0} three parts"));
-            c.pip_Quests.Add(Quest(name + "_timetrial", QuestType.TimeTrial, 3, "Pop {0}'s balloons"));
-            c.pip_Quests.Add(Quest(name + "_puzzle", QuestType.Puzzle, 3, "Tape {0}'s points"));
+            c.pip_ActivationQuest = Quests[QuestType.Activation];
+            c.pip_Quests.Add(Quests[QuestType.Pickup]);
+            c.pip_Quests.Add(Quests[QuestType.TimeTrial]);
+            c.pip_Quests.Add(Quests[QuestType.Puzzle]);
+            Dialog.robots.Add(new DialogDB.RobotDialog { robot = robot, questTexts = new List<DialogDB.QuestText>
+            {
+                new DialogDB.QuestText { type = QuestType.Activation, progress = QuestProgress.Active, texts = new[] { "Hello! I'm " + name + "." } },
+                new DialogDB.QuestText { type = QuestType.Pickup, progress = QuestProgress.Active, texts = new[] { "Bring me my lost parts, please!" } },
+                new DialogDB.QuestText { type = QuestType.Puzzle, progress = QuestProgress.Active, texts = new[] { "Tape all my points together!" } },
+                new DialogDB.QuestText { type = QuestType.Photo, progress = QuestProgress.Active, texts = new[] { "Take a photo for me!" } },
+            } });
             return c;
         }
 

@@ -113,7 +113,12 @@ public class GameManager : MonoBehaviour
         localCharacter.transform.position = spawnPoint.transform.position;
 
         pip_questController.LoadLevelData(activeLevelData);
+        foreach (Pip_QuestGiver giver in FindObjectsOfType<Pip_QuestGiver>())
+        {
+            giver.Init();
+        }
         pip_questController.SetupQuest();
+        ActivateQuest();
 
         gameUI.Init();
         gameUI.LoadReverseControls();
@@ -248,8 +253,24 @@ public class GameManager : MonoBehaviour
         localCharacter.ContinueFlight();
         spawnPoint.balloon.CharacterOnboard = true;
         pip_questController.SetupQuest();
+        ActivateQuest();
         gameUI.Init();
         SetGameState(GameStates.PreGame);
+    }
+
+    /// <summary>
+    /// The level's quest starts with the run. The tutorial's robot and intro hand theirs out
+    /// themselves.
+    /// </summary>
+    void ActivateQuest()
+    {
+        if (activeLevelData.IsTutorial)
+        {
+            return;
+        }
+        pip_questController.ActivateQuest();
+        pip_questController.SetQuestUI();
+        gameUI.ui_questInformation.SetState(QuestStatusBarStates.QuestStarted);
     }
 
     public void CollectedSoftCurrency(int _amount)

@@ -99,16 +99,17 @@ public class UI_QuestInformation : MonoBehaviour {
         TextField.gameObject.SetActive(true);
         spacer.SetActive(true);
         _questcatalog = _questcat;
+        string _text = null;
         if (_questcat != null)
         {
-            string _text = string.Format(_localQuest.Description,_questcat.RobotName_Fancy);
+            _text = string.Format(_localQuest.Description,_questcat.RobotName_Fancy);
         }
         
         switch (_state)
         {
             case QuestStatusBarStates.QuestStarted:
                 // Needs an active quest; _localQuest is not null-checked here.
-                TextField.text = _localQuest.Description;
+                TextField.text = _text ?? _localQuest.Description;
                 break;
             case QuestStatusBarStates.QuestCompleted:
                 TextField.text = Msg_QuestComplete;

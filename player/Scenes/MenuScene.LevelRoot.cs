@@ -26,11 +26,11 @@ namespace Player.Scenes
 
             Pip_QuestController quests = Player.Build.Add<Pip_QuestController>("Pip_QuestController", root);
             quests.tutorialQuest = GameData.Quest("Tutorial", QuestType.Tutorial, 1, "Learn to fly");
-            quests.activationQuest = GameData.Quest("Activation", QuestType.Activation, 1, "Wake the robot up");
-            quests.pickupQuest = GameData.Quest("Pickup", QuestType.Pickup, 3, "Find the lost parts");
+            quests.activationQuest = GameData.Quests[QuestType.Activation];
+            quests.pickupQuest = GameData.Quests[QuestType.Pickup];
             quests.photoQuest = GameData.Quest("Photo", QuestType.Photo, 1, "Take a photo");
-            quests.puzzleQuest = GameData.Quest("Puzzle", QuestType.Puzzle, 3, "Tape the points together");
-            quests.timeTrialQuest = GameData.Quest("TimeTrial", QuestType.TimeTrial, 3, "Pop the balloons in time");
+            quests.puzzleQuest = GameData.Quests[QuestType.Puzzle];
+            quests.timeTrialQuest = GameData.Quests[QuestType.TimeTrial];
             game.pip_questController = quests;
 
             game.fx_Manager = Player.Build.Add<FX_Manager>("FX_Manager", root);
@@ -76,6 +76,7 @@ namespace Player.Scenes
             flight.animationAnticipation = anticipation;
             flight.characterAudioSource = audio;
             flight.CollectableBag = body;
+            flight._stickyTape = StickyTape(character.transform);
             Wire.Fill(flight);
             Wire.Fill(backpack);
             // The push away from walls and ground starts only when they are close; a bounce fades out.
@@ -99,9 +100,6 @@ namespace Player.Scenes
             ui.UI_EnergyPanel = Player.Build.Object("EnergyPanel", ui.transform);
             ui.UI_EnergyMeter = Player.Build.Add<Slider>("EnergyMeter", ui.UI_EnergyPanel.transform);
             ui.UI_EnergyMeter.interactable = false;
-            ui.ui_balloonFeedback = Player.Build.Add<TtFeedback>("BalloonFeedback", ui.transform);
-            ui.ui_balloonFeedback.gameObject.AddComponent<CanvasGroup>();
-            Wire.Fill(ui.ui_balloonFeedback);
             ui.CameraButton = Player.Build.Button("CameraButton", ui.transform);
             ui.ReverseControlToggle = Player.Build.Add<Toggle>("ReverseControls", ui.transform);
             ui.ReverseControlToggle.onValueChanged.AddListener(on => ui.ReverseControl());

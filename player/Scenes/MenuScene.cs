@@ -104,8 +104,12 @@ namespace Player.Scenes
             Wire.Fill(perm);
         }
 
+        // The quests' parts of the HUD, made after the menu's own.
+        static partial void QuestUI(GameUI ui);
+
         static void Game(GameManager game, CameraSceneController cameraScene)
         {
+            QuestUI(game.gameUI);
             game.dialog = GameData.Dialog;
             game.levelCatalog = GameData.Levels;
             Wire.Fill(game.gameUI);
