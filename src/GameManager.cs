@@ -293,15 +293,17 @@ public class GameManager : MonoBehaviour
         QuestFinished = true;
 
         PipQuest quest = pip_questController.ActiveQuest;
+        SaveRun(quest);
+
+        yield return new WaitForSeconds(endScreenDelay);
+
+        // The quest is finished only now: the robot and the quest's items still act on it being
+        // ready to finish when the end starts.
         if (quest != null && quest.progress == QuestProgress.ReadyToFinish)
         {
             quest.SetQuestProgress(QuestProgress.Finish);
             QuestsFinished++;
         }
-
-        SaveRun(quest);
-
-        yield return new WaitForSeconds(endScreenDelay);
 
         finishLevelScreen.LoadFinalScore();
         ui_stageClear.LoadContentPanel();

@@ -105,13 +105,261 @@ public class QuestTests
         FlyTo(run, LevelScene.QuestGiverPosition, () => Character.pickupBackpack.questItems_Stored == 0);
         run.Do("frames 30");
         Assert.Equal(3, Quest.Delivered);
-        Assert.Equal(1, Game.QuestsFinished);
+        Assert.Equal(QuestProgress.ReadyToFinish, Quest.progress);
         Assert.Equal(GameManager.GameStates.GameEnd, Game.getGameState);
         Assert.Equal(counter._deliveredColor, counter._ScoreMarkers[2].color);
         Assert.Equal(5, Quests.GetStarScore());
         run.Do("frames 150");
+        Assert.Equal(QuestProgress.Finish, Quest.progress);
         Assert.Contains("Header \"Stage Clear\"", run.Show());
         Assert.Equal(5, SaveLoad.LoadLevelData(0, 1).Q_Pickup_Score);
         Assert.Equal(QuestType.Pickup, SaveLoad.LoadLastPlayedData().QType);
+    }
+
+    [Fact]
+    public void TimeTrialBalloonsArePoppedInOrderAndScoredByTheirPopTime()
+    {
+        using GameRun run = Returning();
+        Play(run, 1, QuestType.TimeTrial);
+        QuestItem_Holder holder = Quests.GetActiveItemHolder();
+        Balloon_QuestItem[] balloons = holder.questItemsList.Cast<Balloon_QuestItem>().ToArray();
+        Assert.Equal(3, Quest.Target);
+        Assert.All(balloons, b => Assert.False(b._coll.enabled));
+
+        run.Do("key RightArrow down", "frames 4", "key RightArrow up");
+        Assert.True(balloons[0]._isActive);
+        Assert.False(balloons[1]._isActive);
+        Assert.Same(balloons[0], Game.gameUI.ui_WaypointMarker._BalloonNext);
+        for (int i = 0; i < 3; i++)
+        {
+            Balloon_QuestItem balloon = balloons[i];
+            FlyTo(run, balloon.transform.position, () => balloon._isCollected);
+            Assert.True(balloon._isCollected, "balloon " + (i + 1));
+            Assert.Equal(4, balloon.SpriteNum);
+            if (i < 2) Assert.Same(balloons[i + 1], Game.gameUI.ui_WaypointMarker._BalloonNext);
+        }
+        Assert.Equal("3 / 3", Game.gameUI.ui_balloonFeedback._countField.text);
+        Assert.Equal(15f, Quests.GetQuestScore());
+        Assert.Equal(GameManager.GameStates.GameEnd, Game.getGameState);
+        Assert.Equal(5, SaveLoad.LoadLevelData(0, 1).Q_Time_Score);
+        Assert.True(PlayerLoop.Errors.Count == 0, string.Join("\n", PlayerLoop.Errors));
+    }
+
+    /// <summary>
+    /// A balloon not popped in time bursts: it counts as done without score, the next one starts
+    /// and the danger shows. A second burst in a row crashes the character; a pop between the two
+    /// clears the streak, so the trial ends with the pop's stars only.
+    /// </summary>
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void ABurstBalloonSkipsToTheNextAndTwoInARowCrash(bool popSecond)
+    {
+        using GameRun run = Returning();
+        Play(run, 1, QuestType.TimeTrial);
+        QuestItem_Holder holder = Quests.GetActiveItemHolder();
+        Pip_QuestItem[] balloons = holder.questItemsList;
+        run.Do("key RightArrow down", "frames 4", "key RightArrow up", "frames 490");
+
+        Assert.Equal(1, holder.MissStreak);
+        Assert.Equal(1, Quest.Delivered);
+        Assert.Equal(0f, Quests.GetQuestScore());
+        Assert.True(Game.gameUI.ui_Danger._dangerOn);
+        Assert.False(balloons[0]._isActive);
+        Assert.True(balloons[1]._isActive);
+
+        if (!popSecond)
+        {
+            run.Do("frames 490");
+            Assert.Equal(GameManager.GameStates.Crashed, Game.getGameState);
+            Assert.Equal(DeathType.DeathBallon, SaveLoad.data_level.deathType);
+            Assert.False(Game.gameUI.ui_Danger._dangerOn);
+            Assert.All(balloons, b => Assert.False(b._isActive));
+            return;
+        }
+        FlyTo(run, balloons[1].transform.position, () => balloons[1]._isCollected);
+        Assert.Equal(0, holder.MissStreak);
+        Assert.False(Game.gameUI.ui_Danger._dangerOn);
+        run.Do("frames 490");
+        Assert.Equal(GameManager.GameStates.GameEnd, Game.getGameState);
+        Assert.Equal(5f, Quests.GetQuestScore());
+        Assert.Equal(1, SaveLoad.LoadLevelData(0, 1).Q_Time_Score);
+    }
+
+    /// <summary>
+    /// Each puzzle point adds a bend to the sticky tape that the character pulls; the last point
+    /// finishes the tape and the quest, while a tape pulled past its length resets the quest.
+    /// </summary>
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void PuzzlePointsExtendTheStickyTapeThatMustNotGetTooLong(bool tooLong)
+    {
+        using GameRun run = Returning();
+        Play(run, 1, QuestType.Puzzle);
+        StickyTape tape = Character._stickyTape;
+        LineRenderer line = tape.GetComponent<LineRenderer>();
+        run.Do("key RightArrow down", "frames 4", "key RightArrow up");
+        Collect(run, "PuzzlePoint1");
+        Assert.True(tape.isActive);
+        Assert.Equal(2, line.positionCount);
+        Assert.Equal(1, Quest.Delivered);
+
+        if (tooLong)
+        {
+            FlyTo(run, LevelScene.PuzzlePositions[0] + new Vector3(45f, 2f, 0f), () => !tape.isActive);
+            Assert.False(tape.isActive);
+            Assert.Equal(0, line.positionCount);
+            Assert.Equal(QuestProgress.Reset, Quest.progress);
+            Assert.Equal(0, Quest.Delivered);
+            return;
+        }
+        Collect(run, "PuzzlePoint2");
+        Assert.Equal(3, line.positionCount);
+        Assert.Equal(Vector3.Distance(LevelScene.PuzzlePositions[0], LevelScene.PuzzlePositions[1]), tape._lengthFixed, 3);
+        Assert.True(tape.TotalLength > tape._lengthFixed);
+        Collect(run, "PuzzlePoint3");
+        Assert.True(tape.isDone);
+        Assert.Equal(GameManager.GameStates.GameEnd, Game.getGameState);
+        run.Do("frames 130");
+        Assert.Equal(QuestProgress.Finish, Quest.progress);
+    }
+
+    /// <summary>Lands in the end balloon's basket and waits for its countdown and the end screen.</summary>
+    static void FlyHome(GameRun run)
+    {
+        FlyTo(run, LevelScene.EndPosition + Vector3.up);
+        run.Do("frames 420");
+    }
+
+    /// <summary>
+    /// A robot that was never woken hands out its activation quest, which has no items: flying to
+    /// the robot makes it ready and the flight home finishes it, which its quest line saves. The
+    /// trigger above the robot fires for a player that stays in it.
+    /// </summary>
+    [Fact]
+    public void TheRobotWokenInFlightSavesItsQuestLineAtTheEnd()
+    {
+        using GameRun run = Returning();
+        Play(run, 1, QuestType.Activation);
+        QuestCatalog ben = GameData.QuestCatalogs[0];
+        Assert.False(ben.IsActivated());
+        Assert.Same(ben.pip_ActivationQuest, Quest);
+        Assert.Equal(0, Quest.Target);
+        Assert.Equal("Wake Ben up", Game.gameUI.ui_questInformation.TextField.text);
+        int fired = 0;
+        Item<Pip_QuestTrigger>("WakeTrigger").OnTriggered += () => fired++;
+
+        run.Do("key RightArrow down", "frames 4", "key RightArrow up");
+        Pip_QuestGiver giver = Quests._QuestOwner;
+        FlyTo(run, LevelScene.QuestGiverPosition, () => Quest.progress == QuestProgress.ReadyToFinish);
+        Assert.Equal(QuestProgress.ReadyToFinish, Quest.progress);
+        Assert.Equal("QuestFinishAnimation", giver.skeleton.state.GetCurrent(0).Animation.Name);
+        Assert.Equal(GameManager.GameStates.Flight, Game.getGameState);
+        FlyTo(run, LevelScene.WakeTriggerPosition, () => fired > 0);
+        Assert.Equal(1, fired);
+
+        FlyHome(run);
+        Assert.Equal(GameManager.GameStates.GameEnd, Game.getGameState);
+        Assert.Equal(QuestProgress.Finish, Quest.progress);
+        run.Restart().Do("frames 60");
+        Assert.True(GameData.QuestCatalogs[0].IsActivated());
+        Assert.False(GameData.QuestCatalogs[0].CanGetQuest());
+        Assert.False(GameData.QuestCatalogs[1].IsActivated());
+    }
+
+    /// <summary>
+    /// The robot tells a visitor its quest; a photo spot counts once the player has stayed in it
+    /// for a second, and the last spot ends the level.
+    /// </summary>
+    [Fact]
+    public void PhotoSpotsCountAfterAStayAndTheRobotTellsItsQuest()
+    {
+        using GameRun run = Returning();
+        Play(run, 1, QuestType.Photo);
+        Assert.Equal(2, Quest.Target);
+        run.Do("key RightArrow down", "frames 4", "key RightArrow up");
+        FlyTo(run, LevelScene.QuestGiverPosition);
+        run.Do("frames 60");
+        Assert.Contains("Take a photo for me!", run.Show());
+
+        Pip_QuestItem spot = Item<Pip_QuestItem>("PhotoSpot2");
+        FlyTo(run, spot.transform.position, () => Vector2.Distance(Character.transform.position, spot.transform.position) < 1.2f);
+        Assert.Equal(0, Quest.Delivered);
+        FlyTo(run, spot.transform.position, () => spot._isCollected);
+        Assert.Equal(1, Quest.Delivered);
+        Collect(run, "PhotoSpot1");
+        Assert.Equal(GameManager.GameStates.GameEnd, Game.getGameState);
+        Assert.True(PlayerLoop.Errors.Count == 0, string.Join("\n", PlayerLoop.Errors));
+    }
+
+    [Fact]
+    public void TheBackpackTakesPickupsUpToTheCarryLimitUntilTheRobotTakesThem()
+    {
+        using GameRun run = Returning();
+        Play(run, 1, QuestType.Pickup);
+        Character.flightSettings.O_MaxPickupCarryAmount = 2;
+        Pip_QuestItem third = Item<Pip_QuestItem>("Pickup3");
+        run.Do("key RightArrow down", "frames 4", "key RightArrow up");
+        Collect(run, "Pickup1");
+        Collect(run, "Pickup2");
+        Assert.True(Character.pickupBackpack._isfull);
+        Assert.False(third._isActive);
+        FlyTo(run, third.transform.position);
+        run.Do("frames 10");
+        Assert.False(third._isCollected);
+        Assert.Equal(2, Character.pickupBackpack.questItems_Stored);
+
+        FlyTo(run, LevelScene.QuestGiverPosition, () => Quest.Delivered == 2);
+        run.Do("frames 60");
+        Assert.Contains("Thanks! Only 1 more!", run.Show());
+        Assert.Equal(0, Character.pickupBackpack.questItems_Stored);
+        UI_PickupCounterBar counter = Game.gameUI.ui_pickupCounterBar;
+        Assert.Equal(new[] { counter._deliveredColor, counter._deliveredColor, counter._emptyColor }, counter._ScoreMarkers.Take(3).Select(m => m.color));
+        Assert.Equal(2f, Quests.GetQuestScore());
+        Assert.True(third._isActive);
+        Collect(run, "Pickup3");
+        Assert.Equal(GameManager.GameStates.Flight, Game.getGameState);
+    }
+
+    /// <summary>
+    /// A hard hit on the ground drops the last pickup carried, which flies back to where it lay; a
+    /// crash into an obstacle starts the quest again from the balloon, with every pickup back.
+    /// </summary>
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void CarriedPickupsAreDroppedOnAHardHitAndAllBackAfterACrash(bool crash)
+    {
+        using GameRun run = Returning();
+        Play(run, 1, QuestType.Pickup);
+        Pickup_QuestItem first = Item<Pickup_QuestItem>("Pickup1");
+        run.Do("key RightArrow down", "frames 4", "key RightArrow up");
+        Collect(run, "Pickup1");
+        Assert.Equal(1, Character.pickupBackpack.questItems_Stored);
+
+        if (crash)
+        {
+            FlyTo(run, LevelScene.ObstaclePosition, () => Character.IsCrashed);
+            Assert.Equal(GameManager.GameStates.Crashed, Game.getGameState);
+            run.Do("frames 280");
+            Assert.Equal(GameManager.GameStates.Ready, Game.getGameState);
+        }
+        else
+        {
+            run.Do("frames 45", "key LeftShift down", "frames 1", "key LeftShift up");
+            for (int i = 0; i < 60 && Character.pickupBackpack.questItems_Stored > 0; i++) run.Do("frames 1");
+            run.Do("frames 10");
+            Assert.Equal(GameManager.GameStates.Flight, Game.getGameState);
+            Assert.NotEqual(LevelScene.PickupPositions[0], first.transform.position);
+            Assert.False(first._coll.enabled);
+            run.Do("frames 90");
+        }
+        Assert.Equal(0, Character.pickupBackpack.questItems_Stored);
+        Assert.Equal(LevelScene.PickupPositions[0], first.transform.position);
+        Assert.False(first._isCollected);
+        Assert.True(first._isActive && first._coll.enabled);
+        Assert.Equal(QuestProgress.Active, Quest.progress);
+        Assert.Equal(0, Quest.Delivered);
     }
 }

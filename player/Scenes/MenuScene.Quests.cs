@@ -64,7 +64,7 @@ namespace Player.Scenes
             StickyTape tape = Player.Build.Add<StickyTape>("StickyTape", character);
             tape.gameObject.AddComponent<LineRenderer>();
             tape._CollisionMask = 1;
-            tape.maxLength = 60f;
+            tape.maxLength = 40f;
             return tape;
         }
     }
