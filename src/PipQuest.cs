@@ -36,10 +36,13 @@ public class PipQuest : ScriptableObject
     }
 
     /// <summary>
-    /// A quest that is reset or no longer active loses what was delivered.
+    /// A quest that is reset or no longer active loses what was delivered. Listeners hear only of
+    /// a state that differs from the one before: the robot sets a ready quest ready again when a
+    /// status change brings the player back to it.
     /// </summary>
     public void SetQuestProgress(QuestProgress _progress)
     {
+        bool _changed = progress != _progress;
         progress = _progress;
 
         if (_progress == QuestProgress.Reset || _progress == QuestProgress.NotActive)
@@ -47,7 +50,7 @@ public class PipQuest : ScriptableObject
             Delivered = 0;
         }
 
-        if (OnQuestStatusChanged != null)
+        if (_changed && OnQuestStatusChanged != null)
         {
             OnQuestStatusChanged();
         }

@@ -362,4 +362,33 @@ public class QuestTests
         Assert.Equal(QuestProgress.Active, Quest.progress);
         Assert.Equal(0, Quest.Delivered);
     }
+
+    /// <summary>
+    /// In the introduction the robot is the tutorial's: the level starts with its pickups out but
+    /// no quest, and the robot hands the quest out when the player first reaches it, then takes
+    /// what the player carries while the player stays.
+    /// </summary>
+    [Fact]
+    public void TheTutorialRobotHandsItsQuestOutWhenReachedAndTakesWhatIsCarried()
+    {
+        using GameRun run = Returning();
+        Play(run, 0, QuestType.Tutorial);
+        Assert.True(Quests._QuestOwner.IsTutorialRobot);
+        Assert.Equal(QuestProgress.Reset, Quest.progress);
+        Assert.Equal(0f, Game.gameUI.ui_pickupCounterBar.GetComponent<CanvasGroup>().alpha);
+        run.Do("key RightArrow down", "frames 4", "key RightArrow up");
+        for (int i = 0; i < 3; i++) Collect(run, "Pickup" + (i + 1));
+        Assert.Equal(3, Character.pickupBackpack.questItems_Stored);
+        Assert.Equal(0, Quest.Delivered);
+
+        FlyTo(run, LevelScene.QuestGiverPosition, () => Quest.progress != QuestProgress.Reset);
+        Assert.Equal(QuestType.Pickup, SaveLoad.data_level.QuestType);
+        run.Do("frames 40");
+        Assert.Equal(1f, Game.gameUI.ui_pickupCounterBar.GetComponent<CanvasGroup>().alpha);
+        Assert.Equal(3, Quest.Delivered);
+        Assert.Equal(GameManager.GameStates.GameEnd, Game.getGameState);
+        run.Do("frames 130");
+        Assert.Equal(5, SaveLoad.LoadLevelData(0, 0).Q_Pickup_Score);
+        Assert.True(PlayerLoop.Errors.Count == 0, string.Join("\n", PlayerLoop.Errors));
+    }
 }
