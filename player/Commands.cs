@@ -103,6 +103,9 @@ namespace Player
             if (sel is Button) sb.Append(sel.IsInteractable() ? " [button]" : " [button, disabled]");
             if (sel is Toggle toggle) sb.Append(toggle.isOn ? " [toggle on]" : " [toggle off]");
             if (sel is Slider slider) sb.Append(" [slider " + slider.value.ToString("0.##", CultureInfo.InvariantCulture) + "]");
+            if (t.localScale.x == 0f && t.localScale.y == 0f) sb.Append(" (scale 0)");
+            if (t.localPosition != Vector3.zero && t.GetComponentInParent<Canvas>() != null)
+                sb.Append(string.Format(CultureInfo.InvariantCulture, " (moved {0:0.#},{1:0.#})", t.localPosition.x, t.localPosition.y));
             sb.AppendLine();
             foreach (Transform child in t) Show(sb, child, depth + 1);
         }
