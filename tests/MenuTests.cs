@@ -59,9 +59,15 @@ public class MenuTests
         run.Do("click Btn_LevelSelect", "frames 40");
         Assert.Equal(UI_MenuStates.LevelSelect, State);
         Assert.Equal(1, Room);
+        Assert.Contains("ui_backText \"Characters\"", run.Show());
+        run.Do("click ui_Back", "frames 40");
+        Assert.Equal(UI_MenuStates.CharacterSelect, State);
+        Assert.Equal(2, Room);
         run.Do("click Btn_Home", "frames 40");
         Assert.Equal(UI_MenuStates.MainMenu, State);
         Assert.Equal(0, Room);
+        run.Do("click ui_Play", "frames 40");
+        Assert.Equal(UI_MenuStates.CharacterSelect, State);
         run.Do("click ui_Bank", "frames 40");
         Assert.Equal(UI_MenuStates.Shop, State);
         Assert.Empty(PlayerLoop.Errors);
