@@ -130,7 +130,7 @@ public class MenuTests
 
         run.Do("click ui_Back", "frames 40", "click MessagesButton", "frames 150");
         Assert.Equal(UI_MenuStates.Hidden, State);
-        Assert.Contains("TextField \"" + GameRun.Find<UI_Messages>().Messages[2] + "\"", run.Show());
+        Assert.Equal(GameRun.Find<UI_Messages>().Messages[2], UI_Dialog.Instance.TextField.text);
         Assert.DoesNotContain("NewMessage_text", run.Show());
         run.Do("frames 300");
         Assert.False(UI_Dialog.Instance.DialogIsActive());

@@ -46,7 +46,7 @@ namespace Player.Scenes
             Transform permCanvas = Player.Build.Add<Canvas>("PermanentCanvas").transform;
             globals.ui_perm = Player.Build.Add<UI_Permanent>("UI_Permanent", permCanvas);
             globals.softCurrency = Player.Build.Add<Currency>("Currency", globals.ui_perm.transform);
-            Dialog(Player.Build.Add<UI_Dialog>("Dialog", globals.ui_perm.transform));
+            Player.Build.Add<UI_Dialog>("Dialog", globals.ui_perm.transform).gameObject.AddComponent<CanvasGroup>();
 
             globals._MainMenuObject = Player.Build.Object("MainMenu");
             Transform menuCanvas = Player.Build.Add<Canvas>("MenuCanvas", globals._MainMenuObject.transform).transform;
@@ -122,16 +122,6 @@ namespace Player.Scenes
             messages.NewMessage_text = Player.Build.Add<TMPro.TextMeshPro>("NewMessage_text", mailbox);
             messages.NewMessage_text.text = "New message";
             MenuButton("MessagesButton", buttons, "Messages").onClick.AddListener(messages.OpenDialog);
-        }
-
-        /// <summary>The dialog's panel with its icon and the text that TextReveal writes.</summary>
-        static void Dialog(UI_Dialog dialog)
-        {
-            dialog.group = dialog.gameObject.AddComponent<CanvasGroup>();
-            dialog.mainPanel = Player.Build.Object("mainPanel", dialog.transform);
-            dialog.Icon = Player.Build.Image("Icon", dialog.mainPanel.transform);
-            dialog.TextField = Player.Build.Text("TextField", dialog.mainPanel.transform);
-            dialog.textReveal = dialog.TextField.gameObject.AddComponent<TextReveal>();
         }
 
         static Button MenuButton(string name, Transform parent, string label)
