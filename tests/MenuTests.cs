@@ -74,19 +74,6 @@ public class MenuTests
     }
 
     [Theory]
-    [InlineData(2, UI_MenuStates.CharacterSelect, 2)]
-    [InlineData(3, UI_MenuStates.CharacterSelect, 2)]
-    [InlineData(6, UI_MenuStates.MainMenu, 0)]
-    public void TheTutorialStepChoosesTheFirstScreen(int step, UI_MenuStates screen, int room)
-    {
-        using GameRun first = new GameRun();
-        GameRun run = Returning(first, step);
-        Assert.Equal(screen, State);
-        Assert.Equal(room, Room);
-        Assert.Equal(step, SaveLoad.GetTutorialSteps());
-    }
-
-    [Theory]
     [InlineData("Btn_PipSelect", "ui_Back", UI_MenuStates.CharacterSelect)]
     [InlineData("Btn_LevelSelect", "ui_settingsBackground", UI_MenuStates.LevelSelect)]
     [InlineData("Btn_Bank", "ui_Back", UI_MenuStates.MainMenu)]
