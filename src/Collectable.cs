@@ -439,7 +439,8 @@ public class Collectable : MonoBehaviour
 
     public void Disable()
     {
-        SetupColliders();
+        // A chain root disables its children before their own Start has set them up.
+        Setup();
         transform.localScale = startScale;
         rb2d.simulated = false;
         gameObject.SetActive(false);

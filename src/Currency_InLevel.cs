@@ -11,10 +11,14 @@ public class Currency_InLevel : MonoBehaviour {
 
     private SpriteRenderer sp;
 
+    void Start()
+    {
+        Init();
+    }
+
     public void Init()
     {
-        // StartLife runs TimeToLive seconds after Init, so Init must be called for the coin to
-        // move.
+        // StartLife runs TimeToLive seconds after Init, which Start calls.
         Invoke("StartLife", TimeToLive);
         sp = GetComponentInChildren<SpriteRenderer>();
     }

@@ -39,11 +39,19 @@ namespace Player.Scenes
             {
                 ParticleSystem prefab = Player.Build.Add<ParticleSystem>(fx, null);
                 prefab.gameObject.tag = fx;
+                // A burst that ends, so the manager stores it for the next use.
+                ParticleSystem.MainModule main = prefab.main;
+                main.loop = false;
+                main.duration = 0.5f;
+                main.startLifetime = 0.5f;
                 Player.Build.Prefab(prefab.gameObject);
                 game.fx_Manager.Prefab_List_FX.Add(prefab);
             }
             Wire.Fill(game.fx_Manager);
             game.thunderStorm = Player.Build.Add<Thunderstorm>("Thunderstorm", root);
+            game.thunderStorm.LightColor = Color.white;
+            game.thunderStorm.DarkColor = new Color(0.2f, 0.2f, 0.3f);
+            game.thunderStorm.LightningColor = Color.white;
             Wire.Fill(game.thunderStorm);
 
             InGameUI(game);
@@ -76,6 +84,9 @@ namespace Player.Scenes
             flight.animationAnticipation = anticipation;
             flight.characterAudioSource = audio;
             flight.CollectableBag = body;
+            // Hidden but kept in the scene file: the parts that read the body before the setup find it.
+            flight.RB2d = body;
+            CharacterParts(flight, anticipation.mask);
             Wire.Fill(flight);
             Wire.Fill(backpack);
             // The push away from walls and ground starts only when they are close; a bounce fades out.
@@ -84,6 +95,18 @@ namespace Player.Scenes
             force._bounceforceFalloff = new AnimationCurve(new Keyframe(0f, 1f), new Keyframe(1f, 0f));
             Wire.Fill(force);
             return character;
+        }
+
+        /// <summary>The character's level parts: the dust below it and the squash and stretch of its flight.</summary>
+        static void CharacterParts(FlightControlled flight, LayerMask mask)
+        {
+            DustEffect dust = Player.Build.Add<DustEffect>("Dust", flight.transform);
+            dust.parentObject = flight;
+            dust.UpDown = -1;
+            dust.mask = mask;
+            dust.ParticleObject = Player.Build.Add<ParticleSystem>("DustParticles", dust.transform).gameObject;
+
+            Wire.Fill(flight.gameObject.AddComponent<Dynamic_Deformer>());
         }
 
         /// <summary>The HUD's controls: pause and resume, the energy meter, the camera and the reversed controls.</summary>
