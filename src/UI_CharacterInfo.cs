@@ -191,8 +191,9 @@ public class UI_CharacterInfo : MonoBehaviour
     {
         CancelButton.gameObject.SetActive(true);
 
-        // Out-of-range ids fall back to skin 0 so the indexing below cannot throw.
-        if (_i >= ui_pipSkinSelectButtons.Count)
+        // Out-of-range ids fall back to skin 0 so the indexing below cannot throw; a skin id
+        // carried over from another character counts as out of range when this one has fewer.
+        if (_i >= ui_pipSkinSelectButtons.Count || _i >= activeCharacter.skins.Length)
             _i = 0;
 
         if (activeSkinID >= ui_pipSkinSelectButtons.Count)

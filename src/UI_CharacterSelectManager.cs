@@ -124,10 +124,9 @@ public class UI_CharacterSelectManager : MonoBehaviour
                 activeSkin = ES2.Load<int>(path2);
             }
 
-            // The saved skin is dropped to 0 when the last character differs from the active one;
-            // on the first call activeCharacter is still -1, so any saved character resets the
-            // skin.
-            if(lastCharacter != activeCharacter)
+            // The saved skin is dropped to 0 when a character is already active and differs from
+            // the last one; before any character is active the saved skin is the last one's.
+            if(activeCharacter > -1 && lastCharacter != activeCharacter)
             {
                 activeSkin = 0;
             }
@@ -205,8 +204,9 @@ public class UI_CharacterSelectManager : MonoBehaviour
             _newCharacter = _lockedList[Random.Range(0, _lockedList.Count)];
         }
 
-        // The unlock is saved only after payment succeeds; if payment fails the coroutine ends
-        // without clearing _unlockFlow, so later unlocks are blocked.
+        // The unlock is saved only after payment succeeds; if payment fails the coroutine clears
+        // _unlockFlow a frame later, once StartCoroutine has handed it back, so a later unlock can
+        // start.
         if (Globals.GameGlobals.ui_perm.ui_currency.PaySoftCurrency(Globals.GameGlobals.gameplayData.CharacterCost))
         {
             string path = SaveLoad.GetPath() + "?tag=CharacterUnlocked_" + _newCharacter;
@@ -214,6 +214,8 @@ public class UI_CharacterSelectManager : MonoBehaviour
         }
         else
         {
+            yield return null;
+            _unlockFlow = null;
             yield break;
         }
 
