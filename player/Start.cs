@@ -20,6 +20,7 @@ namespace Player
             PlayerLoop.RegisterScene("Loader", Scenes.LoaderScene.Build);
             PlayerLoop.RegisterScene("IntroCinematic", () => Scenes.PlainScene.Build("IntroCinematic"));
             PlayerLoop.RegisterScene("CharacterSelect", Scenes.MenuScene.Build);
+            PlayerLoop.RegisterScene(Scenes.RunnerLevelsScene.Name, Scenes.RunnerLevelsScene.Build);
             LevelScenes();
             IntroScenes();
             RunnerScenes();

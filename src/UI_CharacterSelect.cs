@@ -230,8 +230,8 @@ public class UI_CharacterSelect : MonoBehaviour
             PersistantData.selectedPipSkinID = activeSkinButton;
         }
 
-        // Raised with no null check, so a subscriber must exist before Start runs.
-        OnButtonPressed();
+        if (OnButtonPressed != null)
+            OnButtonPressed();
     }
     /// <summary>
     /// The character is unlocked before any of its skins. CanPaySoftcurrency only checks the

@@ -1,0 +1,70 @@
+using Spine.Unity;
+using TMPro;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+namespace Player.Scenes
+{
+    /// <summary>
+    /// "Runner_levels": the scene that the runner version's level map loads for the level it
+    /// chose. It holds that version's character select, which picks the character and skin for
+    /// the level (one pip per character of the catalog, a pool of skin pips, the unlock button)
+    /// with the character's info, and the confirm panel that its unlock asks through.
+    /// </summary>
+    public static class RunnerLevelsScene
+    {
+        public const string Name = "Runner_levels";
+
+        public static void Build()
+        {
+            Player.Build.Camera();
+            Player.Build.Add<EventSystem>("EventSystem");
+            Transform canvas = Player.Build.Add<Canvas>("Canvas").transform;
+            UIAnimation animation = Player.Build.Add<UIAnimation>("UIAnimation", canvas);
+
+            UI_CharacterSelect select = Player.Build.Add<UI_CharacterSelect>("CharacterSelect", canvas);
+            select.levelCat = GameData.Levels;
+            select.CharacterCatalog = GameData.Characters;
+            select.UI_Animation = animation;
+            select.UI_CharacterSelectPanel = Player.Build.Object("CharacterSelectPanel", select.transform);
+            Transform panel = select.UI_CharacterSelectPanel.transform;
+            select.UI_Header = Player.Build.Text("Header", panel);
+            select.PipSelectButtonsPanel = Player.Build.Object("Characters", panel);
+            select.PipSelectSkinsButtonsPanel = Player.Build.Object("Skins", panel);
+            select.Btn_UnlockNow = Player.Build.Button("UnlockNow", panel);
+            select.UnlockMsg = "Unlock for {0} flowers?";
+            select.UI_PipSelectbutton = Pip("PipButton");
+            select.UI_PipSelectSkinbutton = Pip("PipSkinButton");
+            select.UI_CharacterInfo = MenuScene.CharacterInfoPanel("CharacterInfo", canvas);
+            Wire.Fill(select);
+
+            UI_Confirm confirm = Player.Build.Add<UI_Confirm>("Confirm", canvas);
+            confirm.ui_Animation = animation;
+            confirm.BG = Player.Build.Image("ConfirmBackground", confirm.transform);
+            confirm.MainPanel = Player.Build.Object("ConfirmPanel", confirm.BG.transform);
+            Transform main = confirm.MainPanel.transform;
+            confirm._Icon = Player.Build.Image("ConfirmIcon", main);
+            confirm.TopicText = Player.Build.Text("ConfirmTopic", main);
+            confirm.MessageText = Player.Build.Text("ConfirmMessage", main);
+            confirm.ConfirmBtn = Player.Build.Button("ConfirmBtn", main);
+            confirm.ConfirmText = Player.Build.Text("ConfirmText", confirm.ConfirmBtn.transform);
+            confirm.CancelBtn = Player.Build.Button("CancelBtn", main);
+            confirm.CancelText = Player.Build.Text("CancelText", confirm.CancelBtn.transform);
+            confirm.BG.gameObject.SetActive(false);
+        }
+
+        /// <summary>A pip button prefab: frames, the name (plain or with its price) and the picture.</summary>
+        static GameObject Pip(string name)
+        {
+            Button button = Player.Build.Button(name, null);
+            UI_PipSelectButton pip = button.gameObject.AddComponent<UI_PipSelectButton>();
+            pip.skeletonGraphic = Player.Build.Add<SkeletonGraphic>("Model", button.transform);
+            pip.textfield_Name_Unlocked = Player.Build.Text("Name", button.transform);
+            pip.textfield_Name_locked = Player.Build.Text("LockedName", button.transform);
+            pip.textfield_Costs = Player.Build.Text("Cost", button.transform);
+            Wire.Fill(pip);
+            return Player.Build.Prefab(button.gameObject);
+        }
+    }
+}
