@@ -57,10 +57,6 @@ namespace Player.Scenes
             menu._eddyTown.transform.position = new Vector3(90f, 8f, 0f);
             Wire.Fill(menu._eddyTown);
 
-            // Entering a room ends with the menu's room switch: the character select picks the
-            // last character there.
-            menu.cameraRooms.OnFinishedTransition.AddListener((room, previous) => menu.FinishRoomSwitch());
-
             Transform gameCanvas = globals._gameManager.gameUI.transform.parent;
             UI_EndScreen endScreen = Player.Build.Add<UI_EndScreen>("EndScreen", gameCanvas);
             endScreen.ui_Animation = globals.uiAnimation;

@@ -1,26 +1,21 @@
 using Spine.Unity;
-using TMPro;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 namespace Player.Scenes
 {
     /// <summary>
-    /// "Runner_levels": the scene that the runner version's level map loads for the level it
-    /// chose. It holds that version's character select, which picks the character and skin for
-    /// the level (one pip per character of the catalog, a pool of skin pips, the unlock button)
-    /// with the character's info, and the confirm panel that its unlock asks through.
+    /// The runner version's character select in "Runner_levels", beside that version's level map:
+    /// it picks the character and skin for the chosen level (one pip per character of the
+    /// catalog, a pool of skin pips, the unlock button) with the character's info, and has the
+    /// confirm panel that its unlock asks through.
     /// </summary>
     public static class RunnerLevelsScene
     {
-        public const string Name = "Runner_levels";
-
+        /// <summary>Builds the character select, on a canvas of its own, into the scene being built.</summary>
         public static void Build()
         {
-            Player.Build.Camera();
-            Player.Build.Add<EventSystem>("EventSystem");
-            Transform canvas = Player.Build.Add<Canvas>("Canvas").transform;
+            Transform canvas = Player.Build.Add<Canvas>("CharacterSelectCanvas").transform;
             UIAnimation animation = Player.Build.Add<UIAnimation>("UIAnimation", canvas);
 
             UI_CharacterSelect select = Player.Build.Add<UI_CharacterSelect>("CharacterSelect", canvas);
