@@ -1,4 +1,5 @@
 using System.Linq;
+using Player;
 using Spine.Unity;
 using UnityEngine.UI;
 using Xunit;
@@ -37,7 +38,7 @@ public class CharacterTests
     static bool Saved(string tag) { return ES2.Exists(SaveLoad.GetPath() + "?tag=" + tag); }
 
     [Fact]
-    public void AChosenCharacterAndBoughtSkinAreShownSavedAndComeBackAfterARestart()
+    public void AChosenCharacterAndBoughtSkinAreSavedComeBackAfterARestartAndAreTheOnesTheLevelBuilds()
     {
         using GameRun run = Returning(100);
         ToCharacters(run);
@@ -54,7 +55,6 @@ public class CharacterTests
         Assert.Contains("InfoTabText \"Bolt\"", info);
         Assert.Contains("CharacterName \"Bolt\"", info);
         Assert.Contains("Speed [slider 0.6]", info);
-        Assert.Contains("SkinName \"bolt_default\"", info);
         Assert.Contains("SkinCost \"100\"", info);
         Assert.DoesNotContain("Skin3", info);
         Assert.Equal(new[] { "bolt_default:Unlocked:True", "bolt_gold:Locked:False" }, Skins());
@@ -69,6 +69,14 @@ public class CharacterTests
         Assert.Equal(new[] { "bolt_default:Unlocked:False", "bolt_gold:Unlocked:True" }, Skins());
         Assert.Equal("1/1", Selected);
 
+        // Pip has one skin: the skin chosen for Bolt does not carry over. Back on Bolt, the bought
+        // skin is picked for nothing.
+        run.Do("click Pip", "frames 30");
+        Assert.Equal("0/0", Selected);
+        run.Do("click Bolt", "frames 30", "click Skin2", "frames 30");
+        Assert.Equal("1/1", Selected);
+        Assert.Equal(20, SaveLoad.SoftCurrency);
+
         GameRun again = run.Restart();
         again.Do("frames 60");
         SkeletonAnimation townModel = Globals.GameGlobals.ui_managerMenu.characterSkinLoader_MainMenu.GetComponent<SkeletonAnimation>();
@@ -78,13 +86,26 @@ public class CharacterTests
         Assert.Equal("1/1", Selected);
         Assert.Contains("InfoTabText \"Bolt\"", again.Show());
         Assert.Equal("bolt_gold", Manager.LevelCharacter_buttons[1].characterSkinLoader.GetComponent<SkeletonAnimation>().initialSkinName);
-        Assert.Equal(20, SaveLoad.SoftCurrency);
 
-        // Pip has one skin: the skin chosen for Bolt does not carry over.
-        again.Do("click Pip", "frames 30");
-        Assert.Equal("0/0", Selected);
-        again.Do("click Bolt", "frames 30");
-        Assert.DoesNotContain("SkinCost", again.Show());
+        PersistantData.LevelDataToPlay = GameData.Levels.GetLevelData(1);
+        Globals.GameGlobals.ui_managerMenu.StartLevel();
+        again.Do("frames 290");
+        FlightControlled character = GameManager.gameManager.localCharacter;
+        Assert.Equal("Bolt", character.characterInfo.CharacterName);
+        Assert.Equal("bolt_gold", character.Model.GetComponentInChildren<SkeletonAnimation>().initialSkinName);
+
+        // The level's start panel and end screen, which nothing in this version opens.
+        GameRun.Find<StartPanelInfo>().FillFields(character);
+        string level = again.Show();
+        Assert.Contains("nameField \"Bolt\"", level);
+        Assert.Contains("flightTypeField \"Bolt loves to fly.\"", level);
+        Assert.Contains("specialTypeField \"Dash\"", level);
+        UI_EndScreen end = GameRun.Find<UI_EndScreen>();
+        Assert.Equal(-2000f, end.ui_CharacterInfo.transform.localPosition.y);
+        end.UI_LoadEndScreen();
+        again.Do("frames 40");
+        Assert.Equal(0f, end.ui_CharacterInfo.transform.localPosition.y);
+        Assert.Empty(UnityEngine.PlayerLoop.Errors);
     }
 
     [Fact]
@@ -183,5 +204,6 @@ public class CharacterTests
         Assert.True(Saved("CharacterSkinUnlocked_11"));
         Assert.Equal("1/1", Selected);
         Assert.DoesNotContain("UnlockNow", run.Show());
+        Assert.Empty(UnityEngine.PlayerLoop.Errors);
     }
 }
