@@ -48,10 +48,10 @@ public static class SaveLoad
         return ES2.Exists(Tag(tag)) ? ES2.Load<T>(Tag(tag)) : defaultValue;
     }
 
+    /// <summary>The first run lasts until FirstLevelEnd saves that the first level is flown.</summary>
     public static bool IsFirstRun()
     {
-        FirstTimeRun = !ES2.Exists(Tag("FirstRun"));
-        if (FirstTimeRun) Write(false, "FirstRun");
+        FirstTimeRun = Read("FirstTimeRun", true);
         return FirstTimeRun;
     }
 

@@ -17,9 +17,19 @@ public class BootTests
     {
         using GameRun first = new GameRun();
         first.Do("frames 60");
-        GameRun second = first.Restart();
+        GameRun second = first.RestartReturning();
         second.Do("frames 60");
         Assert.Equal("CharacterSelect", second.Scene);
+    }
+
+    [Fact]
+    public void APlayerWhoLeftBeforeTheFirstLevelEndsGetsTheIntroAgain()
+    {
+        using GameRun first = new GameRun();
+        first.Do("frames 60");
+        GameRun second = first.Restart();
+        second.Do("frames 60");
+        Assert.Equal("IntroCinematic", second.Scene);
     }
 
     [Fact]

@@ -37,6 +37,13 @@ public sealed class GameRun : IDisposable
     /// <summary>Quits and starts the program again on the same save.</summary>
     public GameRun Restart() { return new GameRun(DataPath, false); }
 
+    /// <summary>Starts again as a player who has flown the first level, which FirstLevelEnd saves.</summary>
+    public GameRun RestartReturning()
+    {
+        ES2.Save(false, SaveLoad.GetPath() + "?tag=FirstTimeRun");
+        return Restart();
+    }
+
     public string Do(params string[] commands)
     {
         string output = "";

@@ -23,7 +23,7 @@ public class LevelMapTests
     /// <summary>Starts again on the save and goes from the menu's play button to the level map.</summary>
     static GameRun ToMap(GameRun first)
     {
-        GameRun run = first.Restart();
+        GameRun run = first.RestartReturning();
         run.Do("frames 60");
         // The character that character select hands on.
         PersistantData.selectedPipID = 0;
@@ -215,7 +215,7 @@ public class LevelMapTests
     /// <summary>The runner version's map in "Runner_levels", opened as the level there opens it.</summary>
     static GameRun ToRunnerMap(GameRun first, int level)
     {
-        GameRun run = first.Restart();
+        GameRun run = first.RestartReturning();
         run.Do("frames 60");
         Globals.GameGlobals.StartRunner(0, level);
         run.Do("frames 200");

@@ -12,7 +12,7 @@ public class MenuTests
     {
         first.Do("frames 60");
         if (tutorialStep >= 0) SaveLoad.SaveTutorialStep(tutorialStep);
-        GameRun run = first.Restart();
+        GameRun run = first.RestartReturning();
         run.Do("frames 100");
         return run;
     }
@@ -107,7 +107,7 @@ public class MenuTests
         using GameRun first = new GameRun();
         first.Do("frames 60");
         SaveLoad.SaveLevelData(new LevelData_Save { Level = 1, LevelFinished = 1 });
-        GameRun run = first.Restart();
+        GameRun run = first.RestartReturning();
         run.Do("frames 100");
         Assert.Contains("NewMessage_text \"New message\"", run.Show());
         // The messages open only from the main menu.

@@ -15,7 +15,7 @@ public class PlayTests
     {
         GameRun first = new GameRun();
         first.Do("frames 60");
-        GameRun run = first.Restart();
+        GameRun run = first.RestartReturning();
         run.Do("frames 60");
         return run;
     }
@@ -105,7 +105,7 @@ public class PlayTests
         using GameRun first = new GameRun();
         first.Do("frames 60");
         SaveLoad.SaveTutorialStep(1);
-        GameRun run = first.Restart();
+        GameRun run = first.RestartReturning();
         run.Do("frames 120");
 
         Assert.Contains("scene LVL_Introduction", run.Show());
