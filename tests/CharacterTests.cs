@@ -17,7 +17,7 @@ public class CharacterTests
         first.Do("frames 60");
         SaveLoad.SaveTutorialStep(5);
         SaveLoad.SaveCurrency(flowers, 0);
-        GameRun run = first.Restart();
+        GameRun run = first.RestartReturning();
         run.Do("frames 60");
         return run;
     }
