@@ -169,7 +169,7 @@ public class CharacterTests
     [Fact]
     public void TheRunnerCharacterSelectPicksCharacterAndSkinAndUnlocksThemForFlowers()
     {
-        using GameRun run = Returning(120);
+        using GameRun run = Returning(200);
         Globals.GameGlobals.StartRunner(0, 1);
         run.Do("frames 120");
         Assert.Equal("Runner_levels", run.Scene);
@@ -178,32 +178,35 @@ public class CharacterTests
         run.Do("frames 60");
         string screen = run.Show();
         Assert.Contains("Header \"2. The Forest\"", screen);
+        Assert.Contains("Name \"Bolt\"", screen);
         Assert.Contains("LockedName \"Nova\"", screen);
         Assert.Contains("Cost \"150\"", screen);
         Assert.Equal("0/0", Selected);
 
+        // The pips are copies of one prefab, alike in name: they are clicked through their buttons.
         void Click(UI_PipSelectButton pip) { pip.GetComponent<Button>().onClick.Invoke(); run.Do("frames 30"); }
 
-        // Nova costs more than there is: the unlock is refused and nothing is spent.
         Click(select.ui_pipSelectButtons[2]);
         Assert.Contains("UnlockNow [button]", run.Show());
-        run.Do("click UnlockNow", "frames 30");
-        Assert.Contains("ConfirmTopic \"Not Enough\"", run.Show());
-        Assert.Equal(120, SaveLoad.SoftCurrency);
         Assert.Equal("0/0", Selected);
+        run.Do("click UnlockNow", "frames 30");
+        Assert.Contains("ConfirmMessage \"Unlock for 150 flowers?\"", run.Show());
+        run.Do("click ConfirmBtn", "frames 30");
+        Assert.Equal(50, SaveLoad.SoftCurrency);
+        Assert.True(Saved("CharacterUnlocked_2"));
+        Assert.Equal("2/0", Selected);
+        Assert.DoesNotContain("UnlockNow", run.Show());
 
+        // Bolt's gold skin costs more than is left: refused, nothing spent, the choice kept.
         Click(select.ui_pipSelectButtons[1]);
         Assert.Equal("1/0", Selected);
         Assert.Contains("Name \"bolt_gold\"", run.Show());
         Click(select.ui_pipSkinSelectButtons[1]);
-        Assert.Equal("1/0", Selected);
         run.Do("click UnlockNow", "frames 30");
-        Assert.Contains("ConfirmMessage \"Unlock for 100 flowers?\"", run.Show());
-        run.Do("click ConfirmBtn", "frames 30");
-        Assert.Equal(20, SaveLoad.SoftCurrency);
-        Assert.True(Saved("CharacterSkinUnlocked_11"));
-        Assert.Equal("1/1", Selected);
-        Assert.DoesNotContain("UnlockNow", run.Show());
+        Assert.Contains("ConfirmTopic \"Not Enough\"", run.Show());
+        Assert.Equal(50, SaveLoad.SoftCurrency);
+        Assert.False(Saved("CharacterSkinUnlocked_11"));
+        Assert.Equal("1/0", Selected);
         Assert.Empty(UnityEngine.PlayerLoop.Errors);
     }
 }
