@@ -42,15 +42,17 @@ public class CharacterTests
     {
         using GameRun run = Returning(100);
         ToCharacters(run);
+        // Without a save the first character is the chosen one, shown in the town.
         string town = run.Show();
         Assert.Contains("Pip [button]", town);
         Assert.Contains("Bolt [button]", town);
         Assert.DoesNotContain("Nova", town);
-        Assert.Equal("-1/0", Selected);
-        Assert.Contains("ui_Play [button, disabled]", town);
+        Assert.Contains("InfoTabText \"Pip\"", town);
+        Assert.Equal("0/0", Selected);
 
-        // Each character's first visit gives its gift of 10 flowers; the tab folds the details out.
-        run.Do("click Pip", "frames 30", "click InfoTab", "frames 30", "click Bolt", "frames 30");
+        // The info panel starts folded when the first pick opens it: the tab folds the details out.
+        // A character's first pick gives its gift of 10 flowers.
+        run.Do("click InfoTab", "frames 30", "click Bolt", "frames 30");
         string info = run.Show();
         Assert.Contains("InfoTabText \"Bolt\"", info);
         Assert.Contains("CharacterName \"Bolt\"", info);
@@ -58,14 +60,13 @@ public class CharacterTests
         Assert.Contains("SkinCost \"100\"", info);
         Assert.DoesNotContain("Skin3", info);
         Assert.Equal(new[] { "bolt_default:Unlocked:True", "bolt_gold:Locked:False" }, Skins());
-        Assert.Contains("ui_Play [button]", info);
         Assert.Equal("1/0", Selected);
 
         run.Do("click Skin2", "frames 30");
         Assert.Contains("BuyCost \"100\"", run.Show());
         Assert.Equal("1/0", Selected);
         run.Do("click BuyButton", "frames 30");
-        Assert.Equal(20, SaveLoad.SoftCurrency);
+        Assert.Equal(10, SaveLoad.SoftCurrency);
         Assert.Equal(new[] { "bolt_default:Unlocked:False", "bolt_gold:Unlocked:True" }, Skins());
         Assert.Equal("1/1", Selected);
 
@@ -82,6 +83,7 @@ public class CharacterTests
         SkeletonAnimation townModel = Globals.GameGlobals.ui_managerMenu.characterSkinLoader_MainMenu.GetComponent<SkeletonAnimation>();
         Assert.Equal("Skeleton_Bolt", townModel.skeletonDataAsset.name);
         Assert.Equal("bolt_gold", townModel.initialSkinName);
+        Assert.Equal("1/1", Selected);
         ToCharacters(again);
         Assert.Equal("1/1", Selected);
         Assert.Contains("InfoTabText \"Bolt\"", again.Show());

@@ -52,6 +52,7 @@ namespace Player.Scenes
             menu.characterSkinLoader_MainMenu.transform.position = new Vector3(20f, 8f, 0f);
             menu.characterSkinLoader_Levels = SkinLoader("MapCharacter", town, true);
             menu.characterSkinLoader_Levels.transform.position = new Vector3(60f, 8f, 0f);
+            menu.characterSkinLoader_Levels.SetLastUsedSetupAsActive = true;
 
             menu._eddyTown = Player.Build.Add<EddyTown>("EddyTown", town);
             menu._eddyTown.transform.position = new Vector3(90f, 8f, 0f);
