@@ -54,6 +54,7 @@ namespace UnityEngine
             foreach (GameObject g in objects) g.destroyed = true;
             foreach (MonoBehaviour mb in behaviours) mb.destroyed = true;
             objects = new List<GameObject>();
+            liveObjects = null;
             behaviours = new List<MonoBehaviour>();
             pendingStart = new List<MonoBehaviour>();
             coroutines = new List<Coroutine>();
@@ -85,6 +86,7 @@ namespace UnityEngine
         {
             root.transform.SetParent(null, false);
             root.isPrefab = true;
+            liveObjects = null;
             return root;
         }
 
@@ -127,14 +129,23 @@ namespace UnityEngine
         {
             go.sceneHandle = buildingScene != 0 ? buildingScene : activeScene != null ? activeScene.handle : 0;
             objects.Add(go);
+            liveObjects = null;
         }
 
-        internal static IEnumerable<GameObject> LiveObjects() { return objects.Where(g => !g.destroyed && !g.InPrefab).ToList(); }
+        static List<GameObject> liveObjects;
+
+        /// <summary>The live objects of the scenes, kept until an object comes, goes or moves.</summary>
+        internal static IEnumerable<GameObject> LiveObjects()
+        {
+            if (liveObjects == null) liveObjects = objects.Where(g => !g.destroyed && !g.InPrefab).ToList();
+            return liveObjects;
+        }
 
         internal static List<GameObject> ActiveSubtree(GameObject go) { return go.Subtree(false).ToList(); }
 
         internal static void ActiveChanged(GameObject go, List<GameObject> before)
         {
+            liveObjects = null;
             List<GameObject> now = ActiveSubtree(go);
             foreach (GameObject g in before)
                 if (!now.Contains(g)) Deactivate(g);
@@ -248,6 +259,7 @@ namespace UnityEngine
                 t.destroyed = true;
             }
             objects.RemoveAll(o => o.destroyed);
+            liveObjects = null;
         }
 
         static void Retire(MonoBehaviour mb, bool active)
