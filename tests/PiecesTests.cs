@@ -17,7 +17,7 @@ public class PiecesTests
     {
         GameRun first = new GameRun();
         first.Do("frames 60");
-        GameRun run = first.Restart();
+        GameRun run = first.RestartReturning();
         run.Do("frames 60");
         beforeStart?.Invoke();
         PersistantData.LevelDataToPlay = Player.GameData.Levels.GetLevelData(level);
