@@ -95,11 +95,6 @@ namespace Player.Scenes
             currency.hardCurrencyText = Player.Build.Text("HardCurrency", currency.transform);
             Player.Build.Button("CurrencyButton", currency.transform, currency.Clicked);
 
-            perm.ui_Energy = Player.Build.Add<UI_Energy>("Energy", perm.transform);
-            perm.ui_Energy.gameObject.AddComponent<CanvasGroup>();
-            Wire.Fill(perm.ui_Energy);
-            perm.ui_Energy._addMore.onClick.AddListener(perm.ui_Energy.AddMorePressed);
-
             Wire.Fill(perm.GetComponentInChildren<UI_Dialog>());
             Wire.Fill(perm);
         }

@@ -1,0 +1,275 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.Advertisements;
+using UnityEngine.Analytics;
+using UnityEngine.Purchasing;
+using Xunit;
+
+/// <summary>
+/// Job 6: the currencies, the shop with its packs, characters and ads, the energy with its
+/// refill, and the confirm panels and the dialog.
+/// </summary>
+public class ShopTests
+{
+    /// <summary>A returning player, in the menu of the second start.</summary>
+    static GameRun InMenu(GameRun first, Action beforeRestart = null)
+    {
+        first.Do("frames 60");
+        if (beforeRestart != null) beforeRestart();
+        GameRun run = first.Restart();
+        run.Do("frames 60");
+        return run;
+    }
+
+    static Currency Purse { get { return Globals.GameGlobals.ui_perm.ui_currency; } }
+    static EnergyControl Energy { get { return Globals.GameGlobals.energyControl; } }
+
+    static string Text(string name) { return GameObject.Find(name).GetComponent<TMPro.TMP_Text>().text; }
+
+    [Fact]
+    public void TheShopSellsAFlowerPackOnlyWhenTheStorePays()
+    {
+        using GameRun first = new GameRun();
+        GameRun run = InMenu(first);
+        run.Do("click CurrencyButton", "frames 40");
+        string shop = run.Show();
+        Assert.Contains("CharactersTab [button, disabled]", shop);
+        Assert.Contains("CharactersPanel", shop);
+        Assert.DoesNotContain("AdsTab", shop);
+        Assert.Contains(StandInAnalytics.Events, e => e.name == "store_opened");
+
+        run.Do("click FlowersTab", "frames 5", "click BuySmall", "frames 5");
+        Assert.Contains("FlowersTab [button, disabled]", run.Show());
+        Assert.Equal("0", Text("SoftCurrency"));
+
+        StandInStore.PayNextPurchase();
+        run.Do("click BuySmall", "frames 5", "click BuySmall", "frames 5");
+        Assert.Equal("250", Text("SoftCurrency"));
+
+        GameRun again = run.Restart();
+        again.Do("frames 60");
+        Assert.Equal("250", Text("SoftCurrency"));
+    }
+
+    [Theory]
+    [InlineData("BuyMedium", 780)]
+    [InlineData("BuyBig", 2100)]
+    [InlineData("BuyVeryBig", 11000)]
+    public void EachPaidPackGrantsItsAmountOnTopOfWhatThePlayerHas(string pack, int amount)
+    {
+        using GameRun first = new GameRun();
+        GameRun run = InMenu(first);
+        Purse.AddSoftCurrency(5);
+        run.Do("click Btn_Bank", "frames 40", "click FlowersTab", "frames 5");
+        StandInStore.PayNextPurchase();
+        run.Do("click " + pack, "frames 5");
+        Assert.Equal(amount + 5, Purse.Softcurreny_Amount);
+        Assert.Equal(amount + 5, SaveLoad.SoftCurrency);
+    }
+
+    [Fact]
+    public void ACompletionWithoutAPaidReceiptIsRefusedByTheReceiptCheck()
+    {
+        using GameRun first = new GameRun();
+        GameRun run = InMenu(first);
+        run.Do("click Btn_Bank", "frames 40", "click FlowersTab", "frames 5");
+        Product declined = null;
+        GameObject.Find("BuyBig").GetComponent<IAPButton>().onPurchaseFailed.AddListener((p, r) => declined = p);
+        run.Do("click BuyBig", "frames 5");
+        Assert.NotNull(declined);
+
+        GameRun.Find<Shop>().PurchaseComplete(declined);
+        Assert.Equal(0, Purse.Softcurreny_Amount);
+        Assert.Contains(StandInAnalytics.Events, e => e.name == "iap_transaction" && (string)e.data["transaction_context"] == "currency : not valid");
+    }
+
+    [Fact]
+    public void CurrenciesAreAddedSpentAndSaved()
+    {
+        using GameRun first = new GameRun();
+        GameRun run = InMenu(first);
+        Purse.AddSoftCurrency(120);
+        Purse.AddHardCurrency(3);
+        Assert.False(Purse.PaySoftCurrency(121));
+        Assert.True(Purse.PaySoftCurrency(20));
+        Assert.True(Purse.CanPayHardcurrency(3));
+        Assert.False(Purse.CanPayHardcurrency(4));
+        Assert.Equal("100", Text("SoftCurrency"));
+        Assert.Equal("3", Text("HardCurrency"));
+
+        GameRun again = run.Restart();
+        again.Do("frames 60");
+        Assert.Equal("100", Text("SoftCurrency"));
+        Assert.Equal("3", Text("HardCurrency"));
+    }
+
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void ARewardedAdFromTheShopRewardsOnlyWhenWatchedToTheEnd(bool finish)
+    {
+        using GameRun first = new GameRun();
+        GameRun run = InMenu(first);
+        run.Do("click Btn_Bank", "frames 40");
+        GameRun.Find<Shop>().OpenAdsPanel();
+        int rewards = 0;
+        Singleton<SocialManager>.Instance.OnAdvertisementFinished += () => rewards++;
+        if (finish) StandInAds.FinishNextAd(); else StandInAds.SkipNextAd();
+        run.Do("click WatchAd", "frames 10");
+        Assert.Equal(finish ? 1 : 0, rewards);
+        Assert.False(Singleton<SocialManager>.Instance.IsShowingAd);
+    }
+
+    [Fact]
+    public void WithNoAdToShowTheShopsAdGivesUpAfterASecondWithoutReward()
+    {
+        using GameRun first = new GameRun();
+        GameRun run = InMenu(first);
+        run.Do("click Btn_Bank", "frames 40");
+        GameRun.Find<Shop>().OpenAdsPanel();
+        int rewards = 0;
+        SocialManager social = Singleton<SocialManager>.Instance;
+        social.OnAdvertisementFinished += () => rewards++;
+        run.Do("click WatchAd", "frames 30");
+        Assert.True(social.IsShowingAd);
+        run.Do("frames 60");
+        Assert.False(social.IsShowingAd);
+        Assert.True(social.IsFinishedShowingAd);
+        Assert.Equal(0, rewards);
+        Assert.Equal(0, social.AdsShown);
+    }
+
+    [Fact]
+    public void PlayingALevelUsesOneEnergyAndTheTimerCountsDown()
+    {
+        using GameRun first = new GameRun();
+        GameRun run = InMenu(first);
+        Assert.Equal("Full", Text("EnergyTimer"));
+        Assert.DoesNotContain("AddMore", run.Show());
+
+        PersistantData.LevelDataToPlay = Player.GameData.Levels.GetLevelData(1);
+        GameRun.Find<UI_StageInfo>().Play();
+        run.Do("frames 2");
+        Assert.Equal("4", Text("EnergyCount"));
+        Assert.Equal("19:59", Text("EnergyTimer"));
+        Assert.Equal(4, SaveLoad.Energy);
+        Assert.Equal(UI_MenuStates.Play, Globals.GameGlobals.ui_managerMenu.state);
+    }
+
+    [Theory]
+    [InlineData(25, 4, "14:")]
+    [InlineData(120, 5, "Full")]
+    public void EnergyComesBackOverRealTimeWhileTheGameIsClosed(int minutesAgo, int energy, string timer)
+    {
+        using GameRun first = new GameRun();
+        GameRun run = InMenu(first, () => SaveLoad.SaveEnergy(3, DateTime.Now.AddMinutes(-minutesAgo)));
+        Assert.Equal(energy, Energy._currentEnergy);
+        Assert.Equal(energy.ToString(), Text("EnergyCount"));
+        Assert.StartsWith(timer, Text("EnergyTimer"));
+    }
+
+    [Fact]
+    public void WithNoEnergyLeftPlayOffersTheRefillInstead()
+    {
+        using GameRun first = new GameRun();
+        GameRun run = InMenu(first, () => SaveLoad.SaveEnergy(0, DateTime.Now));
+        PersistantData.LevelDataToPlay = Player.GameData.Levels.GetLevelData(1);
+        GameRun.Find<UI_StageInfo>().Play();
+        run.Do("frames 40");
+        Assert.Equal(0, Energy._currentEnergy);
+        Assert.NotEqual(UI_MenuStates.Play, Globals.GameGlobals.ui_managerMenu.state);
+        Assert.Equal("Refill all your energy for 50 ?", Text("ConfirmMessage"));
+        Assert.Equal("Refill!", Text("ConfirmText"));
+    }
+
+    [Theory]
+    [InlineData(50)]
+    [InlineData(49)]
+    public void TheRefillIsPaidWithFlowersOrSendsThePlayerToTheShop(int flowers)
+    {
+        using GameRun first = new GameRun();
+        GameRun run = InMenu(first, () => SaveLoad.SaveEnergy(2, DateTime.Now));
+        Purse.AddSoftCurrency(flowers);
+        run.Do("click AddMore", "frames 40");
+        Assert.Equal("Out of energy?", Text("ConfirmTopic"));
+        run.Do("click ConfirmBtn", "frames 40");
+        if (flowers >= 50)
+        {
+            Assert.Equal(5, Energy._currentEnergy);
+            Assert.Equal(0, Purse.Softcurreny_Amount);
+            Assert.DoesNotContain("ConfirmPanel", run.Show());
+            return;
+        }
+        Assert.Equal(2, Energy._currentEnergy);
+        Assert.Equal("Not enough!", Text("ConfirmMessage"));
+        run.Do("click ConfirmBtn", "frames 40");
+        string shown = run.Show();
+        Assert.Contains("ShopPanel", shown);
+        Assert.DoesNotContain("ConfirmPanel", shown);
+        Assert.Equal(49, Purse.Softcurreny_Amount);
+    }
+
+    [Fact]
+    public void CancelClosesTheConfirmWithoutRefilling()
+    {
+        using GameRun first = new GameRun();
+        GameRun run = InMenu(first, () => SaveLoad.SaveEnergy(2, DateTime.Now));
+        Purse.AddSoftCurrency(100);
+        run.Do("click AddMore", "frames 40", "click CancelBtn", "frames 40");
+        Assert.DoesNotContain("ConfirmPanel", run.Show());
+        Assert.Equal(2, Energy._currentEnergy);
+        Assert.Equal(100, Purse.Softcurreny_Amount);
+    }
+
+    [Fact]
+    public void TheDialogShowsItsMessageAndClosesByItselfOrWhenAsked()
+    {
+        using GameRun first = new GameRun();
+        GameRun run = InMenu(first);
+        UI_Dialog dialog = Singleton<UI_Dialog>.Instance;
+        dialog.OpenDialog(null, "Hello pilots");
+        run.Do("frames 60");
+        Assert.Contains("DialogText \"Hello pilots\"", run.Show());
+        Assert.True(dialog.DialogIsActive());
+        run.Do("frames 400");
+        Assert.DoesNotContain("DialogPanel", run.Show());
+
+        dialog.OpenDialog(null, "Again");
+        run.Do("frames 10");
+        dialog.CloseDialog();
+        run.Do("frames 30");
+        Assert.False(dialog.DialogIsActive());
+        Assert.DoesNotContain("DialogPanel", run.Show());
+    }
+
+    [Fact]
+    public void TheModalConfirmPanelAsksRunsTheChosenActionAndCloses()
+    {
+        using GameRun first = new GameRun();
+        GameRun run = InMenu(first);
+        ModalConfirmPanel modal = ModalConfirmPanel.Instance();
+        Assert.DoesNotContain("ModalPanel", run.Show());
+
+        int yes = 0, no = 0;
+        modal.NewChoice(new EventButtonDetails { buttonTitle = "Fly!", action = () => yes++ },
+            new EventButtonDetails { buttonTitle = "Back", action = () => no++ }, "Fly in the Endless lands?");
+        run.Do("frames 40");
+        string asked = run.Show();
+        Assert.Contains("ModalQuestion \"Fly in the Endless lands?\"", asked);
+        Assert.Contains("ModalYesText \"Fly!\"", asked);
+        Assert.Contains("ModalNoText \"Back\"", asked);
+        Assert.Equal(0f, modal.PanelBG.transform.localPosition.y);
+
+        run.Do("click ModalNo", "frames 40");
+        Assert.Equal((0, 1), (yes, no));
+        Assert.Equal(-2000f, modal.PanelBG.transform.localPosition.y);
+
+        modal.NewChoice(new EventButtonDetails { action = () => yes++ }, "Only yes");
+        run.Do("frames 40");
+        Assert.DoesNotContain("ModalNo", run.Show());
+        run.Do("click ModalYes", "frames 40");
+        Assert.Equal((1, 1), (yes, no));
+        Assert.Equal(-2000f, modal.PanelBG.transform.localPosition.y);
+    }
+}
