@@ -9,8 +9,8 @@ namespace Player.Scenes
     {
         /// <summary>
         /// The shop with its tabs and the store's pack buttons, the energy panel, the confirm
-        /// panels and the dialog of the permanent canvas, the leaderboard panel of the stage info,
-        /// the leaderboard sample beside SocialManager and the reminders.
+        /// panels and the dialog of the permanent canvas, the leaderboard sample beside
+        /// SocialManager and the reminders.
         /// </summary>
         static partial void ShopAndEnergy(Globals globals)
         {
@@ -86,20 +86,6 @@ namespace Player.Scenes
             dialog.Icon = Player.Build.Image("DialogIcon", dialog.mainPanel.transform);
             dialog.TextField = Player.Build.Text("DialogText", dialog.mainPanel.transform);
             dialog.textReveal = dialog.TextField.gameObject.AddComponent<TextReveal>();
-
-            Transform stageInfo = globals.ui_managerMenu.ui_stageInfo != null ? globals.ui_managerMenu.ui_stageInfo.transform : menuCanvas;
-            if (Object.FindObjectOfType<UI_LeaderboardPanel>() == null)
-            {
-                UI_LeaderboardPanel board = Player.Build.Add<UI_LeaderboardPanel>("LeaderboardPanel", stageInfo);
-                board._mainCanvasGroup = board.gameObject.AddComponent<CanvasGroup>();
-                board._currentTimeHeader = Player.Build.Text("CurrentTimeHeader", board.transform);
-                board._currentTime = Player.Build.Text("CurrentTime", board.transform);
-                board._bestTimeHeader = Player.Build.Text("BestTimeHeader", board.transform);
-                board._bestTime = Player.Build.Text("BestTime", board.transform);
-                board._BestTimeStamp = Player.Build.Image("BestTimeStamp", board.transform);
-                board._LeaderboardsButton = Player.Build.Button("LeaderboardsButton", board.transform, Object.FindObjectOfType<SocialManager>().ShowLeaderboards);
-                Wire.Fill(board);
-            }
 
             Object.FindObjectOfType<SocialManager>().gameObject.AddComponent<LeaderboardManager>();
             Player.Build.Add<Notification_Control>("Notifications");
