@@ -22,6 +22,13 @@ public class ShopTests
         return run;
     }
 
+    /// <summary>Goes from the menu's play button to the map and plays the first stage.</summary>
+    static void PlayFromMap(GameRun run)
+    {
+        PersistantData.selectedPipID = 0;
+        run.Do("click ui_Play", "frames 60", "click ui_Play", "frames 200", "click LVL_Introduction_Tutorial", "frames 60", "click StagePlay", "frames 2");
+    }
+
     static Currency Purse { get { return Globals.GameGlobals.ui_perm.ui_currency; } }
     static EnergyControl Energy { get { return Globals.GameGlobals.energyControl; } }
 
@@ -148,9 +155,7 @@ public class ShopTests
         Assert.Equal("Full", Text("EnergyTimer"));
         Assert.DoesNotContain("AddMore", run.Show());
 
-        PersistantData.LevelDataToPlay = Player.GameData.Levels.GetLevelData(1);
-        GameRun.Find<UI_StageInfo>().Play();
-        run.Do("frames 2");
+        PlayFromMap(run);
         Assert.Equal("4", Text("EnergyCount"));
         Assert.Equal("19:59", Text("EnergyTimer"));
         Assert.Equal(4, SaveLoad.Energy);
@@ -174,8 +179,7 @@ public class ShopTests
     {
         using GameRun first = new GameRun();
         GameRun run = InMenu(first, () => SaveLoad.SaveEnergy(0, DateTime.Now));
-        PersistantData.LevelDataToPlay = Player.GameData.Levels.GetLevelData(1);
-        GameRun.Find<UI_StageInfo>().Play();
+        PlayFromMap(run);
         run.Do("frames 40");
         Assert.Equal(0, Energy._currentEnergy);
         Assert.NotEqual(UI_MenuStates.Play, Globals.GameGlobals.ui_managerMenu.state);
