@@ -17,7 +17,7 @@ public class ShopTests
     {
         first.Do("frames 60");
         if (beforeRestart != null) beforeRestart();
-        GameRun run = first.Restart();
+        GameRun run = first.RestartReturning();
         run.Do("frames 60");
         return run;
     }

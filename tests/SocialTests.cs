@@ -15,7 +15,7 @@ public class SocialTests
     static GameRun InMenu(GameRun first, Action beforeMenu = null)
     {
         first.Do("frames 60");
-        GameRun run = first.Restart();
+        GameRun run = first.RestartReturning();
         if (beforeMenu != null) beforeMenu();
         run.Do("frames 60");
         return run;
@@ -53,7 +53,7 @@ public class SocialTests
     {
         using GameRun first = new GameRun();
         first.Do("frames 60");
-        GameRun run = first.Restart();
+        GameRun run = first.RestartReturning();
         run.Do("frames 60");
         Globals.GameGlobals.ui_managerMenu.TogglePushNotifications(on);
         Assert.Equal(on ? 2 : 0, StandInNotifications.Scheduled.Count);
