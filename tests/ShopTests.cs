@@ -226,6 +226,47 @@ public class ShopTests
         Assert.Equal(100, Purse.Softcurreny_Amount);
     }
 
+    [Theory]
+    [InlineData("refill")]
+    [InlineData("cancel")]
+    [InlineData("shop")]
+    public void ACrashWithNoEnergyLeftRetriesOnlyAfterARefill(string choice)
+    {
+        using GameRun first = new GameRun();
+        GameRun run = InMenu(first, () => SaveLoad.SaveEnergy(0, DateTime.Now));
+        Purse.AddSoftCurrency(choice == "refill" ? 50 : 49);
+        PersistantData.LevelDataToPlay = Player.GameData.Levels.GetLevelData(1);
+        Globals.GameGlobals.ui_managerMenu.StartLevel();
+        run.Do("frames 290", "key LeftArrow down", "frames 100", "key LeftArrow up", "frames 150");
+        Assert.Equal(GameManager.GameStates.Crashed, GameManager.gameManager.getGameState);
+        Assert.Equal(0.01f, Time.timeScale);
+        Assert.Equal("Refill!", Text("ConfirmText"));
+
+        run.Do(choice == "cancel" ? "click CancelBtn" : "click ConfirmBtn", "frames 40");
+        if (choice == "refill")
+        {
+            Assert.Equal(4, Energy._currentEnergy);
+            Assert.Equal(0, Purse.Softcurreny_Amount);
+            Assert.Equal(1f, Time.timeScale);
+            Assert.Equal(GameManager.GameStates.PreGame, GameManager.gameManager.getGameState);
+            Assert.DoesNotContain("ConfirmPanel", run.Show());
+            return;
+        }
+        if (choice == "cancel")
+        {
+            Assert.Equal(GameManager.GameStates.Pause, GameManager.gameManager.getGameState);
+            Energy.RechargeAll();
+            Assert.Equal(GameManager.GameStates.Pause, GameManager.gameManager.getGameState);
+            Assert.Equal(5, Energy._currentEnergy);
+            return;
+        }
+        Assert.Equal("Not enough flowers! Get more in the shop?", Text("ConfirmMessage"));
+        run.Do("click CancelBtn", "frames 40");
+        Assert.Equal(1f, Time.timeScale);
+        Assert.True(Globals.GameGlobals._MainMenuObject.activeSelf);
+        Assert.Equal(0, Energy._currentEnergy);
+    }
+
     [Fact]
     public void TheDialogShowsItsMessageAndClosesByItselfOrWhenAsked()
     {
