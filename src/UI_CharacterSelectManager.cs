@@ -102,6 +102,8 @@ public class UI_CharacterSelectManager : MonoBehaviour
             }
 
             activeCharacter = PersistantData.selectedPipID;
+            // The chosen skin goes with the chosen character, as SelectCharacter hands it over.
+            LevelCharacter_buttons[activeCharacter].skinID = PersistantData.selectedPipSkinID;
             // Below tutorial step 5 the active id is set but the button is not shown as selected.
             if (SaveLoad.GetTutorialSteps() > 4)
             {
@@ -205,8 +207,9 @@ public class UI_CharacterSelectManager : MonoBehaviour
             _newCharacter = _lockedList[Random.Range(0, _lockedList.Count)];
         }
 
-        // The unlock is saved only after payment succeeds; if payment fails the coroutine ends
-        // without clearing _unlockFlow, so later unlocks are blocked.
+        // The unlock is saved only after payment succeeds; if payment fails the coroutine clears
+        // _unlockFlow a frame later, once StartCoroutine has handed it back, so a later unlock can
+        // start.
         if (Globals.GameGlobals.ui_perm.ui_currency.PaySoftCurrency(Globals.GameGlobals.gameplayData.CharacterCost))
         {
             string path = SaveLoad.GetPath() + "?tag=CharacterUnlocked_" + _newCharacter;
@@ -214,6 +217,8 @@ public class UI_CharacterSelectManager : MonoBehaviour
         }
         else
         {
+            yield return null;
+            _unlockFlow = null;
             yield break;
         }
 
