@@ -91,6 +91,34 @@ public class ShopTests
         Assert.Contains(StandInAnalytics.Events, e => e.name == "iap_transaction" && (string)e.data["transaction_context"] == "currency : not valid");
     }
 
+    [Theory]
+    [InlineData(100)]
+    [InlineData(99)]
+    public void ACharacterIsBoughtForFlowersOrThePlayerIsSentForMore(int flowers)
+    {
+        using GameRun first = new GameRun();
+        GameRun run = InMenu(first);
+        Purse.AddSoftCurrency(flowers);
+        run.Do("click Btn_Bank", "frames 60");
+        Assert.Contains("Collected \"Collected 2 / 3\"", run.Show());
+        run.Do("click BuyCharacter");
+        UI_CharacterSelectManager select = Globals.GameGlobals.ui_managerMenu.ui_characterSelectManager;
+        if (flowers >= 100)
+        {
+            Assert.Equal(0, Purse.Softcurreny_Amount);
+            run.Do("frames 200");
+            Assert.Equal(3, select._unlockedCharacters.Count);
+            Assert.Contains("Nova [button]", run.Show());
+            Assert.True(ES2.Exists(SaveLoad.GetPath() + "?tag=CharacterUnlocked_2"));
+            return;
+        }
+        run.Do("frames 40");
+        Assert.Equal(flowers, Purse.Softcurreny_Amount);
+        Assert.Equal("Not enough!", Text("ConfirmMessage"));
+        Assert.Equal("Get More!", Text("ConfirmText"));
+        Assert.Equal(2, select._unlockedCharacters.Count);
+    }
+
     [Fact]
     public void CurrenciesAreAddedSpentAndSaved()
     {
