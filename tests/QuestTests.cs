@@ -21,7 +21,7 @@ public class QuestTests
     {
         GameRun first = new GameRun();
         first.Do("frames 60");
-        GameRun run = first.Restart();
+        GameRun run = first.RestartReturning();
         run.Do("frames 60");
         return run;
     }
@@ -75,7 +75,7 @@ public class QuestTests
         using GameRun first = new GameRun();
         first.Do("frames 60");
         SaveLoad.SaveLastPlayedData(new LastPlayedLevel { SceneName = "LVL_Introduction", QType = QuestType.Tutorial, StarsReached = 3 });
-        GameRun run = first.Restart();
+        GameRun run = first.RestartReturning();
         run.Do("frames 60");
         PersistantData.selectedPipID = 0;
         run.Do("click ui_Play", "frames 60", "click ui_Play", "frames 200", "click LVL_Forest_Pickup", "frames 60", "click StagePlay");
@@ -279,8 +279,7 @@ public class QuestTests
         Play(run, 1, QuestType.Photo);
         Assert.Equal(2, Quest.Target);
         run.Do("key RightArrow down", "frames 4", "key RightArrow up");
-        FlyTo(run, LevelScene.QuestGiverPosition);
-        run.Do("frames 60");
+        FlyTo(run, LevelScene.QuestGiverPosition, () => run.Show().Contains("Take a photo for me!"));
         Assert.Contains("Take a photo for me!", run.Show());
 
         Pip_QuestItem spot = Item<Pip_QuestItem>("PhotoSpot2");
