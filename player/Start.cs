@@ -20,7 +20,7 @@ namespace Player
             PlayerLoop.RegisterScene("Loader", Scenes.LoaderScene.Build);
             PlayerLoop.RegisterScene("IntroCinematic", () => Scenes.PlainScene.Build("IntroCinematic"));
             PlayerLoop.RegisterScene("CharacterSelect", Scenes.MenuScene.Build);
-            PlayerLoop.RegisterScene("Runner_levels", () => { Build.Camera(); Scenes.LevelMapScene.Build(); Scenes.RunnerLevelsScene.Build(); });
+            PlayerLoop.RegisterScene("Runner_levels", () => { Build.Camera(); Scenes.RunnerScene.EndlessButton(Scenes.LevelMapScene.Build()); Scenes.RunnerLevelsScene.Build(); });
             LevelScenes();
             IntroScenes();
             RunnerScenes();

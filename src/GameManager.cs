@@ -80,6 +80,20 @@ public class GameManager : MonoBehaviour
     }
 
     /// <summary>
+    /// The runner's scene is loaded on its own, with no menu to call Init: its character is made
+    /// here and waits for the first touch, which flies it at once.
+    /// </summary>
+    void Start()
+    {
+        if (RunnerStart)
+        {
+            characterConstructor.CreateCharacter();
+            gameUI.Init();
+            SetGameState(GameStates.Ready);
+        }
+    }
+
+    /// <summary>
     /// Called when the level scene is allowed in; the scene itself arrives a frame or more later.
     /// </summary>
     public void Init()
@@ -359,6 +373,12 @@ public class GameManager : MonoBehaviour
         Time.timeScale = 1;
         StopAllCoroutines();
         PersistantData.ui_targetScreen = UI_MenuStates.MainMenu;
+        // Without the menu scene (the runner) the menu is loaded through the Loader.
+        if (Globals.GameGlobals == null)
+        {
+            SceneLoader.Instance.Load_NewScene("CharacterSelect");
+            return;
+        }
         Globals.GameGlobals.SetGameState(MainGameState.mainMenu);
     }
 

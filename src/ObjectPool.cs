@@ -50,6 +50,7 @@ public class ObjectPool : MonoBehaviour
         // changes Levels[0] directly.
         ActiveList = Levels[0].AvailableLevelObjects;
         ActiveListOrigins = Levels[0].LevelObjects;
+        CountChance(ActiveListOrigins);
 
         // Fills the screen with the first stage's pieces; each placement chains off the previous
         // one.
@@ -65,6 +66,7 @@ public class ObjectPool : MonoBehaviour
     // count the total chances so we can increase or decrease the rate of spawning whatever we want, based on a chance 'pool'
     void CountChance(List<PoolObject> _ListToSelectFrom)
     {
+        TotalChancePool = 0;
         for (int i = 0; i < _ListToSelectFrom.Count; i++)
             TotalChancePool += _ListToSelectFrom[i].DropRate;
 
@@ -98,6 +100,7 @@ public class ObjectPool : MonoBehaviour
 
         ActiveListOrigins = Levels[currentLevel].LevelObjects;              // activate next list
         ActiveList = Levels[currentLevel].AvailableLevelObjects;
+        CountChance(ActiveListOrigins);
     }
 
     // generate from the object list.
@@ -119,8 +122,7 @@ public class ObjectPool : MonoBehaviour
     // prepare object to be placed in the world
     private PoolObject CreateObjectInstance(List<PoolObject> _ListToSelectFrom)
     {
-        // TotalChancePool is only raised by CountChance, so if that has not run the draw is 0 or 1
-        // and picks from the first entries.
+        // TotalChancePool holds the active stage's drop rates, counted when the stage became active.
         int range = Random.Range(0, TotalChancePool + 1); // +1 cause ceiling is exclusive
 
         GameObject obj = ChooseObject(range, _ListToSelectFrom);
@@ -224,7 +226,7 @@ public class ObjectPool : MonoBehaviour
 
     }
 
-    // called with the 'recycle' event; (OnDisable)
+    // called with the 'recycle' event, when a piece has left the camera's view
     public void RecycleObject(PoolObject obj_ToRecycle)
     {
         SetObjectAvailable(obj_ToRecycle);  // add the attached object to the list

@@ -30,6 +30,18 @@ public class PoolObject : MonoBehaviour
 
 
     /// <summary>
+    /// The 'recycle' event: once its disabler has left the camera's view on the left, the piece goes
+    /// back to its pool, which lays the next piece at the end.
+    /// </summary>
+    private void Update()
+    {
+        if (disabler != null && Camera.main.WorldToViewportPoint(disabler.transform.position).x < 0f)
+        {
+            OwnerPool.RecycleObject(this);
+        }
+    }
+
+    /// <summary>
     /// Recomputed on each reuse so placement sees the current positions.
     /// </summary>
     private void OnEnable()

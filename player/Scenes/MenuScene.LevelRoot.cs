@@ -14,8 +14,13 @@ namespace Player.Scenes
 
         static partial void LevelRoot(Globals globals)
         {
-            GameManager game = globals._gameManager;
-            Transform root = globals._LevelsObject.transform;
+            LevelParts(globals._gameManager, globals._LevelsObject.transform);
+        }
+
+        /// <summary>The parts of a root that plays: the game manager's character, quests, effects,
+        /// storm, HUD and end screens, under the root and beside its GameUI.</summary>
+        public static void LevelParts(GameManager game, Transform root)
+        {
             Transform canvas = game.gameUI.transform.parent;
 
             CharacterConstructor constructor = Player.Build.Add<CharacterConstructor>("CharacterConstructor", root);
