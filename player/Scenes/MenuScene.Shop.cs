@@ -58,14 +58,7 @@ namespace Player.Scenes
             confirm.CancelText = Player.Build.Text("CancelText", confirm.CancelBtn.transform);
             Wire.Fill(confirm);
 
-            ModalConfirmPanel modal = Player.Build.Add<ModalConfirmPanel>("ModalConfirm", perm);
-            modal.PanelBG = Player.Build.Object("ModalPanel", modal.transform);
-            modal.questionObj = Player.Build.Text("ModalQuestion", modal.PanelBG.transform);
-            modal.confirmButton = Player.Build.Button("ModalYes", modal.PanelBG.transform);
-            modal.confirmButtonTitle = Player.Build.Text("ModalYesText", modal.confirmButton.transform);
-            modal.declineButton = Player.Build.Button("ModalNo", modal.PanelBG.transform);
-            modal.declineButtonTitle = Player.Build.Text("ModalNoText", modal.declineButton.transform);
-            Wire.Fill(modal);
+            ModalPanel(perm);
 
             UI_Energy energy = Player.Build.Add<UI_Energy>("Energy", perm);
             globals.ui_perm.ui_Energy = energy;
@@ -89,6 +82,19 @@ namespace Player.Scenes
 
             Object.FindObjectOfType<SocialManager>().gameObject.AddComponent<LeaderboardManager>();
             Player.Build.Add<Notification_Control>("Notifications");
+        }
+
+        /// <summary>The scene-wide confirm panel that ModalConfirmPanel.Instance finds.</summary>
+        public static ModalConfirmPanel ModalPanel(Transform parent)
+        {
+            ModalConfirmPanel modal = Player.Build.Add<ModalConfirmPanel>("ModalConfirm", parent);
+            modal.PanelBG = Player.Build.Object("ModalPanel", modal.transform);
+            modal.questionObj = Player.Build.Text("ModalQuestion", modal.PanelBG.transform);
+            modal.confirmButton = Player.Build.Button("ModalYes", modal.PanelBG.transform);
+            modal.confirmButtonTitle = Player.Build.Text("ModalYesText", modal.confirmButton.transform);
+            modal.declineButton = Player.Build.Button("ModalNo", modal.PanelBG.transform);
+            modal.declineButtonTitle = Player.Build.Text("ModalNoText", modal.declineButton.transform);
+            return Wire.Fill(modal);
         }
     }
 }

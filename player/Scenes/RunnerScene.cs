@@ -91,20 +91,7 @@ namespace Player.Scenes
         public static void EndlessButton(LevelMapController map)
         {
             Player.Build.Button("MapEndless", map.LevelMapContainer.transform, map.StartEndlessRunner);
-            ModalConfirm(map.transform.parent);
-        }
-
-        /// <summary>The scene-wide confirm panel that ModalConfirmPanel.Instance finds.</summary>
-        public static ModalConfirmPanel ModalConfirm(Transform parent)
-        {
-            ModalConfirmPanel modal = Player.Build.Add<ModalConfirmPanel>("ModalConfirm", parent);
-            modal.PanelBG = Player.Build.Object("ModalPanel", modal.transform);
-            modal.questionObj = Player.Build.Text("ModalQuestion", modal.PanelBG.transform);
-            modal.confirmButton = Player.Build.Button("ModalYes", modal.PanelBG.transform);
-            modal.confirmButtonTitle = Player.Build.Text("ModalYesText", modal.confirmButton.transform);
-            modal.declineButton = Player.Build.Button("ModalNo", modal.PanelBG.transform);
-            modal.declineButtonTitle = Player.Build.Text("ModalNoText", modal.declineButton.transform);
-            return Wire.Fill(modal);
+            MenuScene.ModalPanel(map.transform.parent);
         }
     }
 }
