@@ -89,9 +89,9 @@ namespace UnityEngine
         public T GetComponentInChildren<T>(bool includeInactive) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
         public Component GetComponentInChildren(Type type) { return GetComponentsInChildren(type, false).FirstOrDefault(); }
         public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive) { return Subtree(includeInactive).SelectMany(g => g.Live().OfType<T>()).ToArray(); }
+        public T[] GetComponentsInChildren<T>(bool includeInactive) { return Searched(includeInactive).SelectMany(g => g.Live().OfType<T>()).ToArray(); }
         public Component[] GetComponentsInChildren(Type type) { return GetComponentsInChildren(type, false); }
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive) { return Subtree(includeInactive).SelectMany(g => g.Live().Where(type.IsInstanceOfType)).ToArray(); }
+        public Component[] GetComponentsInChildren(Type type, bool includeInactive) { return Searched(includeInactive).SelectMany(g => g.Live().Where(type.IsInstanceOfType)).ToArray(); }
         public T GetComponentInParent<T>() { return GetComponentsInParent<T>(false).FirstOrDefault(); }
         public T[] GetComponentsInParent<T>() { return GetComponentsInParent<T>(false); }
         public T[] GetComponentsInParent<T>(bool includeInactive)
@@ -100,6 +100,13 @@ namespace UnityEngine
             for (Transform t = transformField; t != null; t = t.parentField)
                 if (includeInactive || t.go.activeInHierarchy) found.AddRange(t.go.Live().OfType<T>());
             return found.ToArray();
+        }
+
+        // A prefab asset is searched by its objects' own active flags, as Unity does.
+        IEnumerable<GameObject> Searched(bool includeInactive)
+        {
+            if (!InPrefab) return Subtree(includeInactive);
+            return Subtree(true).Where(g => includeInactive || g.transform.GetComponentsInParent<Transform>(true).All(t => t.go.activeSelfField));
         }
 
         internal IEnumerable<GameObject> Subtree(bool includeInactive)
