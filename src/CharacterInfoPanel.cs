@@ -113,7 +113,7 @@ public class CharacterInfoPanel : MonoBehaviour {
     
     public void OpenCharacterInfoSheet()
     {
-
+        FindObjectOfType<UnlockPanel>().InfoPanel(_selectedCharacter);
     }
 
     #endregion

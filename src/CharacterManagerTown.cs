@@ -58,6 +58,7 @@ public class CharacterManagerTown : MonoBehaviour {
         characterHighlighter.transform.position = activeCharacter.transform.position;
         // Stores only the character id; the skin id is left unchanged.
         PersistantData.selectedPipID = activeCharacter.id;
+        UImanager.OpenCharacterInfo(activeCharacter);
     }
 
     public void SelectRandomUnlockedCharacter()

@@ -65,9 +65,8 @@ public class UIAnimation : MonoBehaviour
         // Stops a running tween without completing it, so a close in progress cannot disable the
         // panel afterwards.
         panel.transform.DOKill(false);
-        // A panel already open at rest is left alone; only the y position is checked, even for
-        // horizontal openings.
-        if (panel.transform.localPosition.y == 0 && panel.activeSelf == true)
+        // A panel already open at rest is left alone.
+        if (panel.transform.localPosition == Vector3.zero && panel.activeSelf == true)
         {
             return;
         }

@@ -22,6 +22,7 @@ public class UIManager : MonoBehaviour
     private void Awake ()
     {
 		_confirmPanel = ModalConfirmPanel.Instance ();
+		_characterInfoPanel = CharacterInfoPanel.GetComponent<CharacterInfoPanel> ();
 	}
 
     [HideInInspector]
@@ -32,8 +33,6 @@ public class UIManager : MonoBehaviour
     void Start ()
     {
         _confirmPanel.ClosePanel ();
-		// _characterInfoPanel is never assigned in this class, so something else must set it
-		// before Start runs.
 		_characterInfoPanel.CloseMenu ();
         _panAndZoom = ProCamera2D.Instance.gameObject.GetComponent<ProCamera2DPanAndZoom>();
     }

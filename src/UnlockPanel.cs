@@ -30,6 +30,7 @@ public class UnlockPanel : MonoBehaviour
     void Start()
     {
         ClosePanel();
+        ActivateButton.onClick.AddListener(() => UnlockCharacter_Step1(localCharacterTown));
         // Ten slots are prebuilt; characters carrying more than ten would index past the array.
         backpackIcons = new GameObject[10];
         for (int i = 0; i < backpackIcons.Length; i++)

@@ -1,0 +1,105 @@
+using System.Linq;
+using Com.LuisPedroFonseca.ProCamera2D;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Job 14: the town in the menu scene, its characters, unlock sheet, debug panel and clock.</summary>
+public class TownTests
+{
+    /// <summary>A returning player's start, up to the frame the town is there.</summary>
+    internal static GameRun InTown(GameRun first)
+    {
+        first.Do("frames 60");
+        GameRun run = first.Restart();
+        for (int i = 0; i < 300 && GameRun.Find<CharacterManagerTown>() == null; i++) run.Do("frames 1");
+        return run;
+    }
+
+    [Fact]
+    public void TownSelectsAnUnlockedCharacterAndUnlocksALockedOneForSoftCurrency()
+    {
+        using GameRun first = new GameRun();
+        GameRun run = InTown(first);
+        run.Do("frames 150");
+        CharacterManagerTown town = GameRun.Find<CharacterManagerTown>();
+        Assert.Equal(new[] { "Pip", "Bolt", "Nova" }, town.characterList.Select(c => c.characterInfo.CharacterName));
+        Assert.True(town.activeCharacter.isUnlocked);
+        Assert.Contains("PipName \"" + town.activeCharacter.characterInfo.CharacterName + "\"", run.Show());
+        Assert.Equal(Vector3.zero, GameRun.Find<CharacterInfoPanel>().transform.localPosition);
+        Assert.DoesNotContain("Btn_ActiveCharacter", run.Show());
+
+        run.Do("click PriceTag", "frames 60", "click Btn_ActiveCharacter", "frames 60");
+        string sheet = run.Show();
+        Assert.Contains("PipName \"Nova\"", sheet);
+        Assert.Contains("CharacterCosts \"150\"", sheet);
+        Assert.Contains("PlayerAmount \"0\"", sheet);
+        Assert.Contains("ActivateButton [button, disabled]", sheet);
+
+        run.Do("click DebugButton", "frames 40", "click Cheat_SoftCurrency", "click DebugClose",
+            "click Btn_ActiveCharacter", "frames 60", "click ActivateButton", "frames 60");
+        Assert.Contains("ModalQuestion \"Want to unlock for?150\"", run.Show());
+        run.Do("click ModalYes", "frames 60");
+        Assert.Contains("SoftCurrency \"850\"", run.Show());
+        Assert.True(town.characterList[2].isUnlocked);
+        Assert.Same(town.characterList[2], town.activeCharacter);
+        Assert.DoesNotContain("PriceTag", run.Show());
+        Assert.DoesNotContain("Btn_ActiveCharacter", run.Show());
+
+        GameRun again = InTown(run);
+        Assert.True(GameRun.Find<CharacterManagerTown>().characterList[2].isUnlocked);
+        Assert.Contains("SoftCurrency \"850\"", again.Show());
+        Assert.DoesNotContain("PriceTag", again.Show());
+        Assert.Empty(PlayerLoop.Errors);
+    }
+
+    [Fact]
+    public void BackInTheConfirmKeepsTheCharacterLockedAndTheCurrency()
+    {
+        using GameRun first = new GameRun();
+        GameRun run = InTown(first);
+        run.Do("frames 150", "click DebugButton", "click Cheat_SoftCurrency", "click DebugClose",
+            "click PriceTag", "click Btn_ActiveCharacter", "frames 60", "click ActivateButton", "frames 60");
+        Assert.Contains("ModalNoText \"Back\"", run.Show());
+        run.Do("click ModalNo", "frames 60");
+        Assert.Contains("SoftCurrency \"1000\"", run.Show());
+        Assert.False(GameRun.Find<CharacterManagerTown>().characterList[2].isUnlocked);
+        Assert.Contains("PriceTag [button]", run.Show());
+    }
+
+    [Theory]
+    [InlineData("Cheat_SoftCurrency", "SoftCurrency \"1000\"")]
+    [InlineData("Cheat_HardCurrency", "HardCurrency \"100\"")]
+    [InlineData("Cheat_UnlockAllLevels", null)]
+    public void DebugPanelHoldsTheCameraWhileOpenAndItsCheatsWork(string cheat, string shown)
+    {
+        using GameRun first = new GameRun();
+        GameRun run = InTown(first);
+        ProCamera2DPanAndZoom pan = GameRun.Find<ProCamera2DPanAndZoom>();
+        Assert.Contains("no active button", run.Do("click " + cheat));
+        run.Do("frames 150", "click DebugButton", "frames 60");
+        Assert.False(pan.AllowPan || pan.AllowZoom);
+        Assert.Equal(Vector3.zero, GameObject.Find("DebugPanel").transform.localPosition);
+        run.Do("click " + cheat, "click DebugClose", "frames 60");
+        Assert.True(pan.AllowPan && pan.AllowZoom);
+        if (shown != null) Assert.Contains(shown, run.Show());
+        else Assert.True(PersistantData.AllLevelUnlocked);
+    }
+
+    [Fact]
+    public void DayNightCycleGoesThroughItsPhasesAndTheClockShowsTheHour()
+    {
+        using GameRun first = new GameRun();
+        GameRun run = InTown(first);
+        Assert.Contains("timeDisplay \"Night : 0:00\"", run.Show());
+        string[] expected = { "Morning : 7:00", "Day : 13:00", "Evening : 19:00", "Night : 1:00", "Morning : 5:00" };
+        int[] frames = { 900, 1800, 1800, 1800, 1200 };
+        for (int i = 0; i < expected.Length; i++)
+        {
+            run.Do("frames " + frames[i]);
+            Assert.Contains("timeDisplay \"" + expected[i] + "\"", run.Show());
+            Assert.Equal(expected[i].Split(' ')[0], DayNightCycle.phase.ToString());
+            // The light gives energy in the morning and by day only.
+            Assert.Equal(i < 2 || i == 4, DayNightCycle.EnergyIntensity > 0f);
+        }
+    }
+}
