@@ -24,6 +24,11 @@ public class Brain : MonoBehaviour {
 		icon = GetComponentInChildren<IconManager>();
 	}
 
+	void Update()
+	{
+		updateBehaviour();
+	}
+
 	public void SetExclusiveRoutine(Routine newRoutine)
 	{
 		// FinishRoutine starts the next routine each time, so each queued routine is briefly

@@ -14,7 +14,7 @@ public class Hide : Routine {
 
 		// Shows the graphic when hiding is false and hides it when true, so the first Act usually
 		// finds it already in its final state.
-		routineOwner.graphic.SetActive (isHiding);
+		routineOwner.graphic.SetActive (!isHiding);
 	}
 
 	public override void Act(){
@@ -32,10 +32,7 @@ public class Hide : Routine {
 		start ();
 	}
 
-	/// <summary>
-	/// Always re-shows the graphic, even when this routine was asked to hide it.
-	/// </summary>
 	public override void End(){
-		routineOwner.graphic.SetActive (true);
+		routineOwner.graphic.SetActive (!isHiding);
 	}
 }

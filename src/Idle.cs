@@ -27,7 +27,7 @@ public class Idle : Routine
 
 	public override void Act ()
 	{
-		// currentIdleDuration is never advanced here, so any positive duration never succeeds.
+		currentIdleDuration += Time.deltaTime;
 		if (this.currentIdleDuration >= this.idleDuration) {
 			Succeed ();
 		}

@@ -1,6 +1,8 @@
 using UnityEngine;
 
 public class LeaveOccupants : Routine {
+
+	private GameObject building;
 	
 	/// <summary>
 	/// Sets the shared target at construction; GoAndSit passes the target read when the sequence is
@@ -9,12 +11,14 @@ public class LeaveOccupants : Routine {
 	public LeaveOccupants(Character _character, GameObject _target){
 		routineOwner = _character;
 		routineOwner.pipData.pipTownData.targetObject = _target;
+		building = _target;
 	}
 	
 	public override void start(){
 		base.start ();
 		
 		routineName += " :: Leaving the Building ";
+		routineOwner.pipData.pipTownData.targetObject = building;
 
 	}
 	
@@ -27,8 +31,8 @@ public class LeaveOccupants : Routine {
 				Failure();
 			}else{
 				
-				// Removes the owner every Act; this routine never calls Succeed.
 				o.DeleteOccupant(routineOwner);
+				Succeed();
 			}
 		}
 		

@@ -49,6 +49,7 @@ public class MoveTo : Routine {
 	}
 
 	private void StartMove(Vector3 position){
+		routineOwner.GetComponent<CharacterMovement>().StartMoveTo(position);
 	}
 
 	public override void Reset(){
@@ -58,10 +59,7 @@ public class MoveTo : Routine {
 	public override void End(){
 	}
 
-	/// <summary>
-	/// Always true, so a running MoveTo succeeds on its first Act.
-	/// </summary>
 	private bool IsAtDestination(){
-		return true;
+		return routineOwner.GetComponent<CharacterMovement>().MoveDone;
 	}
 }

@@ -46,7 +46,7 @@ public class Sit : Routine {
 	public override void Act(){
 	
 		if (IsRunning ()) {
-			// Nothing shown increases counter, so success relies on it reaching timeTosit.
+			counter += Time.deltaTime;
 			if(counter >= timeTosit){
 			Succeed();
 			}
