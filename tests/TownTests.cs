@@ -10,7 +10,7 @@ public class TownTests
     internal static GameRun InTown(GameRun first)
     {
         first.Do("frames 60");
-        GameRun run = first.Restart();
+        GameRun run = first.RestartReturning();
         for (int i = 0; i < 300 && GameRun.Find<CharacterManagerTown>() == null; i++) run.Do("frames 1");
         return run;
     }
