@@ -36,6 +36,7 @@ namespace Player.Scenes
             ui.unlockPanel.backpackSlot = info.backpackSlot;
             Player.Build.Button("UnlockClose", ui.unlockPanel.transform, ui.unlockPanel.ClosePanel);
             Wire.Fill(ui.unlockPanel);
+            ui.unlockPanel.ActivateButton.interactable = false;
 
             Player.Build.Button("DebugButton", ui.transform, ui.OpenDebugPanel);
             ui.DebugPanel = Player.Build.Object("DebugPanel", ui.transform);
