@@ -20,7 +20,7 @@ namespace Player.Scenes
         {
             Transform town = Player.Build.Object("Town", globals._MainMenuObject.transform).transform;
             Transform canvas = Player.Build.Add<Canvas>("TownCanvas", globals._MainMenuObject.transform).transform;
-            ModalConfirmPanel modal = Object.FindObjectOfType<ModalConfirmPanel>() ?? ModalConfirm(globals.ui_perm.transform);
+            ModalConfirmPanel modal = Object.FindObjectOfType<ModalConfirmPanel>();
 
             UIManager ui = Player.Build.Add<UIManager>("UIManager", canvas);
             ui.ConfirmPanel = modal.gameObject;
@@ -69,19 +69,6 @@ namespace Player.Scenes
             Wire.Fill(sun);
 
             TownLife(town, ui.unlockPanel);
-        }
-
-        /// <summary>The scene-wide confirm panel that ModalConfirmPanel.Instance finds.</summary>
-        static ModalConfirmPanel ModalConfirm(Transform perm)
-        {
-            ModalConfirmPanel modal = Player.Build.Add<ModalConfirmPanel>("ModalConfirm", perm);
-            modal.PanelBG = Player.Build.Object("ModalPanel", modal.transform);
-            modal.questionObj = Player.Build.Text("ModalQuestion", modal.PanelBG.transform);
-            modal.confirmButton = Player.Build.Button("ModalYes", modal.PanelBG.transform);
-            modal.confirmButtonTitle = Player.Build.Text("ModalYesText", modal.confirmButton.transform);
-            modal.declineButton = Player.Build.Button("ModalNo", modal.PanelBG.transform);
-            modal.declineButtonTitle = Player.Build.Text("ModalNoText", modal.declineButton.transform);
-            return Wire.Fill(modal);
         }
 
         static void TownLife(Transform town, UnlockPanel unlockPanel)
