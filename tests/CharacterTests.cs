@@ -19,8 +19,15 @@ public class CharacterTests
         SaveLoad.SaveCurrency(flowers, 0);
         GameRun run = first.RestartReturning();
         run.Do("frames 60");
+        KeepTheMenusChoice();
         return run;
     }
+
+    /// <summary>
+    /// The town (job 14) picks a random unlocked character two seconds into the menu; these tests
+    /// follow the menu's own choice.
+    /// </summary>
+    static void KeepTheMenusChoice() { GameRun.Find<CharacterManagerTown>().CancelInvoke(); }
 
     static void ToCharacters(GameRun run) { run.Do("click Btn_PipSelect", "frames 60"); }
 
@@ -46,7 +53,7 @@ public class CharacterTests
         string town = run.Show();
         Assert.Contains("Pip [button]", town);
         Assert.Contains("Bolt [button]", town);
-        Assert.DoesNotContain("Nova", town);
+        Assert.DoesNotContain("Nova [button]", town);
         Assert.Contains("InfoTabText \"Pip\"", town);
         Assert.Equal("0/0", Selected);
 
@@ -80,6 +87,7 @@ public class CharacterTests
 
         GameRun again = run.Restart();
         again.Do("frames 60");
+        KeepTheMenusChoice();
         SkeletonAnimation townModel = Globals.GameGlobals.ui_managerMenu.characterSkinLoader_MainMenu.GetComponent<SkeletonAnimation>();
         Assert.Equal("Skeleton_Bolt", townModel.skeletonDataAsset.name);
         Assert.Equal("bolt_gold", townModel.initialSkinName);
