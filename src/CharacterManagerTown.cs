@@ -56,7 +56,8 @@ public class CharacterManagerTown : MonoBehaviour {
         activeCharacter = _character;
         characterHighlighter.SetActive(true);
         characterHighlighter.transform.position = activeCharacter.transform.position;
-        // Stores only the character id; the skin id is left unchanged.
+        // A skin id belongs to its character, so another character starts on its first skin.
+        if (PersistantData.selectedPipID != activeCharacter.id) PersistantData.selectedPipSkinID = 0;
         PersistantData.selectedPipID = activeCharacter.id;
         UImanager.OpenCharacterInfo(activeCharacter);
     }

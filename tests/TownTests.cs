@@ -16,6 +16,21 @@ public class TownTests
     }
 
     [Fact]
+    public void TheTownsPickOfAnotherCharacterStartsItOnItsFirstSkin()
+    {
+        using GameRun first = new GameRun();
+        GameRun run = InTown(first);
+        CharacterManagerTown town = GameRun.Find<CharacterManagerTown>();
+        town.CancelInvoke();
+        PersistantData.selectedPipID = 1;
+        PersistantData.selectedPipSkinID = 1;
+        town.SelectCharacter(town.characterList[1]);
+        Assert.Equal(1, PersistantData.selectedPipSkinID);
+        town.SelectCharacter(town.characterList[0]);
+        Assert.Equal(0, PersistantData.selectedPipSkinID);
+    }
+
+    [Fact]
     public void TownSelectsAnUnlockedCharacterAndUnlocksALockedOneForSoftCurrency()
     {
         using GameRun first = new GameRun();
