@@ -13,7 +13,7 @@ namespace Player.Scenes
         /// <summary>Slots on the pickup counter, one per item a level shows at most.</summary>
         const int PickupSlots = 10;
 
-        static partial void QuestUI(GameUI ui)
+        public static void QuestUI(GameUI ui)
         {
             UI_PickupCounterBar counter = Player.Build.Add<UI_PickupCounterBar>("PickupCounter", ui.transform);
             counter.gameObject.AddComponent<CanvasGroup>();
