@@ -12,24 +12,17 @@ public class BootTests
         Assert.Equal("IntroCinematic", run.Scene);
     }
 
-    [Fact]
-    public void ReturningPlayerGoesToCharacterSelect()
+    /// <summary>A player who has flown the first level goes to the menu; one who left before goes to the intro again.</summary>
+    [Theory]
+    [InlineData(true, "CharacterSelect")]
+    [InlineData(false, "IntroCinematic")]
+    public void ASecondStartGoesOnFromWhereThePlayerGot(bool flewTheFirstLevel, string scene)
     {
         using GameRun first = new GameRun();
         first.Do("frames 60");
-        GameRun second = first.RestartReturning();
+        GameRun second = flewTheFirstLevel ? first.RestartReturning() : first.Restart();
         second.Do("frames 60");
-        Assert.Equal("CharacterSelect", second.Scene);
-    }
-
-    [Fact]
-    public void APlayerWhoLeftBeforeTheFirstLevelEndsGetsTheIntroAgain()
-    {
-        using GameRun first = new GameRun();
-        first.Do("frames 60");
-        GameRun second = first.Restart();
-        second.Do("frames 60");
-        Assert.Equal("IntroCinematic", second.Scene);
+        Assert.Equal(scene, second.Scene);
     }
 
     [Fact]

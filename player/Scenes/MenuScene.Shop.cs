@@ -44,18 +44,8 @@ namespace Player.Scenes
             Player.Build.Button("WatchAd", shop._adsPanel.transform, shop.WatchAd);
             Wire.Fill(shop);
 
-            UI_Confirm confirm = Player.Build.Add<UI_Confirm>("Confirm", perm);
+            UI_Confirm confirm = ConfirmPanel(perm);
             globals.ui_perm.ui_confirm = confirm;
-            confirm.BG = Player.Build.Image("ConfirmBackground", confirm.transform);
-            confirm.MainPanel = Player.Build.Object("ConfirmPanel", confirm.BG.transform);
-            Transform main = confirm.MainPanel.transform;
-            confirm._Icon = Player.Build.Image("ConfirmIcon", main);
-            confirm.TopicText = Player.Build.Text("ConfirmTopic", main);
-            confirm.MessageText = Player.Build.Text("ConfirmMessage", main);
-            confirm.ConfirmBtn = Player.Build.Button("ConfirmBtn", main);
-            confirm.ConfirmText = Player.Build.Text("ConfirmText", confirm.ConfirmBtn.transform);
-            confirm.CancelBtn = Player.Build.Button("CancelBtn", main);
-            confirm.CancelText = Player.Build.Text("CancelText", confirm.CancelBtn.transform);
             Wire.Fill(confirm);
 
             ModalPanel(perm);
@@ -95,6 +85,23 @@ namespace Player.Scenes
             modal.declineButton = Player.Build.Button("ModalNo", modal.PanelBG.transform);
             modal.declineButtonTitle = Player.Build.Text("ModalNoText", modal.declineButton.transform);
             return Wire.Fill(modal);
+        }
+
+        /// <summary>The confirm panel: a background with the question, its icon and two buttons.</summary>
+        public static UI_Confirm ConfirmPanel(Transform parent)
+        {
+            UI_Confirm confirm = Player.Build.Add<UI_Confirm>("Confirm", parent);
+            confirm.BG = Player.Build.Image("ConfirmBackground", confirm.transform);
+            confirm.MainPanel = Player.Build.Object("ConfirmPanel", confirm.BG.transform);
+            Transform main = confirm.MainPanel.transform;
+            confirm._Icon = Player.Build.Image("ConfirmIcon", main);
+            confirm.TopicText = Player.Build.Text("ConfirmTopic", main);
+            confirm.MessageText = Player.Build.Text("ConfirmMessage", main);
+            confirm.ConfirmBtn = Player.Build.Button("ConfirmBtn", main);
+            confirm.ConfirmText = Player.Build.Text("ConfirmText", confirm.ConfirmBtn.transform);
+            confirm.CancelBtn = Player.Build.Button("CancelBtn", main);
+            confirm.CancelText = Player.Build.Text("CancelText", confirm.CancelBtn.transform);
+            return confirm;
         }
     }
 }

@@ -34,18 +34,8 @@ namespace Player.Scenes
             select.UI_CharacterInfo = MenuScene.CharacterInfoPanel("CharacterInfo", canvas);
             Wire.Fill(select);
 
-            UI_Confirm confirm = Player.Build.Add<UI_Confirm>("Confirm", canvas);
+            UI_Confirm confirm = MenuScene.ConfirmPanel(canvas);
             confirm.ui_Animation = animation;
-            confirm.BG = Player.Build.Image("ConfirmBackground", confirm.transform);
-            confirm.MainPanel = Player.Build.Object("ConfirmPanel", confirm.BG.transform);
-            Transform main = confirm.MainPanel.transform;
-            confirm._Icon = Player.Build.Image("ConfirmIcon", main);
-            confirm.TopicText = Player.Build.Text("ConfirmTopic", main);
-            confirm.MessageText = Player.Build.Text("ConfirmMessage", main);
-            confirm.ConfirmBtn = Player.Build.Button("ConfirmBtn", main);
-            confirm.ConfirmText = Player.Build.Text("ConfirmText", confirm.ConfirmBtn.transform);
-            confirm.CancelBtn = Player.Build.Button("CancelBtn", main);
-            confirm.CancelText = Player.Build.Text("CancelText", confirm.CancelBtn.transform);
             confirm.BG.gameObject.SetActive(false);
         }
 
