@@ -91,12 +91,21 @@ namespace Player
             return sb.ToString().TrimEnd();
         }
 
+        /// <summary>The text, or of a text in pages the page it shows.</summary>
+        static string Page(TMP_Text tmp)
+        {
+            TMP_TextInfo info = tmp.textInfo;
+            if (info.pageCount < 2) return tmp.text;
+            TMP_PageInfo page = info.pageInfo[Mathf.Clamp(tmp.pageToDisplay, 1, info.pageCount) - 1];
+            return tmp.GetParsedText().Substring(page.firstCharacterIndex, page.lastCharacterIndex - page.firstCharacterIndex + 1);
+        }
+
         static void Show(StringBuilder sb, Transform t, int depth)
         {
             if (!t.gameObject.activeInHierarchy) return;
             sb.Append(new string(' ', depth * 2)).Append(t.name);
             TMP_Text tmp = t.GetComponent<TMP_Text>();
-            if (tmp != null && !string.IsNullOrEmpty(tmp.text)) sb.Append(" \"").Append(tmp.text.Replace("\n", "\\n")).Append('"');
+            if (tmp != null && !string.IsNullOrEmpty(tmp.text)) sb.Append(" \"").Append(Page(tmp).Replace("\n", "\\n")).Append('"');
             Text text = t.GetComponent<Text>();
             if (text != null && !string.IsNullOrEmpty(text.text)) sb.Append(" \"").Append(text.text.Replace("\n", "\\n")).Append('"');
             Selectable sel = t.GetComponent<Selectable>();

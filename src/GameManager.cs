@@ -91,6 +91,9 @@ public class GameManager : MonoBehaviour
         FirstRun = SaveLoad.GetTutorialSteps() <= 1;
         QuestsFinished = 0;
         gameState = GameStates.PreGame;
+        // A level started straight from the end of another (the tutorial's lightning) does not
+        // keep that level's end screen.
+        ui_stageClear.ClosePanel();
 
         StopAllCoroutines();
         StartCoroutine(InitLevel());

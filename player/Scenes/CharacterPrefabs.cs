@@ -15,6 +15,10 @@ namespace Player.Scenes
             GameObject model = Player.Build.Object("Model_" + name);
             SkeletonAnimation skeleton = Player.Build.Add<SkeletonAnimation>("Skeleton", model.transform);
             skeleton.skeletonDataAsset = GameData.Asset<SkeletonDataAsset>("Skeleton_" + name);
+            // Spine draws the skeleton through a mesh renderer with the atlas's material.
+            Material atlas = new Material(Shader.Find("Spine/Skeleton"));
+            atlas.name = "Atlas_" + name;
+            skeleton.gameObject.AddComponent<MeshRenderer>().sharedMaterial = atlas;
             skeleton.gameObject.AddComponent<SpineGauge>();
             skeleton.gameObject.AddComponent<SkeletonUtility>();
             FlightAnimations animations = skeleton.gameObject.AddComponent<FlightAnimations>();

@@ -47,6 +47,7 @@ namespace Player.Scenes
             Wire.Fill(game.thunderStorm);
 
             InGameUI(game);
+            Cinematics(globals, canvas);
             EndScreens(game, canvas);
         }
 
