@@ -18,7 +18,6 @@ namespace Player
             Resources.Register("AudioObjectPrefab", Scenes.AudioPrefab.Build());
             PlayerLoop.RegisterScene(BootScene, Scenes.BootScene.Build);
             PlayerLoop.RegisterScene("Loader", Scenes.LoaderScene.Build);
-            PlayerLoop.RegisterScene("IntroCinematic", () => Scenes.PlainScene.Build("IntroCinematic"));
             PlayerLoop.RegisterScene("CharacterSelect", Scenes.MenuScene.Build);
             PlayerLoop.RegisterScene("Runner_levels", () => { Build.Camera(); Scenes.LevelMapScene.Build(); Scenes.RunnerLevelsScene.Build(); });
             LevelScenes();

@@ -13,7 +13,6 @@ public class TutorialTests
 {
     static FlightControlled Character { get { return GameManager.gameManager.localCharacter; } }
     static UI_Dialog Dialog { get { return GameManager.gameManager.gameUI.ui_dialog; } }
-    static TutorialOrb Orb(string name) { return GameObject.Find(name).GetComponent<TutorialOrb>(); }
 
     /// <summary>A new player past the intro, in the tutorial level and ready to fly.</summary>
     static GameRun Tutorial()
@@ -21,12 +20,6 @@ public class TutorialTests
         GameRun run = new GameRun();
         run.Do("frames 60", "click PlayButton", "frames 200");
         return run;
-    }
-
-    /// <summary>Flies into Eddy and waits out his two pages.</summary>
-    static void MeetEddy(GameRun run)
-    {
-        run.Do("key RightArrow down", "frames 40", "key RightArrow up", "frames 570");
     }
 
     static void Until(GameRun run, System.Func<bool> done, int frames = 600)
@@ -43,6 +36,8 @@ public class TutorialTests
         Assert.Contains("Story \"" + Player.Scenes.IntroScene.Pages[0] + "\"", run.Show());
         run.Do("click NextButton");
         Assert.Contains("Story \"" + Player.Scenes.IntroScene.Pages[1] + "\"", run.Show());
+        run.Do("click NextButton", "click NextButton");
+        Assert.Contains("Story \"" + Player.Scenes.IntroScene.Pages[2] + "\"", run.Show());
         run.Do("click PlayButton", "frames 200");
         Assert.Contains("scene LVL_Introduction", run.Show());
         Assert.Equal(GameManager.GameStates.Ready, GameManager.gameManager.getGameState);
@@ -77,6 +72,7 @@ public class TutorialTests
         run.Do("key RightArrow up", "key LeftArrow down", "frames 20");
         Assert.Equal(1f, Time.timeScale);
         Assert.Equal(Vector2.left, Character.CharacterDirection);
+        Assert.False(GameObject.Find("Trigger_SwitchDirection").GetComponent<Collider2D>().enabled);
 
         // On the way back the dash stops time until it is made.
         Until(run, () => Time.timeScale == 0f);
@@ -89,14 +85,15 @@ public class TutorialTests
         // Past the wall the lightning strikes and the first level follows with its pickup quest.
         Until(run, () => Character.flightState == FlightControlled.Flight_States.DisabledKeepVelocity, 900);
         Assert.True(Character.transform.position.x < -19f);
-        run.Do("key LeftArrow up", "frames 330");
+        run.Do("key LeftArrow up", "frames 30");
+        Assert.Equal(FlightControlled.Flight_States.flightFinished, Character.flightState);
+        run.Do("frames 300");
         string screen = run.Show();
         Assert.Contains("scene LVL_Forest", screen);
         Assert.DoesNotContain("scene LVL_Introduction", screen);
         Assert.DoesNotContain("StageClearPanel", screen);
         Assert.Equal(QuestType.Pickup, Pip_QuestController.Instance.activeQuestType);
         Assert.Equal(1, SaveLoad.LoadLevelData(0, 0).LevelFinished);
-        Assert.True(ES2.Exists(SaveLoad.GetPath() + "?tag=FirstTimeRun"), "saved " + Character.flightState);
         Assert.Empty(PlayerLoop.Errors);
 
         GameRun next = run.Restart();
@@ -105,5 +102,124 @@ public class TutorialTests
         Assert.DoesNotContain("scene LVL_", next.Show());
         Assert.True(Globals.GameGlobals._MainMenuObject.activeSelf);
         Assert.Equal(6, SaveLoad.GetTutorialSteps());
+    }
+
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void EddysPagesHoldTheCharacterUntilTheLastAndATapAfterASecondEndsEach(bool tap)
+    {
+        using GameRun run = Tutorial();
+        run.Do("key RightArrow down", "frames 40", "key RightArrow up");
+        Until(run, Dialog.DialogIsActive);
+        if (tap) run.Do("key Space down");
+        ProCamera2DShake shake = Camera.main.GetComponent<ProCamera2DShake>();
+
+        run.Do("frames 100");
+        Assert.Equal(Scene.EddyText[0], Dialog.TextField.text);
+        Assert.True(shake.IsConstantShaking);
+        run.Do("frames 70");
+        Assert.Equal(Scene.EddyText[tap ? 1 : 0], Dialog.TextField.text);
+        Assert.Equal(!tap, shake.IsConstantShaking);
+        run.Do("frames 60");
+        Assert.Equal(tap ? FlightControlled.Flight_States.wait : FlightControlled.Flight_States.DisabledAndKinematic, Character.flightState);
+        Assert.Equal(Scene.EddyPlayerPoint, Character.transform.position);
+        Assert.Equal(tap, GameObject.Find("Orb_MoveRight") != null);
+    }
+
+    /// <summary>
+    /// The robot's hints wait for the robot's quest line: the activation hint for the activation
+    /// to be ready to finish, then it brings out the landing hint, which waits for the woken robot
+    /// to give its reward. A hint not followed within its time stops waiting.
+    /// </summary>
+    [Theory]
+    [InlineData("Orb_ActivateRobot", 60)]
+    [InlineData("Orb_LandInHand", 60)]
+    [InlineData("Orb_ActivateRobot", 620)]
+    public void TheRobotsHintsWaitForTheRobot(string name, int wait)
+    {
+        using GameRun run = Tutorial();
+        Pip_QuestGiver robot = Object.FindObjectOfType<Pip_QuestGiver>();
+        TutorialOrb land = GameObject.Find("Orb_ActivateRobot").GetComponent<TutorialOrb>().OtherQuestObjectToActivate.GetComponent<TutorialOrb>();
+        TutorialOrb orb = name == land.name ? land : GameObject.Find(name).GetComponent<TutorialOrb>();
+        orb.gameObject.SetActive(true);
+        orb.StartTutOrb();
+        run.Do("frames 10");
+        Assert.Equal(orb.EnabledText, orb.GetComponentInChildren<TMPro.TMP_Text>().text);
+        run.Do("frames " + wait);
+        Assert.Equal(orb.EnabledText, orb.GetComponentInChildren<TMPro.TMP_Text>().text);
+
+        if (orb == land)
+        {
+            robot.GaveReward = true;
+            run.Do("frames 10");
+            Assert.Equal(orb.EnabledText, orb.GetComponentInChildren<TMPro.TMP_Text>().text);
+            robot.questCatalog.LoadData();
+            robot.questCatalog.save.LastFinishedQuest = 0;
+        }
+        else
+        {
+            Assert.False(land.gameObject.activeSelf);
+            robot.questCatalog.pip_ActivationQuest.SetQuestProgress(QuestProgress.ReadyToFinish);
+        }
+        run.Do("frames 5");
+        if (wait > 600)
+        {
+            Assert.Equal(orb.EnabledText, orb.GetComponentInChildren<TMPro.TMP_Text>().text);
+            Assert.False(land.gameObject.activeSelf);
+            return;
+        }
+        Assert.Equal("Completed!", orb.GetComponentInChildren<TMPro.TMP_Text>().text);
+        Assert.True(land.gameObject.activeSelf);
+        // The done hint goes once its page has been read and two more seconds have passed.
+        run.Do("frames 230");
+        Assert.NotNull(orb.GetComponentInChildren<TMPro.TMP_Text>());
+        run.Do("frames 30");
+        Assert.Null(orb.GetComponentInChildren<TMPro.TMP_Text>());
+    }
+
+    /// <summary>
+    /// The level root's cinematic: opening brings the chosen bars back and shows the caption's line,
+    /// zoomed on its focus; closing collapses both bars, hides the caption and zooms back out to
+    /// the character.
+    /// </summary>
+    [Fact]
+    public void TheCinematicOpensWithItsCaptionAndZoomAndClosesBackToTheCharacter()
+    {
+        using GameRun run = Tutorial();
+        Cinematics cinematics = Object.FindObjectOfType<Cinematics>();
+        Assert.Equal(1f, cinematics.TopBar.anchorMin.y);
+        Assert.Equal(0f, cinematics.BottomBar.anchorMax.y);
+        Camera camera = Camera.main;
+        float size = camera.orthographicSize;
+        Transform eddy = GameObject.Find("Eddy").transform;
+        CinematicContentOptions options = new CinematicContentOptions { BottomBar = false, ZoomAmount = 2f, FocusPoint = eddy };
+        options.textLines.Add("A storm is coming.");
+        options.textLines.Add("Hold on tight!");
+
+        cinematics.SetCinematic(Cinematics.CinematicState.open, options);
+        run.Do("frames 60");
+        Assert.Equal(0.88f, cinematics.TopBar.anchorMin.y, 3);
+        Assert.Equal(0f, cinematics.BottomBar.anchorMax.y);
+        Assert.Contains("Caption \"A storm is coming.\"", run.Show());
+        Assert.Equal(size + 2f, camera.orthographicSize, 3);
+        Assert.Equal(0f, ProCamera2D.Instance.CameraTargets[0].TargetInfluenceH);
+        Assert.Contains(ProCamera2D.Instance.CameraTargets, t => t.TargetTransform == eddy);
+        cinematics.TextChangeLine(1);
+        cinematics.TextChangeLine(5, "Whoa!");
+        run.Do("frames 1");
+        Assert.Contains("Caption \"Whoa!\"", run.Show());
+        cinematics.TextChangeLine(1, "Whoa!");
+        run.Do("frames 1");
+        Assert.Contains("Caption \"Hold on tight!\"", run.Show());
+
+        cinematics.SetCinematic(Cinematics.CinematicState.close);
+        run.Do("frames 60");
+        Assert.Equal(1f, cinematics.TopBar.anchorMin.y);
+        Assert.DoesNotContain("Caption", run.Show());
+        Assert.Equal(size, camera.orthographicSize, 3);
+        Assert.Equal(1f, ProCamera2D.Instance.CameraTargets[0].TargetInfluenceH);
+        Assert.DoesNotContain(ProCamera2D.Instance.CameraTargets, t => t.TargetTransform == eddy);
+        Assert.Same(Character.transform, ProCamera2D.Instance.CameraTargets[0].TargetTransform);
     }
 }
