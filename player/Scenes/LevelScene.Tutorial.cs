@@ -74,7 +74,7 @@ namespace Player.Scenes
             return orb;
         }
 
-        /// <summary>The prompts that stop time: a touch to fly on, a turn and a dash.</summary>
+        /// <summary>The prompts that stop time until their move: here the turn and the dash.</summary>
         static void Prompts()
         {
             Tutorial tutorial = Player.Build.Add<Tutorial>("Tutorial");
