@@ -1,4 +1,3 @@
-using System.Linq;
 using Com.LuisPedroFonseca.ProCamera2D;
 using UnityEngine;
 using Xunit;
@@ -55,7 +54,7 @@ public class TutorialTests
         Assert.Equal(GameManager.GameStates.Ready, GameManager.gameManager.getGameState);
         Assert.Equal(FlightControlled.Flight_States.wait, Character.flightState);
         Assert.Equal(Scene.EddyPlayerPoint, Character.transform.position);
-        Assert.Contains("TextField \"Learn to fly\"", run.Show());
+        Assert.Equal("Learn to fly", GameManager.gameManager.gameUI.ui_questInformation.TextField.text);
         Assert.NotEqual(QuestProgress.Active, Pip_QuestController.Instance.ActiveQuest.progress);
 
         // The hint to fly right waits for it.
