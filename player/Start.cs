@@ -19,7 +19,7 @@ namespace Player
             PlayerLoop.RegisterScene(BootScene, Scenes.BootScene.Build);
             PlayerLoop.RegisterScene("Loader", Scenes.LoaderScene.Build);
             PlayerLoop.RegisterScene("CharacterSelect", Scenes.MenuScene.Build);
-            PlayerLoop.RegisterScene("Runner_levels", () => { Build.Camera(); Scenes.LevelMapScene.Build(); Scenes.RunnerLevelsScene.Build(); });
+            PlayerLoop.RegisterScene("Runner_levels", () => { Build.Camera(); Scenes.RunnerScene.EndlessButton(Scenes.LevelMapScene.Build()); Scenes.RunnerLevelsScene.Build(); });
             LevelScenes();
             IntroScenes();
             RunnerScenes();

@@ -80,6 +80,20 @@ public class GameManager : MonoBehaviour
     }
 
     /// <summary>
+    /// The runner's scene is loaded on its own, with no menu to call Init: its character is made
+    /// here and waits for the first touch, which flies it at once.
+    /// </summary>
+    void Start()
+    {
+        if (RunnerStart)
+        {
+            characterConstructor.CreateCharacter();
+            gameUI.Init();
+            SetGameState(GameStates.Ready);
+        }
+    }
+
+    /// <summary>
     /// Called when the level scene is allowed in; the scene itself arrives a frame or more later.
     /// </summary>
     public void Init()
@@ -116,7 +130,12 @@ public class GameManager : MonoBehaviour
         localCharacter.transform.position = spawnPoint.transform.position;
 
         pip_questController.LoadLevelData(activeLevelData);
+        foreach (Pip_QuestGiver giver in FindObjectsOfType<Pip_QuestGiver>())
+        {
+            giver.Init();
+        }
         pip_questController.SetupQuest();
+        ActivateQuest();
 
         gameUI.Init();
         gameUI.LoadReverseControls();
@@ -251,8 +270,24 @@ public class GameManager : MonoBehaviour
         localCharacter.ContinueFlight();
         spawnPoint.balloon.CharacterOnboard = true;
         pip_questController.SetupQuest();
+        ActivateQuest();
         gameUI.Init();
         SetGameState(GameStates.PreGame);
+    }
+
+    /// <summary>
+    /// The level's quest starts with the run. The tutorial's robot and intro hand theirs out
+    /// themselves.
+    /// </summary>
+    void ActivateQuest()
+    {
+        if (activeLevelData.IsTutorial)
+        {
+            return;
+        }
+        pip_questController.ActivateQuest();
+        pip_questController.SetQuestUI();
+        gameUI.ui_questInformation.SetState(QuestStatusBarStates.QuestStarted);
     }
 
     public void CollectedSoftCurrency(int _amount)
@@ -275,15 +310,17 @@ public class GameManager : MonoBehaviour
         QuestFinished = true;
 
         PipQuest quest = pip_questController.ActiveQuest;
+        SaveRun(quest);
+
+        yield return new WaitForSeconds(endScreenDelay);
+
+        // The quest is finished only now: the robot and the quest's items still act on it being
+        // ready to finish when the end starts.
         if (quest != null && quest.progress == QuestProgress.ReadyToFinish)
         {
             quest.SetQuestProgress(QuestProgress.Finish);
             QuestsFinished++;
         }
-
-        SaveRun(quest);
-
-        yield return new WaitForSeconds(endScreenDelay);
 
         finishLevelScreen.LoadFinalScore();
         ui_stageClear.LoadContentPanel();
@@ -362,6 +399,12 @@ public class GameManager : MonoBehaviour
         Time.timeScale = 1;
         StopAllCoroutines();
         PersistantData.ui_targetScreen = UI_MenuStates.MainMenu;
+        // Without the menu scene (the runner) the menu is loaded through the Loader.
+        if (Globals.GameGlobals == null)
+        {
+            SceneLoader.Instance.Load_NewScene("CharacterSelect");
+            return;
+        }
         Globals.GameGlobals.SetGameState(MainGameState.mainMenu);
     }
 

@@ -13,13 +13,24 @@ public class TutorialTests
     static FlightControlled Character { get { return GameManager.gameManager.localCharacter; } }
     static UI_Dialog Dialog { get { return GameManager.gameManager.gameUI.ui_dialog; } }
 
-    /// <summary>A new player past the intro, in the tutorial level and ready to fly.</summary>
-    static GameRun Tutorial()
+    /// <summary>A new player past the intro, in the tutorial level and ready to fly; at step 1 the
+    /// intro was seen before.</summary>
+    static GameRun Tutorial(int step = 0)
     {
         GameRun run = new GameRun();
-        run.Do("frames 60", "click PlayButton", "frames 200");
+        run.Do("frames 60");
+        if (step == 0)
+        {
+            run.Do("click PlayButton", "frames 200");
+            return run;
+        }
+        SaveLoad.SaveTutorialStep(step);
+        run = run.Restart();
+        run.Do("frames 200");
         return run;
     }
+
+    static string Hint(string name) { return GameObject.Find(name).GetComponentInChildren<TMPro.TMP_Text>().text; }
 
     static void Until(GameRun run, System.Func<bool> done, int frames = 600)
     {
@@ -42,7 +53,7 @@ public class TutorialTests
         Assert.Equal(GameManager.GameStates.Ready, GameManager.gameManager.getGameState);
 
         // Eddy holds the character at his point, talks and shakes the camera.
-        run.Do("key RightArrow down", "frames 40", "key RightArrow up", "frames 80");
+        run.Do("key LeftArrow down", "frames 40", "key LeftArrow up", "frames 80");
         Assert.Equal(Scene.EddyPlayerPoint, Character.transform.position);
         Assert.Equal(FlightControlled.Flight_States.DisabledAndKinematic, Character.flightState);
         Assert.True(Dialog.DialogIsActive());
@@ -103,13 +114,17 @@ public class TutorialTests
         Assert.Equal(6, SaveLoad.GetTutorialSteps());
     }
 
+    /// <summary>
+    /// Eddy's pages hold the character; a tap ends a page once it has shown for a second. At the
+    /// end he hands the quest out only at tutorial step 1, and a new player is at step 0.
+    /// </summary>
     [Theory]
-    [InlineData(false)]
-    [InlineData(true)]
-    public void EddysPagesHoldTheCharacterUntilTheLastAndATapAfterASecondEndsEach(bool tap)
+    [InlineData(false, 0)]
+    [InlineData(true, 1)]
+    public void EddysPagesHoldTheCharacterUntilTheLastAndATapAfterASecondEndsEach(bool tap, int step)
     {
-        using GameRun run = Tutorial();
-        run.Do("key RightArrow down", "frames 40", "key RightArrow up");
+        using GameRun run = Tutorial(step);
+        run.Do("key LeftArrow down", "frames 40", "key LeftArrow up");
         Until(run, Dialog.DialogIsActive);
         if (tap) run.Do("key Space down");
         ProCamera2DShake shake = Camera.main.GetComponent<ProCamera2DShake>();
@@ -124,6 +139,31 @@ public class TutorialTests
         Assert.Equal(tap ? FlightControlled.Flight_States.wait : FlightControlled.Flight_States.DisabledAndKinematic, Character.flightState);
         Assert.Equal(Scene.EddyPlayerPoint, Character.transform.position);
         Assert.Equal(tap, GameObject.Find("Orb_MoveRight") != null);
+        Assert.Equal(step == 1, Pip_QuestController.Instance.ActiveQuest.progress == QuestProgress.Active);
+    }
+
+    /// <summary>The paper's hints: one waits for the paper to be picked up, the other for it to be
+    /// given to the robot, which the character reaches with it.</summary>
+    [Fact]
+    public void ThePapersHintsWaitForItToBeCarriedAndGivenToTheRobot()
+    {
+        using GameRun run = Tutorial();
+        run.Do("key RightArrow down", "frames 10", "key RightArrow up");
+        Character.transform.position = GameObject.Find("Orb_PickupPaper").transform.position;
+        run.Do("frames 30");
+        Assert.Equal("Pick up the paper", Hint("Orb_PickupPaper"));
+        Character.transform.position = Scene.PickupPositions[0];
+        run.Do("frames 3");
+        Assert.Equal(1, Character.pickupBackpack.questItems_Stored);
+        Assert.Equal("Completed!", Hint("Orb_PickupPaper"));
+
+        Character.transform.position = GameObject.Find("Orb_ReturnPaper").transform.position;
+        run.Do("frames 30");
+        Assert.Equal("Bring the paper to the robot", Hint("Orb_ReturnPaper"));
+        Character.transform.position = Scene.QuestGiverPosition;
+        run.Do("frames 20");
+        Assert.Equal(0, Character.pickupBackpack.questItems_Stored);
+        Assert.Equal("Completed!", Hint("Orb_ReturnPaper"));
     }
 
     /// <summary>

@@ -4,7 +4,7 @@ using UnityEngine;
 namespace Player.Scenes
 {
     /// <summary>
-    /// The tutorial level's guides. Eddy waits right of the start: flying into him holds the
+    /// The tutorial level's guides. Eddy waits left of the start: flying into him holds the
     /// character at his point while he talks, then his hint asks for a flight to the right. On the
     /// way the hints ask for a turn, a dash, the paper and its return to the robot, the robot's
     /// activation and a landing, and the tutorial's prompts stop time until the shown move is made.
@@ -13,10 +13,12 @@ namespace Player.Scenes
     /// </summary>
     public static partial class LevelScene
     {
-        public static readonly Vector3 EddyPosition = new Vector3(4f, -4f, 0f);
-        public static readonly Vector3 EddyPlayerPoint = new Vector3(4f, -1f, 0f);
+        public static readonly Vector3 EddyPosition = new Vector3(-4f, -4f, 0f);
+        public static readonly Vector3 EddyPlayerPoint = new Vector3(-4f, -1f, 0f);
         public static readonly Vector3 TutorialEndPosition = new Vector3(-22f, 6f, 0f);
         public const float TurnX = 13f, DashX = -2f;
+        /// <summary>Above this height the way back leads over the robot and its quest's items.</summary>
+        public const float HighWay = 20f;
         static readonly Vector2 Gate = new Vector2(2f, 200f), Box = new Vector2(3f, 3f);
 
         public static readonly string[] EddyText =
@@ -43,12 +45,13 @@ namespace Player.Scenes
             eddy._playerTarget.transform.position = EddyPlayerPoint;
             Wire.Fill(eddy);
 
-            // Gates the whole height of the level: the turn on the way right, the dash on the way back.
+            // Gates the whole height of the level for the turn on the way right, and above the robot
+            // for the dash on the way back.
             Orb("Orb_MoveLeft", TutorialOrb.TutorialType.MoveLeft, new Vector3(TurnX, 0f, 0f), "Hold left to turn around", Gate);
-            Orb("Orb_Dash", TutorialOrb.TutorialType.Dash, new Vector3(DashX, 0f, 0f), "Press shift to dash", Gate);
-            // By the robot: the paper below it, its return, its activation, which brings out the
-            // hint to land in its hand.
-            Orb("Orb_PickupPaper", TutorialOrb.TutorialType.PickupPaper, QuestGiverPosition + new Vector3(-2f, -8f, 0f), "Pick up the paper", Box);
+            Orb("Orb_Dash", TutorialOrb.TutorialType.Dash, new Vector3(DashX, HighWay + Gate.y / 2f, 0f), "Press shift to dash", Gate);
+            // Below the first paper, and by the robot: the paper's return, the robot's activation,
+            // which brings out the hint to land in its hand.
+            Orb("Orb_PickupPaper", TutorialOrb.TutorialType.PickupPaper, PickupPositions[0] + new Vector3(0f, -2f, 0f), "Pick up the paper", Box);
             Orb("Orb_ReturnPaper", TutorialOrb.TutorialType.ReturnPaper, QuestGiverPosition + new Vector3(3f, 0f, 0f), "Bring the paper to the robot", Box).questGiver = robot;
             TutorialOrb activate = Orb("Orb_ActivateRobot", TutorialOrb.TutorialType.ActivateRobot, QuestGiverPosition + new Vector3(-3f, 0f, 0f), "Wake the robot up", Box);
             TutorialOrb land = Orb("Orb_LandInHand", TutorialOrb.TutorialType.LandInHand, QuestGiverPosition + new Vector3(0f, 3f, 0f), "Land in the robot's hand", Box);
@@ -83,7 +86,7 @@ namespace Player.Scenes
             tutorial.DashGraphic = Prompt("DashGraphic", tutorial.transform, "Swipe to dash");
             tutorial.SwitchDirectionGraphic = Prompt("SwitchDirectionGraphic", tutorial.transform, "Touch left of Pip to turn");
             PromptTrigger(tutorial, Tutorial.TutorialColl.SwitchDirection, new Vector3(TurnX, 0f, 0f));
-            PromptTrigger(tutorial, Tutorial.TutorialColl.Dash, new Vector3(DashX, 0f, 0f));
+            PromptTrigger(tutorial, Tutorial.TutorialColl.Dash, new Vector3(DashX, HighWay + Gate.y / 2f, 0f));
         }
 
         static GameObject Prompt(string name, Transform parent, string text)

@@ -164,6 +164,8 @@ namespace Player.Scenes
 
         static void Game(GameManager game, CameraSceneController cameraScene)
         {
+            // The quests' parts of the HUD, made after the menu's own.
+            QuestUI(game.gameUI);
             game.dialog = GameData.Dialog;
             game.levelCatalog = GameData.Levels;
             Wire.Fill(game.gameUI);
