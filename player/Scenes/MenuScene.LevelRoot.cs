@@ -60,6 +60,7 @@ namespace Player.Scenes
             Wire.Fill(game.thunderStorm);
 
             InGameUI(game);
+            Cinematics(game, canvas);
             EndScreens(game, canvas);
         }
 
