@@ -34,7 +34,7 @@ namespace UnityEngine
         static int buildingScene;
         static int suspend;
         static float fixedAccumulator;
-        static readonly Dictionary<string, MethodInfo> methodCache = new Dictionary<string, MethodInfo>();
+        static readonly Dictionary<(Type, string), MethodInfo> methodCache = new Dictionary<(Type, string), MethodInfo>();
 
         internal const int DontDestroyOnLoadHandle = -1;
         internal static Action PhysicsStep;
@@ -285,8 +285,7 @@ namespace UnityEngine
 
         static MethodInfo FindMethod(Type type, string name)
         {
-            string key = type.FullName + ":" + name;
-            if (methodCache.TryGetValue(key, out MethodInfo found)) return found;
+            if (methodCache.TryGetValue((type, name), out MethodInfo found)) return found;
             for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(ScriptableObject); t = t.BaseType)
             {
                 found = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
@@ -294,7 +293,7 @@ namespace UnityEngine
                     .OrderBy(m => m.GetParameters().Length).FirstOrDefault();
                 if (found != null) break;
             }
-            methodCache[key] = found;
+            methodCache[(type, name)] = found;
             return found;
         }
 

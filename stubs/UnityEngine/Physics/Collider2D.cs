@@ -26,6 +26,7 @@ namespace UnityEngine
     public abstract class Collider2D : Behaviour
     {
         static Collider2D() { Physics2D.Init(); }
+        protected Collider2D() { Physics2D.colliders.Add(this); }
 
         public bool isTrigger;
         public Vector2 offset;

@@ -45,8 +45,15 @@ namespace UnityEngine
 
         internal static void Init() { }
 
+        // Every collider and body made, so that a step or a query looks at those alone; the
+        // destroyed ones drop out as they are met.
+        internal static List<Collider2D> colliders = new List<Collider2D>();
+        internal static List<Rigidbody2D> bodies = new List<Rigidbody2D>();
+
         static void Clear()
         {
+            colliders = new List<Collider2D>();
+            bodies = new List<Rigidbody2D>();
             contacts = new Dictionary<long, Contact>();
             gravity = new Vector2(0f, -9.81f);
             queriesHitTriggers = true;
@@ -141,15 +148,12 @@ namespace UnityEngine
         /// <summary>The colliders that take part: enabled, on active objects, on a simulated body or none.</summary>
         static IEnumerable<Collider2D> Live()
         {
-            foreach (GameObject g in PlayerLoop.LiveObjects())
+            colliders.RemoveAll(c => c.destroyed);
+            foreach (Collider2D col in colliders.ToArray())
             {
-                if (!g.activeInHierarchy) continue;
-                foreach (Component c in g.components)
-                {
-                    if (!(c is Collider2D col) || col.destroyed || !col.enabledField) continue;
-                    Rigidbody2D rb = col.attachedRigidbody;
-                    if (rb == null || rb.simulated) yield return col;
-                }
+                if (!col.enabledField || col.go == null || !col.go.activeInHierarchy) continue;
+                Rigidbody2D rb = col.attachedRigidbody;
+                if (rb == null || rb.simulated) yield return col;
             }
         }
 
@@ -213,12 +217,9 @@ namespace UnityEngine
         static void Simulate()
         {
             float dt = Time.fixedDeltaTime;
-            foreach (GameObject g in PlayerLoop.LiveObjects())
-            {
-                if (!g.activeInHierarchy) continue;
-                foreach (Component c in g.components.ToArray())
-                    if (c is Rigidbody2D rb && !rb.destroyed && rb.simulated) rb.Integrate(dt);
-            }
+            bodies.RemoveAll(b => b.destroyed);
+            foreach (Rigidbody2D rb in bodies.ToArray())
+                if (rb.go != null && rb.go.activeInHierarchy && rb.simulated) rb.Integrate(dt);
 
             List<Entry> all = Colliders();
             Dictionary<long, Contact> now = new Dictionary<long, Contact>();

@@ -14,6 +14,7 @@ namespace UnityEngine
     public sealed class Rigidbody2D : Component
     {
         static Rigidbody2D() { Physics2D.Init(); }
+        public Rigidbody2D() { Physics2D.bodies.Add(this); }
 
         public RigidbodyType2D bodyType = RigidbodyType2D.Dynamic;
         public bool simulated = true;
