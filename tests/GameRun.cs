@@ -35,13 +35,23 @@ public sealed class GameRun : IDisposable
     }
 
     /// <summary>Quits and starts the program again on the same save.</summary>
-    public GameRun Restart() { return new GameRun(DataPath, false); }
+    public GameRun Restart() { return new GameRun(DataPath, true); }
 
     /// <summary>Starts again as a player who has flown the first level, which FirstLevelEnd saves.</summary>
     public GameRun RestartReturning()
     {
         ES2.Save(false, SaveLoad.GetPath() + "?tag=FirstTimeRun");
         return Restart();
+    }
+
+    /// <summary>A returning player (past the first level) in the menu.</summary>
+    public static GameRun Returning()
+    {
+        GameRun first = new GameRun();
+        first.Do("frames 60");
+        GameRun run = first.RestartReturning();
+        run.Do("frames 60");
+        return run;
     }
 
     public string Do(params string[] commands)

@@ -10,16 +10,6 @@ public class PlayTests
 {
     static readonly Vector3 Spawn = Player.Scenes.LevelScene.SpawnPosition;
 
-    /// <summary>A returning player (past the tutorial) in the menu.</summary>
-    static GameRun Returning()
-    {
-        GameRun first = new GameRun();
-        first.Do("frames 60");
-        GameRun run = first.RestartReturning();
-        run.Do("frames 60");
-        return run;
-    }
-
     /// <summary>Starts a level the way the level map does and waits for the balloon to land.</summary>
     static void Play(GameRun run, int level)
     {
@@ -41,7 +31,7 @@ public class PlayTests
     [Fact]
     public void AChosenLevelIsFlownFromTheStartBalloonToTheEndScreenAndSaved()
     {
-        using GameRun run = Returning();
+        using GameRun run = GameRun.Returning();
         PersistantData.selectedPipID = 1;
         PersistantData.selectedPipSkinID = 1;
         Play(run, 1);
@@ -122,7 +112,7 @@ public class PlayTests
     [Fact]
     public void TheObstacleCrashesTheCharacterWithAKnockbackAndALifeBringsItBackByBalloon()
     {
-        using GameRun run = Returning();
+        using GameRun run = GameRun.Returning();
         Play(run, 1);
         run.Do("key LeftArrow down", "frames 100", "key LeftArrow up");
         for (int i = 0; i < 30 && !Character.IsCrashed; i++) run.Do("frames 2");
@@ -143,7 +133,7 @@ public class PlayTests
     [Fact]
     public void ACrashWithNoLivesLeftOffersARefillInsteadOfARetry()
     {
-        using GameRun run = Returning();
+        using GameRun run = GameRun.Returning();
         Play(run, 1);
         for (int i = 0; i < 5; i++) Globals.GameGlobals.energyControl.UseEnergy();
         run.Do("key LeftArrow down", "frames 100", "key LeftArrow up", "frames 150");
@@ -156,7 +146,7 @@ public class PlayTests
     [Fact]
     public void PauseHoldsTheFlightAndResumeTakesItUp()
     {
-        using GameRun run = Returning();
+        using GameRun run = GameRun.Returning();
         Play(run, 1);
         run.Do("key RightArrow down", "frames 20", "click PauseButton");
         Vector3 held = Character.transform.position;
@@ -178,7 +168,7 @@ public class PlayTests
     [InlineData("touch 1700 540", 1f)]
     public void ATouchBesideTheCharacterTurnsItThatWayAndThrusts(string touch, float side)
     {
-        using GameRun run = Returning();
+        using GameRun run = GameRun.Returning();
         Play(run, 1);
         run.Do(touch, "frames 40");
 
@@ -191,7 +181,7 @@ public class PlayTests
     [Fact]
     public void TouchesOnBothSidesThrustStraightUp()
     {
-        using GameRun run = Returning();
+        using GameRun run = GameRun.Returning();
         Play(run, 1);
         run.Do("touch 200 540 0", "touch 1700 540 1", "frames 40");
 
@@ -203,7 +193,7 @@ public class PlayTests
     [Fact]
     public void TheDashBurstsAlongTheFlightAndTheBounceThrowsTheCharacter()
     {
-        using GameRun run = Returning();
+        using GameRun run = GameRun.Returning();
         Play(run, 1);
         run.Do("key RightArrow down", "frames 30", "key LeftShift down", "frames 1", "key LeftShift up");
 
@@ -224,7 +214,7 @@ public class PlayTests
     [InlineData(3, "NextStage", null)]
     public void TheEndScreenRetriesOrGoesOnToTheNextLevelOrHomeAfterTheLast(int level, string button, string scene)
     {
-        using GameRun run = Returning();
+        using GameRun run = GameRun.Returning();
         Play(run, level);
         FlyHome(run);
         Assert.Equal(GameManager.GameStates.GameEnd, Game.getGameState);
@@ -246,7 +236,7 @@ public class PlayTests
     [Fact]
     public void ABetterTimeAndMoreStarsSavedBeforeAreKept()
     {
-        using GameRun run = Returning();
+        using GameRun run = GameRun.Returning();
         LevelData_Save best = SaveLoad.LoadLevelData(0, 1);
         best.LevelTime = 1f;
         best.Q_Pickup_Score = 3;

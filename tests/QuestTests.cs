@@ -17,15 +17,6 @@ public class QuestTests
     static Pip_QuestController Quests { get { return Pip_QuestController.Instance; } }
     static PipQuest Quest { get { return Pip_QuestController.Instance.ActiveQuest; } }
 
-    static GameRun Returning()
-    {
-        GameRun first = new GameRun();
-        first.Do("frames 60");
-        GameRun run = first.RestartReturning();
-        run.Do("frames 60");
-        return run;
-    }
-
     /// <summary>Starts a level with a quest the way the level map does and waits for the landing.</summary>
     static void Play(GameRun run, int level, QuestType type)
     {
@@ -119,7 +110,7 @@ public class QuestTests
     [Fact]
     public void TimeTrialBalloonsArePoppedInOrderAndScoredByTheirPopTime()
     {
-        using GameRun run = Returning();
+        using GameRun run = GameRun.Returning();
         Play(run, 1, QuestType.TimeTrial);
         QuestItem_Holder holder = Quests.GetActiveItemHolder();
         Balloon_QuestItem[] balloons = holder.questItemsList.Cast<Balloon_QuestItem>().ToArray();
@@ -155,7 +146,7 @@ public class QuestTests
     [InlineData(true)]
     public void ABurstBalloonSkipsToTheNextAndTwoInARowCrash(bool popSecond)
     {
-        using GameRun run = Returning();
+        using GameRun run = GameRun.Returning();
         Play(run, 1, QuestType.TimeTrial);
         QuestItem_Holder holder = Quests.GetActiveItemHolder();
         Pip_QuestItem[] balloons = holder.questItemsList;
@@ -195,7 +186,7 @@ public class QuestTests
     [InlineData(true)]
     public void PuzzlePointsExtendTheStickyTapeThatMustNotGetTooLong(bool tooLong)
     {
-        using GameRun run = Returning();
+        using GameRun run = GameRun.Returning();
         Play(run, 1, QuestType.Puzzle);
         StickyTape tape = Character._stickyTape;
         LineRenderer line = tape.GetComponent<LineRenderer>();
@@ -240,7 +231,7 @@ public class QuestTests
     [Fact]
     public void TheRobotWokenInFlightSavesItsQuestLineAtTheEnd()
     {
-        using GameRun run = Returning();
+        using GameRun run = GameRun.Returning();
         Play(run, 1, QuestType.Activation);
         QuestCatalog ben = GameData.QuestCatalogs[0];
         Assert.False(ben.IsActivated());
@@ -275,7 +266,7 @@ public class QuestTests
     [Fact]
     public void PhotoSpotsCountAfterAStayAndTheRobotTellsItsQuest()
     {
-        using GameRun run = Returning();
+        using GameRun run = GameRun.Returning();
         Play(run, 1, QuestType.Photo);
         Assert.Equal(2, Quest.Target);
         run.Do("key RightArrow down", "frames 4", "key RightArrow up");
@@ -295,7 +286,7 @@ public class QuestTests
     [Fact]
     public void TheBackpackTakesPickupsUpToTheCarryLimitUntilTheRobotTakesThem()
     {
-        using GameRun run = Returning();
+        using GameRun run = GameRun.Returning();
         Play(run, 1, QuestType.Pickup);
         Character.flightSettings.O_MaxPickupCarryAmount = 2;
         Pip_QuestItem third = Item<Pip_QuestItem>("Pickup3");
@@ -330,7 +321,7 @@ public class QuestTests
     [InlineData(true)]
     public void CarriedPickupsAreDroppedOnAHardHitAndAllBackAfterACrash(bool crash)
     {
-        using GameRun run = Returning();
+        using GameRun run = GameRun.Returning();
         Play(run, 1, QuestType.Pickup);
         Pickup_QuestItem first = Item<Pickup_QuestItem>("Pickup1");
         run.Do("key RightArrow down", "frames 4", "key RightArrow up");
@@ -370,7 +361,7 @@ public class QuestTests
     [Fact]
     public void TheTutorialRobotHandsItsQuestOutWhenReachedAndTakesWhatIsCarried()
     {
-        using GameRun run = Returning();
+        using GameRun run = GameRun.Returning();
         Play(run, 0, QuestType.Tutorial);
         Assert.True(Quests._QuestOwner.IsTutorialRobot);
         Assert.Equal(QuestProgress.Reset, Quest.progress);
