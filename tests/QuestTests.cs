@@ -224,50 +224,67 @@ public class QuestTests
     }
 
     /// <summary>
-    /// A robot that was never woken hands out its activation quest, which has no items: flying to
-    /// the robot makes it ready and the flight home finishes it, which its quest line saves. The
-    /// trigger above the robot fires for a player that stays in it.
+    /// A new player's first flight plays the robot's activation quest, which has no items: the
+    /// tutorial's hint waits for the robot, and flying to it wakes it. The lightning's end
+    /// finishes the quest, so the robot's line moves on: on the map its next quest counts down
+    /// and a star unlocks it.
     /// </summary>
     [Fact]
-    public void TheRobotWokenInFlightSavesItsQuestLineAtTheEnd()
+    public void ANewPlayerWakesTheRobotWhoseQuestLineThenCountsDownToItsNextQuest()
     {
-        using GameRun run = GameRun.Returning();
-        Play(run, 1, QuestType.Activation);
+        using GameRun first = new GameRun();
+        first.Do("frames 60", "click PlayButton", "frames 200");
         QuestCatalog ben = GameData.QuestCatalogs[0];
-        Assert.False(ben.IsActivated());
         Assert.Same(ben.pip_ActivationQuest, Quest);
         Assert.Equal(0, Quest.Target);
-        Assert.Equal("Wake Ben up", Game.gameUI.ui_questInformation.TextField.text);
-        int fired = 0;
-        Item<Pip_QuestTrigger>("WakeTrigger").OnTriggered += () => fired++;
+        first.Do("key LeftArrow down", "frames 40", "key LeftArrow up", "frames 530");
+        Assert.Equal(GameManager.GameStates.Ready, Game.getGameState);
 
-        run.Do("key RightArrow down", "frames 4", "key RightArrow up");
-        Pip_QuestGiver giver = Quests._QuestOwner;
-        FlyTo(run, LevelScene.QuestGiverPosition, () => Quest.progress == QuestProgress.ReadyToFinish);
+        TutorialOrb hint = Item<TutorialOrb>("Orb_ActivateRobot");
+        FlyTo(first, hint.transform.position, () => hint.GetComponentInChildren<TMPro.TMP_Text>() != null);
+        FlyTo(first, LevelScene.QuestGiverPosition, () => Quest.progress == QuestProgress.ReadyToFinish);
         Assert.Equal(QuestProgress.ReadyToFinish, Quest.progress);
-        Assert.Equal("QuestFinishAnimation", giver.skeleton.state.GetCurrent(0).Animation.Name);
-        Assert.Equal(GameManager.GameStates.Flight, Game.getGameState);
-        FlyTo(run, LevelScene.WakeTriggerPosition, () => fired > 0);
-        Assert.Equal(1, fired);
+        first.Do("frames 10");
+        Assert.Equal("Completed!", hint.GetComponentInChildren<TMPro.TMP_Text>().text);
+        Assert.True(GameObject.Find("Orb_LandInHand"));
 
-        FlyHome(run);
-        Assert.Equal(GameManager.GameStates.GameEnd, Game.getGameState);
-        Assert.Equal(QuestProgress.Finish, Quest.progress);
-        run.Restart().Do("frames 60");
+        FlyTo(first, new Vector3(-30f, 14f, 0f), () => Character.flightState == FlightControlled.Flight_States.DisabledKeepVelocity);
+        first.Do("frames 330");
+        Assert.Contains("scene LVL_Forest", first.Show());
+        Assert.True(ben.IsActivated());
+
+        SaveLoad.SaveCurrency(0, 1);
+        GameRun run = first.Restart();
+        run.Do("frames 60");
+        PersistantData.selectedPipID = 0;
+        run.Do("click ui_Play", "frames 60", "click ui_Play", "frames 200", "click LevelSelect_2", "frames 30");
         Assert.True(GameData.QuestCatalogs[0].IsActivated());
-        Assert.False(GameData.QuestCatalogs[0].CanGetQuest());
-        Assert.False(GameData.QuestCatalogs[1].IsActivated());
+        Assert.Matches("QuestCountdown1 \"59m:5\\d\"", run.Show());
+        Assert.Contains("QuestText3 \"Wake Narcis up\"", run.Show());
+        run.Do("click QuestUnlock1", "frames 40", "click ConfirmBtn", "frames 40");
+        Assert.Contains("QuestText1 \"Bring Ben three parts\"", run.Show());
+        Assert.True(PlayerLoop.Errors.Count == 0, string.Join("\n", PlayerLoop.Errors));
     }
 
     /// <summary>
-    /// The robot tells a visitor its quest; a photo spot counts once the player has stayed in it
-    /// for a second, and the last spot ends the level.
+    /// Once a level's pickup quest is done the map offers its photo quest. The robot tells a
+    /// visitor its quest; a photo spot counts once the player has stayed in it for a second, and
+    /// the last spot ends the level.
     /// </summary>
     [Fact]
-    public void PhotoSpotsCountAfterAStayAndTheRobotTellsItsQuest()
+    public void APhotoQuestFromTheMapCountsItsSpotsAfterAStayAndTheRobotTellsIt()
     {
-        using GameRun run = GameRun.Returning();
-        Play(run, 1, QuestType.Photo);
+        using GameRun first = new GameRun();
+        first.Do("frames 60");
+        SaveLoad.SaveLevelData(new LevelData_Save { Area = 0, Level = 1, IsUnlocked = true, Q_Pickup_Score = 3 });
+        GameRun run = first.RestartReturning();
+        run.Do("frames 60");
+        PersistantData.selectedPipID = 0;
+        run.Do("click ui_Play", "frames 60", "click ui_Play", "frames 200", "click LVL_Forest_Photo", "frames 60");
+        Assert.Contains("StageQuest \"Take a picture\"", run.Show());
+        run.Do("click StagePlay", "frames 400");
+        Assert.Equal(GameManager.GameStates.Ready, Game.getGameState);
+        Assert.Same(Quests.photoQuest, Quest);
         Assert.Equal(2, Quest.Target);
         run.Do("key RightArrow down", "frames 4", "key RightArrow up");
         FlyTo(run, LevelScene.QuestGiverPosition, () => run.Show().Contains("Take a photo for me!"));
@@ -280,6 +297,9 @@ public class QuestTests
         Assert.Equal(1, Quest.Delivered);
         Collect(run, "PhotoSpot1");
         Assert.Equal(GameManager.GameStates.GameEnd, Game.getGameState);
+        run.Do("frames 150");
+        Assert.Equal(QuestProgress.Finish, Quest.progress);
+        Assert.Contains("Header \"Stage Clear\"", run.Show());
         Assert.True(PlayerLoop.Errors.Count == 0, string.Join("\n", PlayerLoop.Errors));
     }
 

@@ -142,12 +142,14 @@ public class TutorialTests
         Assert.Equal(step == 1, Pip_QuestController.Instance.ActiveQuest.progress == QuestProgress.Active);
     }
 
-    /// <summary>The paper's hints: one waits for the paper to be picked up, the other for it to be
-    /// given to the robot, which the character reaches with it.</summary>
+    /// <summary>The paper's hints, in the tutorial played from the map: one waits for the paper to
+    /// be picked up, the other for it to be given to the robot, which the character reaches with it.</summary>
     [Fact]
     public void ThePapersHintsWaitForItToBeCarriedAndGivenToTheRobot()
     {
-        using GameRun run = Tutorial();
+        using GameRun run = GameRun.Returning();
+        PersistantData.selectedPipID = 0;
+        run.Do("click ui_Play", "frames 60", "click ui_Play", "frames 200", "click LVL_Introduction_Tutorial", "frames 60", "click StagePlay", "frames 400");
         run.Do("key RightArrow down", "frames 10", "key RightArrow up");
         Character.transform.position = GameObject.Find("Orb_PickupPaper").transform.position;
         run.Do("frames 30");

@@ -45,7 +45,7 @@ namespace Player.Scenes
             area._levelData = level;
             area._HiddenColor = new Color(0.5f, 0.5f, 0.5f, 1f);
             area._ActiveColor = Color.white;
-            QuestType[] quests = level.IsTutorial ? new[] { QuestType.Tutorial } : new[] { QuestType.Pickup, QuestType.TimeTrial, QuestType.Puzzle };
+            QuestType[] quests = level.IsTutorial ? new[] { QuestType.Tutorial } : new[] { QuestType.Pickup, QuestType.TimeTrial, QuestType.Puzzle, QuestType.Photo };
             for (int q = 0; q < quests.Length; q++)
             {
                 UI_StageQuest quest = Player.Build.Add<UI_StageQuest>(level.SceneName + "_" + quests[q], area.transform);

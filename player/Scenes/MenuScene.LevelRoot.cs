@@ -36,6 +36,8 @@ namespace Player.Scenes
             quests.photoQuest = GameData.Quest("Photo", QuestType.Photo, 1, "Take a photo");
             quests.puzzleQuest = GameData.Quests[QuestType.Puzzle];
             quests.timeTrialQuest = GameData.Quests[QuestType.TimeTrial];
+            // The quest of a level that no stage chose: a new player's first flight wakes the robot.
+            quests.activeQuestType = QuestType.Activation;
             game.pip_questController = quests;
 
             game.fx_Manager = Player.Build.Add<FX_Manager>("FX_Manager", root);
