@@ -13,6 +13,7 @@ public class PlayTests
     /// <summary>Starts a level the way the level map does and waits for the balloon to land.</summary>
     static void Play(GameRun run, int level)
     {
+        PersistantData.QuestTypeToPlay = QuestType.Pickup;
         PersistantData.LevelDataToPlay = Player.GameData.Levels.GetLevelData(level);
         Globals.GameGlobals.ui_managerMenu.StartLevel();
         run.Do("frames 290");
