@@ -4,29 +4,21 @@ using Xunit;
 using Scene = Player.Scenes.LevelScene;
 
 /// <summary>
-/// Job 10: a new player gets the intro's pages, then the tutorial level: Eddy holds the character
-/// while he talks, the hints wait for their moves, the prompts stop time until the move is made,
-/// and the lightning sends the player on to the first level; the next start goes to the menu.
+/// Job 10: a new player gets the intro's pages, then the tutorial level, also after a restart:
+/// Eddy holds the character while he talks, the hints wait for their moves, the prompts stop time
+/// until the move is made, and the lightning sends the player on to the first level, where Eddy
+/// mends the balloon that takes the character home; the next start goes to the menu.
 /// </summary>
 public class TutorialTests
 {
     static FlightControlled Character { get { return GameManager.gameManager.localCharacter; } }
     static UI_Dialog Dialog { get { return GameManager.gameManager.gameUI.ui_dialog; } }
 
-    /// <summary>A new player past the intro, in the tutorial level and ready to fly; at step 1 the
-    /// intro was seen before.</summary>
-    static GameRun Tutorial(int step = 0)
+    /// <summary>A new player past the intro, in the tutorial level and ready to fly.</summary>
+    static GameRun Tutorial()
     {
         GameRun run = new GameRun();
-        run.Do("frames 60");
-        if (step == 0)
-        {
-            run.Do("click PlayButton", "frames 200");
-            return run;
-        }
-        SaveLoad.SaveTutorialStep(step);
-        run = run.Restart();
-        run.Do("frames 200");
+        run.Do("frames 60", "click PlayButton", "frames 200");
         return run;
     }
 
@@ -41,15 +33,21 @@ public class TutorialTests
     [Fact]
     public void ANewPlayerGetsTheIntroAndTheTutorialAndGoesOnToTheFirstLevelWithTheStepsSaved()
     {
-        using GameRun run = new GameRun();
-        run.Do("frames 60");
-        Assert.Contains("Story \"" + Player.Scenes.IntroScene.Pages[0] + "\"", run.Show());
-        run.Do("click NextButton");
-        Assert.Contains("Story \"" + Player.Scenes.IntroScene.Pages[1] + "\"", run.Show());
-        run.Do("click NextButton", "click NextButton");
-        Assert.Contains("Story \"" + Player.Scenes.IntroScene.Pages[2] + "\"", run.Show());
-        run.Do("click PlayButton", "frames 200");
+        using GameRun first = new GameRun();
+        first.Do("frames 60");
+        Assert.Contains("Story \"" + Player.Scenes.IntroScene.Pages[0] + "\"", first.Show());
+        first.Do("click NextButton");
+        Assert.Contains("Story \"" + Player.Scenes.IntroScene.Pages[1] + "\"", first.Show());
+        first.Do("click NextButton", "click NextButton");
+        Assert.Contains("Story \"" + Player.Scenes.IntroScene.Pages[2] + "\"", first.Show());
+        first.Do("click PlayButton", "frames 200");
+        Assert.Contains("scene LVL_Introduction", first.Show());
+
+        // Quit in the tutorial: the next start goes back into it, not to the intro.
+        using GameRun run = first.Restart();
+        run.Do("frames 200");
         Assert.Contains("scene LVL_Introduction", run.Show());
+        Assert.DoesNotContain("scene IntroCinematic", run.Show());
         Assert.Equal(GameManager.GameStates.Ready, GameManager.gameManager.getGameState);
 
         // Eddy holds the character at his point, talks and shakes the camera.
@@ -66,7 +64,7 @@ public class TutorialTests
         Assert.Equal(FlightControlled.Flight_States.wait, Character.flightState);
         Assert.Equal(Scene.EddyPlayerPoint, Character.transform.position);
         Assert.Equal("Learn to fly", GameManager.gameManager.gameUI.ui_questInformation.TextField.text);
-        Assert.NotEqual(QuestProgress.Active, Pip_QuestController.Instance.ActiveQuest.progress);
+        Assert.Equal(QuestProgress.Active, Pip_QuestController.Instance.ActiveQuest.progress);
 
         // The hint to fly right waits for it.
         Assert.Contains("Text \"Hold right to fly right\"", run.Show());
@@ -104,6 +102,21 @@ public class TutorialTests
         Assert.DoesNotContain("StageClearPanel", screen);
         Assert.Equal(QuestType.Pickup, Pip_QuestController.Instance.activeQuestType);
         Assert.Equal(1, SaveLoad.LoadLevelData(0, 0).LevelFinished);
+
+        // There Eddy waits by the broken balloon and talks; past the wall he mends it, and it takes
+        // the character home.
+        Balloon balloon = GameManager.gameManager.spawnPoint.balloon;
+        Assert.True(balloon._BrokenBalloon.activeSelf);
+        run.Do("key LeftArrow down");
+        Until(run, Dialog.DialogIsActive);
+        run.Do("key LeftArrow up");
+        Assert.Equal(Scene.ForestEddyText[0], Dialog.TextField.text);
+        Until(run, () => Character.flightState == FlightControlled.Flight_States.wait, 900);
+        Character.transform.position = GameObject.Find("ExitTrigger").transform.position;
+        Until(run, () => Dialog.TextField.text == Scene.ForestEddyEndText[0]);
+        Until(run, () => !balloon._BrokenBalloon.activeSelf, 900);
+        Until(run, () => Globals.GameGlobals._MainMenuObject.activeSelf, 900);
+        Assert.DoesNotContain("scene LVL_", run.Show());
         Assert.Empty(PlayerLoop.Errors);
 
         GameRun next = run.Restart();
@@ -111,19 +124,19 @@ public class TutorialTests
         Assert.Equal("CharacterSelect", next.Scene);
         Assert.DoesNotContain("scene LVL_", next.Show());
         Assert.True(Globals.GameGlobals._MainMenuObject.activeSelf);
-        Assert.Equal(6, SaveLoad.GetTutorialSteps());
+        Assert.Equal(5, SaveLoad.GetTutorialSteps());
     }
 
     /// <summary>
     /// Eddy's pages hold the character; a tap ends a page once it has shown for a second. At the
-    /// end he hands the quest out only at tutorial step 1, and a new player is at step 0.
+    /// end he hands out the robot's quest.
     /// </summary>
     [Theory]
-    [InlineData(false, 0)]
-    [InlineData(true, 1)]
-    public void EddysPagesHoldTheCharacterUntilTheLastAndATapAfterASecondEndsEach(bool tap, int step)
+    [InlineData(false)]
+    [InlineData(true)]
+    public void EddysPagesHoldTheCharacterUntilTheLastAndATapAfterASecondEndsEach(bool tap)
     {
-        using GameRun run = Tutorial(step);
+        using GameRun run = Tutorial();
         run.Do("key LeftArrow down", "frames 40", "key LeftArrow up");
         Until(run, Dialog.DialogIsActive);
         if (tap) run.Do("key Space down");
@@ -139,7 +152,7 @@ public class TutorialTests
         Assert.Equal(tap ? FlightControlled.Flight_States.wait : FlightControlled.Flight_States.DisabledAndKinematic, Character.flightState);
         Assert.Equal(Scene.EddyPlayerPoint, Character.transform.position);
         Assert.Equal(tap, GameObject.Find("Orb_MoveRight") != null);
-        Assert.Equal(step == 1, Pip_QuestController.Instance.ActiveQuest.progress == QuestProgress.Active);
+        Assert.Equal(tap, Pip_QuestController.Instance.ActiveQuest.progress == QuestProgress.Active);
     }
 
     /// <summary>The paper's hints: one waits for the paper to be picked up, the other for it to be

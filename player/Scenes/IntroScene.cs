@@ -29,7 +29,7 @@ namespace Player.Scenes
             TextReveal story = Player.Build.Text("Story", canvas, string.Join("<page>", Pages)).gameObject.AddComponent<TextReveal>();
             story.CurrentPage = 1;
             Player.Build.Text("Label", Player.Build.Button("NextButton", canvas, story.NextPage).transform, "Next");
-            Player.Build.Text("Label", Player.Build.Button("PlayButton", canvas, () => loader.Load_NewScene("CharacterSelect")).transform, "Play");
+            Player.Build.Text("Label", Player.Build.Button("PlayButton", canvas, () => { SaveLoad.SaveTutorialStep(1); loader.Load_NewScene("CharacterSelect"); }).transform, "Play");
         }
     }
 }

@@ -9,7 +9,10 @@ namespace Player.Scenes
     /// way the hints ask for a turn, a dash, the paper and its return to the robot, the robot's
     /// activation and a landing, and the tutorial's prompts stop time until the shown move is made.
     /// Past the wall on the left the lightning ends the tutorial and sends the player on to the
-    /// next level, and the exit beyond it saves that the first flight is done.
+    /// next level, and the exit beyond it saves that the first flight is done. In the forest that
+    /// follows, Eddy waits by the broken balloon: he talks when the character flies into him, and
+    /// the exit past the wall on the left calls his ending, which mends the balloon that takes the
+    /// character home.
     /// </summary>
     public static partial class LevelScene
     {
@@ -26,9 +29,21 @@ namespace Player.Scenes
             "Whoa, a Pip! I am Eddy, the spirit of this valley.",
             "The storm has scattered the robots' parts. Fly, little one, and help them!",
         };
+        public static readonly string[] ForestEddyText =
+        {
+            "Ouch, the lightning broke your balloon!",
+            "Help the robot of the forest, then fly out past the wall and I will mend it.",
+        };
+        public static readonly string[] ForestEddyEndText =
+        {
+            "There you are, little Pip!",
+            "Hold still while I mend your balloon...",
+            "Good as new. Off you go, home to the town!",
+        };
 
         static partial void TutorialPieces(LevelData level)
         {
+            if (level.SceneName == "LVL_Forest") ForestEddy();
             if (!level.IsTutorial) return;
 
             Pip_QuestGiver robot = Object.FindObjectOfType<Pip_QuestGiver>();
@@ -61,6 +76,33 @@ namespace Player.Scenes
 
             Prompts();
             End();
+        }
+
+        /// <summary>The forest's Eddy, with the exit whose trigger calls his ending; below him, so
+        /// that both go once the tutorial's steps are done.</summary>
+        static void ForestEddy()
+        {
+            EddyIntro eddy = Player.Build.Add<EddyIntro>("Eddy");
+            eddy.transform.position = EddyPosition;
+            Trigger(eddy.gameObject, new Vector2(3f, 10f));
+            eddy._balloon = Object.FindObjectOfType<SpawnPoint>().balloon;
+            eddy._level1Eddy = true;
+            eddy._ShowTutrialHeader = false;
+            eddy._ShowPickupHeader = true;
+            eddy._eddyText = ForestEddyText;
+            eddy._eddyText_level1End = ForestEddyEndText;
+            eddy._playerTarget = Player.Build.Object("PlayerTarget", eddy.transform);
+            eddy._playerTarget.transform.position = EddyPlayerPoint;
+            Wire.Fill(eddy);
+            // He has no hint to start.
+            Object.DestroyImmediate(eddy._startTutorial.gameObject);
+            eddy._startTutorial = null;
+
+            Pip_QuestTrigger exit = Player.Build.Add<Pip_QuestTrigger>("ExitTrigger", eddy.transform);
+            exit.transform.position = TutorialEndPosition;
+            exit.type = TriggerType.OneShot;
+            exit.OnTriggered += eddy.StartEddy_Ending;
+            Trigger(exit.gameObject, Gate);
         }
 
         /// <summary>A hint that follows the character with its text; with a trigger it starts when
