@@ -254,6 +254,7 @@ public class QuestTests
         Assert.True(ben.IsActivated());
 
         SaveLoad.SaveCurrency(0, 1);
+        SaveLoad.SaveTutorialStep(2);
         GameRun run = first.Restart();
         run.Do("frames 60");
         PersistantData.selectedPipID = 0;
