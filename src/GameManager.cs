@@ -104,6 +104,8 @@ public class GameManager : MonoBehaviour
         SaveLoad.data_level = activeLevelDataSave;
         FirstRun = SaveLoad.GetTutorialSteps() <= 1;
         QuestsFinished = 0;
+        // The run starts from no quest score, as the level's freshly loaded quest controller would.
+        pip_questController.SetupTargetScore(5f);
         gameState = GameStates.PreGame;
         // A level started straight from the end of another (the tutorial's lightning) does not
         // keep that level's end screen.
@@ -327,8 +329,8 @@ public class GameManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Keeps the run's stars, score and time in the level's save, and notes the level as the last
-    /// one played, so the level map can give its star reward.
+    /// Keeps the run's stars, score and time in the level's save, and notes the level and the stage
+    /// chosen for it as the last one played, so the level map can give its star reward.
     /// </summary>
     void SaveRun(PipQuest quest)
     {
@@ -364,7 +366,7 @@ public class GameManager : MonoBehaviour
 
         LastPlayedLevel last = new LastPlayedLevel();
         last.SceneName = activeLevelData.SceneName;
-        last.QType = save.QuestType;
+        last.QType = pip_questController.activeQuestType;
         last.StarsReached = save.StarScore;
         last.OldStars = Mathf.Max(oldStars, 0);
         last.Claimed = false;

@@ -43,32 +43,51 @@ public class LevelMapTests
 
     static UI_ManagerMenu Menu { get { return Globals.GameGlobals.ui_managerMenu; } }
 
+    /// <summary>
+    /// The Introduction replayed from the map is a five-star run: back on the map its stars are
+    /// paid and open the areas they reach. A puzzle flown next starts from no score and pays as
+    /// after a fresh start.
+    /// </summary>
     [Fact]
-    public void PlayButtonOpensTheMapWhereTheLastRunsStarsOpenAnAreaAndAStageIsPlayed()
+    public void PlayButtonOpensTheMapWhereAPlayedRunsStarsOpenTheAreasTheyReach()
     {
         using GameRun first = NewSave();
-        LastPlayed("LVL_Introduction", QuestType.Tutorial, 3, 0);
         GameRun run = ToMap(first);
         Assert.Equal(UI_MenuStates.LevelSelect, Menu.state);
-        string map = run.Show();
-        Assert.Contains("HardCurrency \"3\"", map);
-        Assert.Contains("LVL_Forest_Pickup [button]", map);
-        Assert.Contains("Cost \"4\"", map);
-        Assert.DoesNotContain("LVL_Caves_Pickup", map);
+        Assert.Contains("HardCurrency \"0\"", run.Show());
+        Assert.DoesNotContain("LVL_Forest_Pickup", run.Show());
 
-        run.Do("click LVL_Forest_Pickup", "frames 60");
-        Assert.Contains("StageName \"The Forest\"", run.Show());
-        Assert.Contains("StageQuest \"Find the lost parts\"", run.Show());
-        run.Do("click StagePlay", "frames 10");
-        Assert.Same(GameData.Levels.GetLevelData(1), PersistantData.LevelDataToPlay);
-        Assert.Equal(QuestType.Pickup, PersistantData.QuestTypeToPlay);
+        run.Do("click LVL_Introduction_Tutorial", "frames 60");
+        Assert.Contains("StageName \"Introduction\"", run.Show());
+        run.Do("click StagePlay", "frames 290");
         Assert.Equal(UI_MenuStates.Play, Menu.state);
+        Assert.Contains("scene LVL_Introduction", run.Show());
+        run.Do("key RightArrow down", "frames 4", "key RightArrow up");
+        for (int i = 0; i < 3; i++) QuestTests.Collect(run, "Pickup" + (i + 1));
+        QuestTests.FlyTo(run, Player.Scenes.LevelScene.QuestGiverPosition, () => GameManager.gameManager.getGameState == GameManager.GameStates.GameEnd);
+        run.Do("frames 150");
+        Assert.Contains("Header \"Stage Clear\"", run.Show());
+        Assert.Equal(5, SaveLoad.LoadLastPlayedData().StarsReached);
 
-        // The unlock and the claimed reward are saved: the next start neither locks nor pays again.
+        run.Do("click Home", "frames 30", "click ui_Play", "frames 60", "click ui_Play", "frames 200");
+        string map = run.Show();
+        Assert.Contains("HardCurrency \"5\"", map);
+        Assert.Contains("LVL_Forest_Pickup [button]", map);
+        Assert.Contains("LVL_Caves_Pickup [button]", map);
+        Assert.Contains("Cost \"6\"", map);
+        Assert.Equal(5, LitStars("LVL_Introduction_Tutorial"));
+        Assert.True(PlayerLoop.Errors.Count == 0, string.Join("\n", PlayerLoop.Errors));
+
+        QuestTests.Play(run, 1, QuestType.Puzzle);
+        run.Do("key RightArrow down", "frames 4", "key RightArrow up");
+        for (int i = 0; i < 3; i++) QuestTests.Collect(run, "PuzzlePoint" + (i + 1));
+        Assert.Equal(GameManager.GameStates.GameEnd, GameManager.gameManager.getGameState);
+        Assert.Equal(0, SaveLoad.LoadLastPlayedData().StarsReached);
+
+        // The claimed reward and the unlocks are saved: the next start neither locks nor pays again.
         run = ToMap(run);
-        Assert.Contains("HardCurrency \"3\"", run.Show());
-        Assert.Contains("LVL_Forest_Pickup [button]", run.Show());
-        Assert.DoesNotContain("Cost \"2\"", run.Show());
+        Assert.Contains("HardCurrency \"5\"", run.Show());
+        Assert.Contains("LVL_Caves_Pickup [button]", run.Show());
     }
 
     [Theory]

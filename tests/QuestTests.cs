@@ -18,7 +18,7 @@ public class QuestTests
     static PipQuest Quest { get { return Pip_QuestController.Instance.ActiveQuest; } }
 
     /// <summary>Starts a level with a quest the way the level map does and waits for the landing.</summary>
-    static void Play(GameRun run, int level, QuestType type)
+    internal static void Play(GameRun run, int level, QuestType type)
     {
         PersistantData.QuestTypeToPlay = type;
         PersistantData.LevelDataToPlay = GameData.Levels.GetLevelData(level);
@@ -36,7 +36,7 @@ public class QuestTests
     /// while it lies to the side, fall while above it. Stops there, when done says so or when the
     /// flight is over.
     /// </summary>
-    static void FlyTo(GameRun run, Vector3 target, Func<bool> done = null, int steps = 400)
+    internal static void FlyTo(GameRun run, Vector3 target, Func<bool> done = null, int steps = 400)
     {
         bool left = false, right = false;
         for (int i = 0; i < steps && Game.getGameState == GameManager.GameStates.Flight || i == 0; i++)
@@ -54,7 +54,7 @@ public class QuestTests
         run.Do("key LeftArrow up", "key RightArrow up");
     }
 
-    static void Collect(GameRun run, string name)
+    internal static void Collect(GameRun run, string name)
     {
         Pip_QuestItem item = Item<Pip_QuestItem>(name);
         FlyTo(run, item.transform.position, () => item._isCollected);
@@ -65,7 +65,7 @@ public class QuestTests
     {
         using GameRun first = new GameRun();
         first.Do("frames 60");
-        SaveLoad.SaveLastPlayedData(new LastPlayedLevel { SceneName = "LVL_Introduction", QType = QuestType.Tutorial, StarsReached = 3 });
+        SaveLoad.SaveLevelData(new LevelData_Save { Area = 0, Level = 1, IsUnlocked = true });
         GameRun run = first.RestartReturning();
         run.Do("frames 60");
         PersistantData.selectedPipID = 0;

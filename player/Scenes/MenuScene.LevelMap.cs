@@ -25,7 +25,8 @@ namespace Player.Scenes
             map.photoQuest = GameData.Quest("Stage_photo", QuestType.Photo, 1, "Take a picture");
             map.timeTrialQuest = GameData.Quest("Stage_timetrial", QuestType.TimeTrial, 3, "Pop the balloons in time");
             map.puzzleQuest = GameData.Quest("Stage_puzzle", QuestType.Puzzle, 3, "Tape the points together");
-            map._rewardStar = new SpriteRenderer[3];
+            // As many reward stars as one run can earn (Pip_QuestController.GetStarScore).
+            map._rewardStar = new SpriteRenderer[5];
             for (int i = 0; i < map._rewardStar.Length; i++)
                 map._rewardStar[i] = Player.Build.Add<SpriteRenderer>("RewardStar" + (i + 1), map.transform);
 
@@ -51,7 +52,7 @@ namespace Player.Scenes
                 UI_StageQuest quest = Player.Build.Add<UI_StageQuest>(level.SceneName + "_" + quests[q], area.transform);
                 quest.transform.localPosition = new Vector3(q * 2f, 0f, 0f);
                 quest.type = quests[q];
-                quest._stars = new SpriteRenderer[3];
+                quest._stars = new SpriteRenderer[5];
                 for (int s = 0; s < quest._stars.Length; s++)
                     quest._stars[s] = Player.Build.Add<SpriteRenderer>("Star" + (s + 1), quest.transform);
                 Button button = quest.gameObject.AddComponent<Button>();
