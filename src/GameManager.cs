@@ -347,6 +347,8 @@ public class GameManager : MonoBehaviour
         if (save.LevelTime <= 0 || activeFlightData.Duration < save.LevelTime)
         {
             save.LevelTime = activeFlightData.Duration;
+            // The leaderboards are named after the level number the player sees.
+            Singleton<SocialManager>.Instance.SubmitScore(activeLevelData.Level + 1, save.LevelTime);
         }
 
         int stars = Mathf.Max(oldStars, save.StarScore);
@@ -427,8 +429,18 @@ public class GameManager : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// A play costs a life, as from the level map; without one the refill dialog opens instead.
+    /// </summary>
     void PlayLevel(LevelData _level)
     {
+        if (SaveLoad.UseEnergy && Globals.GameGlobals.energyControl._currentEnergy <= 0)
+        {
+            Globals.GameGlobals.ui_perm.ui_Energy.AddMorePressed();
+            return;
+        }
+
+        Globals.GameGlobals.energyControl.UseEnergy();
         Time.timeScale = 1;
         StopAllCoroutines();
         ui_stageClear.ClosePanel();

@@ -208,26 +208,43 @@ public class PlayTests
         Assert.True(Character.RB2d.velocity.y > before.y + 20f);
     }
 
+    /// <summary>Retry and the next level cost a life, as a play from the map does; without one the
+    /// refill is offered and the end screen stays.</summary>
     [Theory]
-    [InlineData(1, "RetryButton", "LVL_Forest")]
-    [InlineData(1, "NextStage", "LVL_Caves")]
-    [InlineData(3, "NextStage", null)]
-    public void TheEndScreenRetriesOrGoesOnToTheNextLevelOrHomeAfterTheLast(int level, string button, string scene)
+    [InlineData(1, "RetryButton", 5, "LVL_Forest")]
+    [InlineData(1, "NextStage", 5, "LVL_Caves")]
+    [InlineData(3, "NextStage", 5, null)]
+    [InlineData(1, "RetryButton", 0, null)]
+    [InlineData(1, "NextStage", 0, null)]
+    public void TheEndScreenRetriesOrGoesOnToTheNextLevelForALifeOrHomeAfterTheLast(int level, string button, int lives, string scene)
     {
         using GameRun run = GameRun.Returning();
         Play(run, level);
         FlyHome(run);
         Assert.Equal(GameManager.GameStates.GameEnd, Game.getGameState);
+        EnergyControl energy = Globals.GameGlobals.energyControl;
+        while (energy._currentEnergy > lives) energy.UseEnergy();
 
         Assert.Equal("", run.Do("click " + button, "frames 290"));
         string[] scenes = run.Show().Split('\n').Where(l => l.StartsWith("scene LVL_")).ToArray();
+        if (lives == 0)
+        {
+            Assert.Equal(new[] { "scene LVL_Forest" }, scenes);
+            Assert.Equal(GameManager.GameStates.GameEnd, Game.getGameState);
+            Assert.Contains("StageClearPanel", run.Show());
+            Assert.Contains("ConfirmBtn [button]", run.Show());
+            Assert.Equal(0, energy._currentEnergy);
+            return;
+        }
         if (scene == null)
         {
             Assert.Empty(scenes);
             Assert.True(Globals.GameGlobals._MainMenuObject.activeSelf);
+            Assert.Equal(5, energy._currentEnergy);
             return;
         }
         Assert.Equal(new[] { "scene " + scene }, scenes);
+        Assert.Equal(4, energy._currentEnergy);
         Assert.Equal(GameManager.GameStates.Ready, Game.getGameState);
         Assert.Equal(Spawn, Character.transform.position);
         Assert.DoesNotContain("StageClearPanel", run.Show());

@@ -78,6 +78,29 @@ public class SocialTests
         Assert.Equal(error, string.Join("", PlayerLoop.Errors));
     }
 
+    /// <summary>
+    /// A finished time trial's new best time goes to the level's board for a signed-in player. The
+    /// menu's sign-in was refused otherwise, and the game then keeps the time to itself.
+    /// </summary>
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void AFinishedTimeTrialsBestTimeGoesToTheLevelsBoardWhenSignedIn(bool signIn)
+    {
+        using GameRun first = new GameRun();
+        GameRun run = InMenu(first, () => { if (signIn) StandInGameServices.SignInOnNextConnect(); });
+        QuestTests.Play(run, 1, QuestType.TimeTrial);
+        Pip_QuestItem[] balloons = Pip_QuestController.Instance.GetActiveItemHolder().questItemsList;
+        run.Do("key RightArrow down", "frames 4", "key RightArrow up");
+        string log = Logged(() => { foreach (Pip_QuestItem b in balloons) QuestTests.FlyTo(run, b.transform.position, () => b._isCollected); });
+        Assert.Equal(GameManager.GameStates.GameEnd, GameManager.gameManager.getGameState);
+        long ms = (long)TimeSpan.FromSeconds(SaveLoad.GetBestTime(1)).TotalMilliseconds;
+        Assert.True(ms > 0);
+        Assert.Equal(signIn ? new[] { ("Time: Level 2", ms) } : new (string, long)[0], StandInGameServices.SubmittedScores.Select(s => (s.Key, s.Value)));
+        Assert.DoesNotContain("SubmitScore", log);
+        Assert.Empty(PlayerLoop.Errors);
+    }
+
     [Fact]
     public void LeaderboardsOpenByLevelNameOnceAConnectionWasTried()
     {
