@@ -104,6 +104,8 @@ public class GameManager : MonoBehaviour
         SaveLoad.data_level = activeLevelDataSave;
         FirstRun = SaveLoad.GetTutorialSteps() <= 1;
         QuestsFinished = 0;
+        // The run starts from no quest score, as the level's freshly loaded quest controller would.
+        pip_questController.SetupTargetScore(5f);
         gameState = GameStates.PreGame;
         // A level started straight from the end of another (the tutorial's lightning) does not
         // keep that level's end screen.
@@ -327,8 +329,8 @@ public class GameManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Keeps the run's stars, score and time in the level's save, and notes the level as the last
-    /// one played, so the level map can give its star reward.
+    /// Keeps the run's stars, score and time in the level's save, and notes the level and the stage
+    /// chosen for it as the last one played, so the level map can give its star reward.
     /// </summary>
     void SaveRun(PipQuest quest)
     {
@@ -345,6 +347,8 @@ public class GameManager : MonoBehaviour
         if (save.LevelTime <= 0 || activeFlightData.Duration < save.LevelTime)
         {
             save.LevelTime = activeFlightData.Duration;
+            // The leaderboards are named after the level number the player sees.
+            Singleton<SocialManager>.Instance.SubmitScore(activeLevelData.Level + 1, save.LevelTime);
         }
 
         int stars = Mathf.Max(oldStars, save.StarScore);
@@ -364,7 +368,7 @@ public class GameManager : MonoBehaviour
 
         LastPlayedLevel last = new LastPlayedLevel();
         last.SceneName = activeLevelData.SceneName;
-        last.QType = save.QuestType;
+        last.QType = pip_questController.activeQuestType;
         last.StarsReached = save.StarScore;
         last.OldStars = Mathf.Max(oldStars, 0);
         last.Claimed = false;
@@ -425,8 +429,18 @@ public class GameManager : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// A play costs a life, as from the level map; without one the refill dialog opens instead.
+    /// </summary>
     void PlayLevel(LevelData _level)
     {
+        if (SaveLoad.UseEnergy && Globals.GameGlobals.energyControl._currentEnergy <= 0)
+        {
+            Globals.GameGlobals.ui_perm.ui_Energy.AddMorePressed();
+            return;
+        }
+
+        Globals.GameGlobals.energyControl.UseEnergy();
         Time.timeScale = 1;
         StopAllCoroutines();
         ui_stageClear.ClosePanel();

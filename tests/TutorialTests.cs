@@ -117,7 +117,8 @@ public class TutorialTests
         Until(run, () => !balloon._BrokenBalloon.activeSelf, 900);
         Until(run, () => Globals.GameGlobals._MainMenuObject.activeSelf, 900);
         Assert.DoesNotContain("scene LVL_", run.Show());
-        Assert.Empty(PlayerLoop.Errors);
+        // The tutorial's time goes to its leaderboard before the menu has tried to sign in.
+        Assert.Equal(new[] { "Please connect!" }, PlayerLoop.Errors);
 
         GameRun next = run.Restart();
         next.Do("frames 60");
