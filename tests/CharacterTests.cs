@@ -13,12 +13,7 @@ public class CharacterTests
     /// <summary>A player past the tutorial with the given flowers saved, started again in the menu.</summary>
     static GameRun Returning(int flowers)
     {
-        GameRun first = new GameRun();
-        first.Do("frames 60");
-        SaveLoad.SaveTutorialStep(5);
-        SaveLoad.SaveCurrency(flowers, 0);
-        GameRun run = first.RestartReturning();
-        run.Do("frames 60");
+        GameRun run = GameRun.Returning(() => { SaveLoad.SaveTutorialStep(5); SaveLoad.SaveCurrency(flowers, 0); });
         KeepTheMenusChoice();
         return run;
     }

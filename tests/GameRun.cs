@@ -44,13 +44,18 @@ public sealed class GameRun : IDisposable
         return Restart();
     }
 
-    /// <summary>A returning player (past the first level) in the menu.</summary>
-    public static GameRun Returning()
+    /// <summary>
+    /// A returning player (past the first level) in the menu: beforeRestart writes to the first
+    /// run's save, beforeMenu sets what the second start meets before its first frame.
+    /// </summary>
+    public static GameRun Returning(Action beforeRestart = null, Action beforeMenu = null, int frames = 60)
     {
         GameRun first = new GameRun();
         first.Do("frames 60");
+        beforeRestart?.Invoke();
         GameRun run = first.RestartReturning();
-        run.Do("frames 60");
+        beforeMenu?.Invoke();
+        run.Do("frames " + frames);
         return run;
     }
 

@@ -13,7 +13,7 @@ using Xunit;
 public class LevelMapTests
 {
     /// <summary>A new player's run that leaves a save for the returning player to start on.</summary>
-    static GameRun NewSave()
+    internal static GameRun NewSave()
     {
         GameRun first = new GameRun();
         first.Do("frames 60");
@@ -213,7 +213,7 @@ public class LevelMapTests
     }
 
     /// <summary>The runner version's map in "Runner_levels", opened as the level there opens it.</summary>
-    static GameRun ToRunnerMap(GameRun first, int level)
+    internal static GameRun ToRunnerMap(GameRun first, int level)
     {
         GameRun run = first.RestartReturning();
         run.Do("frames 60");

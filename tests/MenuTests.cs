@@ -7,16 +7,6 @@ using Xunit;
 /// <summary>The main menu (job 3) and the sound and settings (job 11), through the menu scene.</summary>
 public class MenuTests
 {
-    /// <summary>A returning player's second start, in the menu once it has settled.</summary>
-    internal static GameRun Returning(GameRun first, int tutorialStep = -1)
-    {
-        first.Do("frames 60");
-        if (tutorialStep >= 0) SaveLoad.SaveTutorialStep(tutorialStep);
-        GameRun run = first.RestartReturning();
-        run.Do("frames 100");
-        return run;
-    }
-
     static UI_MenuStates State { get { return Globals.GameGlobals.ui_managerMenu.state; } }
     static int Room { get { return GameRun.Find<ProCamera2DRooms>().CurrentRoomIndex; } }
     static float PanelY { get { return Globals.GameGlobals.ui_managerMenu.ui_SettingsPanel.transform.localPosition.y; } }
@@ -30,8 +20,7 @@ public class MenuTests
     [Fact]
     public void ReturningPlayerGetsTheMenuAndItsButtonsMoveBetweenScreens()
     {
-        using GameRun first = new GameRun();
-        GameRun run = Returning(first);
+        using GameRun run = GameRun.Returning(frames: 100);
         Assert.Equal("CharacterSelect", run.Scene);
         Assert.Equal(UI_MenuStates.MainMenu, State);
         Assert.True(Globals.GameGlobals._MainMenuObject.activeSelf);
@@ -79,8 +68,7 @@ public class MenuTests
     [InlineData("Btn_Bank", "ui_Back", UI_MenuStates.MainMenu)]
     public void LeavingTheSettingsGoesBackToTheScreenThatOpenedThem(string screenButton, string closeButton, UI_MenuStates back)
     {
-        using GameRun first = new GameRun();
-        GameRun run = Returning(first);
+        using GameRun run = GameRun.Returning();
         run.Do("click " + screenButton, "frames 40", "click ui_Settings", "frames 40");
         Assert.Equal(UI_MenuStates.Settings, State);
         run.Do("click " + closeButton, "frames 40");
@@ -91,8 +79,7 @@ public class MenuTests
     [Fact]
     public void AClickOnTheScreenThatIsStillOpeningIsIgnored()
     {
-        using GameRun first = new GameRun();
-        GameRun run = Returning(first);
+        using GameRun run = GameRun.Returning();
         run.Do("click Btn_PipSelect", "frames 40", "click ui_Settings", "frames 10");
         Assert.NotEqual(0f, PanelY);
         run.Do("click ui_Settings", "frames 30");
@@ -104,11 +91,7 @@ public class MenuTests
     [Fact]
     public void TheCreatorsMessageFollowsTheProgressAndIsMarkedNewUntilRead()
     {
-        using GameRun first = new GameRun();
-        first.Do("frames 60");
-        SaveLoad.SaveLevelData(new LevelData_Save { Level = 1, LevelFinished = 1 });
-        GameRun run = first.RestartReturning();
-        run.Do("frames 100");
+        using GameRun run = GameRun.Returning(() => SaveLoad.SaveLevelData(new LevelData_Save { Level = 1, LevelFinished = 1 }));
         Assert.Contains("NewMessage_text \"New message\"", run.Show());
         // The messages open only from the main menu.
         run.Do("click ui_Settings", "frames 40", "click MessagesButton", "frames 60");
@@ -123,7 +106,7 @@ public class MenuTests
         Assert.False(UI_Dialog.Instance.DialogIsActive());
         Assert.Equal(UI_MenuStates.MainMenu, State);
 
-        run = run.Restart();
+        run.Restart();
         run.Do("frames 100");
         Assert.DoesNotContain("NewMessage_text", run.Show());
     }
@@ -134,8 +117,7 @@ public class MenuTests
     [InlineData(20, true, true)]
     public void TheVolumesAreSavedASecondAfterTheLastChangeOrOnLeaving(int frames, bool leave, bool saved)
     {
-        using GameRun first = new GameRun();
-        GameRun run = Returning(first);
+        using GameRun run = GameRun.Returning();
         Assert.Equal(0f, Mixer("musicVol"));
         run.Do("click ui_Settings", "frames 40", "slider MusicSlider -20", "slider SFXSlider -35.5");
         Assert.Equal(-20f, Mixer("ambientVol"));
@@ -143,7 +125,7 @@ public class MenuTests
         run.Do("frames " + frames);
         if (leave) run.Do("click ui_Back");
 
-        run = run.Restart();
+        run.Restart();
         run.Do("frames 100");
         Assert.Equal(saved ? -20f : 0f, Mixer("musicVol"));
         Assert.Equal(saved ? -35.5f : 0f, Mixer("sfxVol"));
@@ -154,8 +136,7 @@ public class MenuTests
     [Fact]
     public void PushNotificationsAreSavedAndQualityHalvesTheResolution()
     {
-        using GameRun first = new GameRun();
-        GameRun run = Returning(first);
+        using GameRun run = GameRun.Returning();
         StandInNotifications.Scheduled.Add(new StandInNotifications.Notification(9, "t", "m", 60));
         run.Do("click ui_Settings", "frames 40", "click PushNotificationsToggle", "click HQ_Toggle");
         Assert.False(PersistantData.UsePushNotifications);
@@ -164,7 +145,7 @@ public class MenuTests
         run.Do("click HQ_Toggle");
         Assert.Equal(1920, Screen.width);
 
-        run = run.Restart();
+        run.Restart();
         run.Do("frames 100");
         SaveLoad.LoadPushNotifications();
         Assert.False(PersistantData.UsePushNotifications);
@@ -175,8 +156,7 @@ public class MenuTests
     [Fact]
     public void SoundTurnsOffAndOnWithTheChosenButtonHighlighted()
     {
-        using GameRun first = new GameRun();
-        GameRun run = Returning(first);
+        using GameRun run = GameRun.Returning();
         AudioSource sfx = GameRun.Find<GartenixAudioManager>().sfxSource;
         run.Do("click ui_Settings", "frames 40", "frames 30");
         Assert.False(sfx.isPlaying);

@@ -15,10 +15,7 @@ public class PiecesTests
     /// <summary>A returning player in the given level, the character just taken off.</summary>
     static GameRun Level(int level, System.Action beforeStart = null)
     {
-        GameRun first = new GameRun();
-        first.Do("frames 60");
-        GameRun run = first.RestartReturning();
-        run.Do("frames 60");
+        GameRun run = GameRun.Returning();
         beforeStart?.Invoke();
         PersistantData.LevelDataToPlay = Player.GameData.Levels.GetLevelData(level);
         Globals.GameGlobals.ui_managerMenu.StartLevel();

@@ -14,23 +14,9 @@ public class RunnerTests
     static GameManager Game { get { return GameManager.gameManager; } }
     static FlightControlled Character { get { return GameManager.gameManager.localCharacter; } }
 
-    /// <summary>A returning player in the runner version's map, as the level there opens it.</summary>
-    static GameRun ToRunnerMap(GameRun first)
+    static GameRun ToRunner()
     {
-        first.Do("frames 60");
-        GameRun run = first.RestartReturning();
-        run.Do("frames 60");
-        Globals.GameGlobals.StartRunner(0, 0);
-        run.Do("frames 200");
-        Assert.Equal("Runner_levels", run.Scene);
-        GameRun.Find<LevelMapController>().OpenLevelMap(false);
-        run.Do("frames 40");
-        return run;
-    }
-
-    static GameRun ToRunner(GameRun first)
-    {
-        GameRun run = ToRunnerMap(first);
+        GameRun run = LevelMapTests.ToRunnerMap(LevelMapTests.NewSave(), 0);
         run.Do("click MapEndless", "frames 30", "click ModalYes", "frames 200");
         Assert.Equal("Runner", run.Scene);
         return run;
@@ -58,8 +44,7 @@ public class RunnerTests
     [Fact]
     public void TheMapFliesIntoTheEndlessLandsWherePiecesAreLaidAheadStageByStageAndHomeGoesBack()
     {
-        using GameRun first = new GameRun();
-        using GameRun run = ToRunnerMap(first);
+        using GameRun run = LevelMapTests.ToRunnerMap(LevelMapTests.NewSave(), 0);
         run.Do("click MapEndless", "frames 30");
         string asked = run.Show();
         Assert.Contains("ModalQuestion \"Fly in the Endless lands?\"", asked);
@@ -117,8 +102,7 @@ public class RunnerTests
     [Fact]
     public void EachStageEndsAtItsDistanceTheLastGoesOnAndLeftPiecesAreReused()
     {
-        using GameRun first = new GameRun();
-        using GameRun run = ToRunner(first);
+        using GameRun run = ToRunner();
         ObjectPool pool = GameRun.Find<ObjectPool>();
         int last = RunnerScene.Stages.Length - 1;
         HashSet<PoolObject> lastStage = new HashSet<PoolObject>();

@@ -11,14 +11,13 @@ public class SaveTests
     [Fact]
     public void TheTutorialStepCurrenciesAndLevelProgressComeBackAfterARestart()
     {
-        using GameRun first = new GameRun();
-        GameRun run = MenuTests.Returning(first, 4);
+        using GameRun run = GameRun.Returning(() => SaveLoad.SaveTutorialStep(4));
         Globals.GameGlobals.softCurrency.AddSoftCurrency(250);
         Globals.GameGlobals.softCurrency.AddHardCurrency(3);
         SaveLoad.SaveLevelData(new LevelData_Save { Level = 1, IsUnlocked = true, LevelFinished = 1, LevelTime = 12.5f, Q_Pickup_Score = 2 });
         SaveLoad.SaveLastPlayedData(new LastPlayedLevel { SceneName = "LVL_Forest", StarsReached = 2, QType = QuestType.TimeTrial });
 
-        run = run.Restart();
+        run.Restart();
         run.Do("frames 100");
         Assert.Equal("CharacterSelect", run.Scene);
         Assert.Equal(4, SaveLoad.GetTutorialSteps());
@@ -35,8 +34,7 @@ public class SaveTests
     [Fact]
     public void ResetGameRemovesTheSaveWritesNothingMoreAndStartsTheTutorial()
     {
-        using GameRun first = new GameRun();
-        GameRun run = MenuTests.Returning(first, 6);
+        using GameRun run = GameRun.Returning(() => SaveLoad.SaveTutorialStep(6));
         Globals.GameGlobals.softCurrency.AddSoftCurrency(40);
         string save = Path.Combine(run.DataPath, SaveLoad.GetPath());
         Assert.True(File.Exists(save));
@@ -50,7 +48,7 @@ public class SaveTests
         Assert.True(PersistantData.isFirstPlay);
         Assert.Equal(0, PersistantData.LevelToPlay);
 
-        run = run.Restart();
+        run.Restart();
         run.Do("frames 60");
         Assert.Equal("IntroCinematic", run.Scene);
         Assert.Equal(0, SaveLoad.GetTutorialSteps());
@@ -59,8 +57,7 @@ public class SaveTests
     [Fact]
     public void ResetGameIsAskedFirstAndNoLeavesTheSaveAlone()
     {
-        using GameRun first = new GameRun();
-        GameRun run = MenuTests.Returning(first, 6);
+        using GameRun run = GameRun.Returning(() => SaveLoad.SaveTutorialStep(6));
         run.Do("click ui_Settings", "frames 40");
         Assert.DoesNotContain("ResetYes", run.Show());
         run.Do("click ResetButton", "frames 40");
@@ -78,8 +75,7 @@ public class SaveTests
     [InlineData(3, 1, 1, 3)]
     public void AFinishedLevelUnlocksTheOneAfterItUnlessAFurtherOneIs(int unlocked, int level, int finished, int expected)
     {
-        using GameRun first = new GameRun();
-        MenuTests.Returning(first);
+        using GameRun run = GameRun.Returning();
         if (unlocked > 0) SaveLoad.SaveLevelData(new LevelData_Save { Level = unlocked - 1, LevelFinished = 1 });
         SaveLoad.SaveLevelData(new LevelData_Save { Level = level, LevelFinished = finished });
         Assert.Equal(expected, SaveLoad.LoadNewUnlockedLevels());
@@ -88,8 +84,7 @@ public class SaveTests
     [Fact]
     public void AMissingSaveGivesANewPlayersValues()
     {
-        using GameRun first = new GameRun();
-        MenuTests.Returning(first);
+        using GameRun run = GameRun.Returning();
         LevelData_Save level = SaveLoad.LoadLevelData(1, 3);
         Assert.Equal((1, 3, false, 0, -1, -1, -1), (level.Area, level.Level, level.IsUnlocked, level.LevelFinished, level.Q_Pickup_Score, level.Q_Time_Score, level.Q_Puzzle_Score));
         Assert.Equal(0f, SaveLoad.GetBestTime(3));

@@ -12,16 +12,6 @@ using Xunit;
 /// </summary>
 public class ShopTests
 {
-    /// <summary>A returning player, in the menu of the second start.</summary>
-    static GameRun InMenu(GameRun first, Action beforeRestart = null)
-    {
-        first.Do("frames 60");
-        if (beforeRestart != null) beforeRestart();
-        GameRun run = first.RestartReturning();
-        run.Do("frames 60");
-        return run;
-    }
-
     /// <summary>Goes from the menu's play button to the map and plays the first stage.</summary>
     static void PlayFromMap(GameRun run)
     {
@@ -37,8 +27,7 @@ public class ShopTests
     [Fact]
     public void TheShopSellsAFlowerPackOnlyWhenTheStorePays()
     {
-        using GameRun first = new GameRun();
-        GameRun run = InMenu(first);
+        using GameRun run = GameRun.Returning();
         run.Do("click CurrencyButton", "frames 40");
         string shop = run.Show();
         Assert.Contains("CharactersTab [button, disabled]", shop);
@@ -65,8 +54,7 @@ public class ShopTests
     [InlineData("BuyVeryBig", 11000)]
     public void EachPaidPackGrantsItsAmountOnTopOfWhatThePlayerHas(string pack, int amount)
     {
-        using GameRun first = new GameRun();
-        GameRun run = InMenu(first);
+        using GameRun run = GameRun.Returning();
         Purse.AddSoftCurrency(5);
         run.Do("click Btn_Bank", "frames 40", "click FlowersTab", "frames 5");
         StandInStore.PayNextPurchase();
@@ -78,8 +66,7 @@ public class ShopTests
     [Fact]
     public void ACompletionWithoutAPaidReceiptIsRefusedByTheReceiptCheck()
     {
-        using GameRun first = new GameRun();
-        GameRun run = InMenu(first);
+        using GameRun run = GameRun.Returning();
         run.Do("click Btn_Bank", "frames 40", "click FlowersTab", "frames 5");
         Product declined = null;
         GameObject.Find("BuyBig").GetComponent<IAPButton>().onPurchaseFailed.AddListener((p, r) => declined = p);
@@ -96,8 +83,7 @@ public class ShopTests
     [InlineData(99)]
     public void ACharacterIsBoughtForFlowersOrThePlayerIsSentForMore(int flowers)
     {
-        using GameRun first = new GameRun();
-        GameRun run = InMenu(first);
+        using GameRun run = GameRun.Returning();
         Purse.AddSoftCurrency(flowers);
         run.Do("click Btn_Bank", "frames 60");
         Assert.Contains("Collected \"Collected 2 / 3\"", run.Show());
@@ -122,8 +108,7 @@ public class ShopTests
     [Fact]
     public void CurrenciesAreAddedSpentAndSaved()
     {
-        using GameRun first = new GameRun();
-        GameRun run = InMenu(first);
+        using GameRun run = GameRun.Returning();
         Purse.AddSoftCurrency(120);
         Purse.AddHardCurrency(3);
         Assert.False(Purse.PaySoftCurrency(121));
@@ -144,8 +129,7 @@ public class ShopTests
     [InlineData(false)]
     public void ARewardedAdFromTheShopRewardsOnlyWhenWatchedToTheEnd(bool finish)
     {
-        using GameRun first = new GameRun();
-        GameRun run = InMenu(first);
+        using GameRun run = GameRun.Returning();
         run.Do("click Btn_Bank", "frames 40");
         GameRun.Find<Shop>().OpenAdsPanel();
         int rewards = 0;
@@ -159,8 +143,7 @@ public class ShopTests
     [Fact]
     public void WithNoAdToShowTheShopsAdGivesUpAfterASecondWithoutReward()
     {
-        using GameRun first = new GameRun();
-        GameRun run = InMenu(first);
+        using GameRun run = GameRun.Returning();
         run.Do("click Btn_Bank", "frames 40");
         GameRun.Find<Shop>().OpenAdsPanel();
         int rewards = 0;
@@ -178,8 +161,7 @@ public class ShopTests
     [Fact]
     public void PlayingALevelUsesOneEnergyAndTheTimerCountsDown()
     {
-        using GameRun first = new GameRun();
-        GameRun run = InMenu(first);
+        using GameRun run = GameRun.Returning();
         Assert.Equal("Full", Text("EnergyTimer"));
         Assert.DoesNotContain("AddMore", run.Show());
 
@@ -195,8 +177,7 @@ public class ShopTests
     [InlineData(120, 5, "Full")]
     public void EnergyComesBackOverRealTimeWhileTheGameIsClosed(int minutesAgo, int energy, string timer)
     {
-        using GameRun first = new GameRun();
-        GameRun run = InMenu(first, () => SaveLoad.SaveEnergy(3, DateTime.Now.AddMinutes(-minutesAgo)));
+        using GameRun run = GameRun.Returning(() => SaveLoad.SaveEnergy(3, DateTime.Now.AddMinutes(-minutesAgo)));
         Assert.Equal(energy, Energy._currentEnergy);
         Assert.Equal(energy.ToString(), Text("EnergyCount"));
         Assert.StartsWith(timer, Text("EnergyTimer"));
@@ -205,8 +186,7 @@ public class ShopTests
     [Fact]
     public void WithNoEnergyLeftPlayOffersTheRefillInstead()
     {
-        using GameRun first = new GameRun();
-        GameRun run = InMenu(first, () => SaveLoad.SaveEnergy(0, DateTime.Now));
+        using GameRun run = GameRun.Returning(() => SaveLoad.SaveEnergy(0, DateTime.Now));
         PlayFromMap(run);
         run.Do("frames 40");
         Assert.Equal(0, Energy._currentEnergy);
@@ -220,8 +200,7 @@ public class ShopTests
     [InlineData(49)]
     public void TheRefillIsPaidWithFlowersOrSendsThePlayerToTheShop(int flowers)
     {
-        using GameRun first = new GameRun();
-        GameRun run = InMenu(first, () => SaveLoad.SaveEnergy(2, DateTime.Now));
+        using GameRun run = GameRun.Returning(() => SaveLoad.SaveEnergy(2, DateTime.Now));
         Purse.AddSoftCurrency(flowers);
         run.Do("click AddMore", "frames 40");
         Assert.Equal("Out of energy?", Text("ConfirmTopic"));
@@ -245,8 +224,7 @@ public class ShopTests
     [Fact]
     public void CancelClosesTheConfirmWithoutRefilling()
     {
-        using GameRun first = new GameRun();
-        GameRun run = InMenu(first, () => SaveLoad.SaveEnergy(2, DateTime.Now));
+        using GameRun run = GameRun.Returning(() => SaveLoad.SaveEnergy(2, DateTime.Now));
         Purse.AddSoftCurrency(100);
         run.Do("click AddMore", "frames 40", "click CancelBtn", "frames 40");
         Assert.DoesNotContain("ConfirmPanel", run.Show());
@@ -260,8 +238,7 @@ public class ShopTests
     [InlineData("shop")]
     public void ACrashWithNoEnergyLeftRetriesOnlyAfterARefill(string choice)
     {
-        using GameRun first = new GameRun();
-        GameRun run = InMenu(first, () => SaveLoad.SaveEnergy(0, DateTime.Now));
+        using GameRun run = GameRun.Returning(() => SaveLoad.SaveEnergy(0, DateTime.Now));
         Purse.AddSoftCurrency(choice == "refill" ? 50 : 49);
         PersistantData.LevelDataToPlay = Player.GameData.Levels.GetLevelData(1);
         Globals.GameGlobals.ui_managerMenu.StartLevel();
@@ -298,8 +275,7 @@ public class ShopTests
     [Fact]
     public void TheDialogShowsItsMessageAndClosesByItselfOrWhenAsked()
     {
-        using GameRun first = new GameRun();
-        GameRun run = InMenu(first);
+        using GameRun run = GameRun.Returning();
         UI_Dialog dialog = Singleton<UI_Dialog>.Instance;
         dialog.OpenDialog(null, "Hello pilots");
         run.Do("frames 60");
@@ -319,8 +295,7 @@ public class ShopTests
     [Fact]
     public void TheModalConfirmPanelAsksRunsTheChosenActionAndCloses()
     {
-        using GameRun first = new GameRun();
-        GameRun run = InMenu(first);
+        using GameRun run = GameRun.Returning();
         ModalConfirmPanel modal = ModalConfirmPanel.Instance();
         Assert.DoesNotContain("ModalPanel", run.Show());
 

@@ -11,16 +11,6 @@ using Xunit;
 /// </summary>
 public class SocialTests
 {
-    /// <summary>A returning player, in the menu of the second start.</summary>
-    static GameRun InMenu(GameRun first, Action beforeMenu = null)
-    {
-        first.Do("frames 60");
-        GameRun run = first.RestartReturning();
-        if (beforeMenu != null) beforeMenu();
-        run.Do("frames 60");
-        return run;
-    }
-
     static SocialManager Social { get { return Singleton<SocialManager>.Instance; } }
     static UM_ConnectionState Connection { get { return Singleton<UM_GameServiceManager>.Instance.ConnectionSate; } }
 
@@ -38,8 +28,7 @@ public class SocialTests
     [Fact]
     public void TheMenuTriesToSignInAndSchedulesTheTwoReminders()
     {
-        using GameRun first = new GameRun();
-        GameRun run = InMenu(first);
+        using GameRun run = GameRun.Returning();
         Assert.True(Social.TriedtoConnect);
         Assert.Equal(UM_ConnectionState.DISCONNECTED, Connection);
         Assert.Equal(new[] { 86400, 172800 }, StandInNotifications.Scheduled.Select(n => n.seconds));
@@ -51,10 +40,7 @@ public class SocialTests
     [InlineData(false)]
     public void RemindersAreScheduledOnlyWhenPushNotificationsAreOn(bool on)
     {
-        using GameRun first = new GameRun();
-        first.Do("frames 60");
-        GameRun run = first.RestartReturning();
-        run.Do("frames 60");
+        using GameRun run = GameRun.Returning();
         Globals.GameGlobals.ui_managerMenu.TogglePushNotifications(on);
         Assert.Equal(on ? 2 : 0, StandInNotifications.Scheduled.Count);
         GameRun again = run.Restart();
@@ -68,8 +54,7 @@ public class SocialTests
     [InlineData(false, false, null, 0L, "Please connect!")]
     public void ScoresGoInAsMillisecondsOnlyWhenSignedIn(bool signIn, bool tried, string board, long score, string error)
     {
-        using GameRun first = new GameRun();
-        GameRun run = InMenu(first, () => { if (signIn) StandInGameServices.SignInOnNextConnect(); });
+        using GameRun run = GameRun.Returning(beforeMenu: () => { if (signIn) StandInGameServices.SignInOnNextConnect(); });
         Assert.Equal(signIn ? UM_ConnectionState.CONNECTED : UM_ConnectionState.DISCONNECTED, Connection);
         Social.TriedtoConnect = tried;
         Social.SubmitScore(3, 12.5f);
@@ -81,8 +66,7 @@ public class SocialTests
     [Fact]
     public void LeaderboardsOpenByLevelNameOnceAConnectionWasTried()
     {
-        using GameRun first = new GameRun();
-        GameRun run = InMenu(first);
+        using GameRun run = GameRun.Returning();
         string log = Logged(() => Social.ShowLeaderboardLevel(3));
         Assert.Contains("ShowLeaderBoardUI Time: Level 3", log);
         Assert.Contains("not signed in", log);
@@ -98,8 +82,7 @@ public class SocialTests
     [Fact]
     public void TheLeaderboardSampleShowsTheBoardEvenWhenTheReportFails()
     {
-        using GameRun first = new GameRun();
-        GameRun run = InMenu(first);
+        using GameRun run = GameRun.Returning();
         string log = Logged(() => GameRun.Find<LeaderboardManager>().ReportScore(1234));
         Assert.Contains("ReportScore 1234 on YOUR_LEADERBOARD_ID: not signed in", log);
         Assert.Contains("Received 0 scores", log);
@@ -124,8 +107,7 @@ public class SocialTests
     [InlineData(11, 3, 0, 99, false, 3)]
     public void AnAdIsDueOnlyWhenEveryGatePasses(int stars, int playsSinceAd, int adsThisSession, int chance, bool due, int playsAfter)
     {
-        using GameRun first = new GameRun();
-        GameRun run = InMenu(first);
+        using GameRun run = GameRun.Returning();
         AdGates(stars, playsSinceAd, adsThisSession, chance);
         Assert.Equal(due, Social.ShouldShowAd());
         Assert.Equal(playsAfter, PersistantData.TimesSinceAdWatched);
@@ -134,8 +116,7 @@ public class SocialTests
     [Fact]
     public void NoAdBeforeThePlayTimeOrWhileAdsAreDisabled()
     {
-        using GameRun first = new GameRun();
-        GameRun run = InMenu(first);
+        using GameRun run = GameRun.Returning();
         AdGates(11, 3, 0, -1);
         Player.GameData.Gameplay.TimeBeforeAdsAreShown = 300f;
         Assert.False(Social.ShouldShowAd());
@@ -151,8 +132,7 @@ public class SocialTests
     [InlineData("none", false)]
     public void ADueAdPlaysBeforeTheLevelAndASkipStillStartsIt(string ad, bool started)
     {
-        using GameRun first = new GameRun();
-        GameRun run = InMenu(first);
+        using GameRun run = GameRun.Returning();
         AdGates(11, 3, 0, -1);
         if (ad == "finish") StandInAds.FinishNextAd();
         if (ad == "skip") StandInAds.SkipNextAd();
@@ -169,8 +149,7 @@ public class SocialTests
     [InlineData(75.5f, -1f, "Best", "15s:500", "", 0f)]
     public void TheLeaderboardPanelShowsTheTimeAndTheBest(float current, float best, string header, string time, string bestTime, float stamp)
     {
-        using GameRun first = new GameRun();
-        GameRun run = InMenu(first);
+        using GameRun run = GameRun.Returning();
         UI_LeaderboardPanel panel = GameRun.Find<UI_LeaderboardPanel>();
         panel.SetData(current, best);
         panel.OpenPanel();
@@ -187,8 +166,7 @@ public class SocialTests
     [Fact]
     public void AnUnsetTimeClosesTheLeaderboardPanel()
     {
-        using GameRun first = new GameRun();
-        GameRun run = InMenu(first);
+        using GameRun run = GameRun.Returning();
         UI_LeaderboardPanel panel = GameRun.Find<UI_LeaderboardPanel>();
         panel.SetData(20000f, 80f);
         panel.OpenPanel();

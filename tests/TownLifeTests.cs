@@ -22,8 +22,7 @@ public class TownLifeTests
     [Fact]
     public void UnlockedCharactersLiveInTownAndTheirBrainsIdle()
     {
-        using GameRun first = new GameRun();
-        GameRun run = TownTests.InTown(first);
+        using GameRun run = TownTests.InTown();
         run.Do("frames 90");
         string town = run.Show();
         Assert.Contains("Unlocker_Pip\n          Pip\n", town.Replace("\r", ""));
@@ -41,8 +40,7 @@ public class TownLifeTests
     [Fact]
     public void ByDayWanderingPreemptsTheIdleWhichResumesAfterIt()
     {
-        using GameRun first = new GameRun();
-        GameRun run = TownTests.InTown(first);
+        using GameRun run = TownTests.InTown();
         run.Do("frames 90");
         Character pip = Living("Pip");
         Brain brain = pip.GetComponent<Brain>();
@@ -64,8 +62,7 @@ public class TownLifeTests
     [InlineData(false)]
     public void GoAndSitTakesTheHousesSeatThenLeavesTheHouse(bool toHouse)
     {
-        using GameRun first = new GameRun();
-        GameRun run = TownTests.InTown(first);
+        using GameRun run = TownTests.InTown();
         run.Do("frames 90");
         Character pip = Living("Pip");
         Brain brain = pip.GetComponent<Brain>();
@@ -96,8 +93,7 @@ public class TownLifeTests
     [Fact]
     public void AtNightANewRoutineWaitsForTheRunningOneThenSleepsInTheHouse()
     {
-        using GameRun first = new GameRun();
-        GameRun run = TownTests.InTown(first);
+        using GameRun run = TownTests.InTown();
         DayNightCycle sun = GameRun.Find<DayNightCycle>();
         sun.currentCycleTime = 95f;
         run.Do("frames 4");
@@ -121,8 +117,7 @@ public class TownLifeTests
     [Fact]
     public void LeavingToGatherHidesTheCharacterAwayUntilItComesBack()
     {
-        using GameRun first = new GameRun();
-        GameRun run = TownTests.InTown(first);
+        using GameRun run = TownTests.InTown();
         run.Do("frames 90");
         Character pip = Living("Pip");
         pip.GetComponent<Brain>().SetRoutine(Routines.LeaveAndGather(pip, 2f));
@@ -137,8 +132,7 @@ public class TownLifeTests
     [Fact]
     public void PlacingAnOccupantAsksFirstAndAFullHouseRefusesOrReplaces()
     {
-        using GameRun first = new GameRun();
-        GameRun run = TownTests.InTown(first);
+        using GameRun run = TownTests.InTown();
         run.Do("frames 90");
         Character pip = Living("Pip"), bolt = Living("Bolt");
         Occupants house = GameRun.Find<Occupants>();
@@ -166,8 +160,7 @@ public class TownLifeTests
     [Fact]
     public void CharacterManagerUnlocksForSoftCurrencyOnceAndTheUnlockerShowsASavedUnlock()
     {
-        using GameRun first = new GameRun();
-        GameRun run = TownTests.InTown(first);
+        using GameRun run = TownTests.InTown();
         run.Do("frames 90");
         CharacterManager manager = GameRun.Find<CharacterManager>();
         manager.UnlockCharacter_step1(2, Vector3.zero);

@@ -6,11 +6,10 @@ using Xunit;
 /// <summary>Job 14: the town in the menu scene, its characters, unlock sheet, debug panel and clock.</summary>
 public class TownTests
 {
-    /// <summary>A returning player's start, up to the frame the town is there.</summary>
-    internal static GameRun InTown(GameRun first)
+    /// <summary>A returning player's start (again on the save of the run given), up to the frame the town is there.</summary>
+    internal static GameRun InTown(GameRun before = null)
     {
-        first.Do("frames 60");
-        GameRun run = first.RestartReturning();
+        GameRun run = before == null ? GameRun.Returning(frames: 0) : before.RestartReturning();
         for (int i = 0; i < 300 && GameRun.Find<CharacterManagerTown>() == null; i++) run.Do("frames 1");
         return run;
     }
@@ -18,8 +17,7 @@ public class TownTests
     [Fact]
     public void TheTownsPickOfAnotherCharacterStartsItOnItsFirstSkin()
     {
-        using GameRun first = new GameRun();
-        GameRun run = InTown(first);
+        using GameRun run = InTown();
         CharacterManagerTown town = GameRun.Find<CharacterManagerTown>();
         town.CancelInvoke();
         PersistantData.selectedPipID = 1;
@@ -33,8 +31,7 @@ public class TownTests
     [Fact]
     public void TownSelectsAnUnlockedCharacterAndUnlocksALockedOneForSoftCurrency()
     {
-        using GameRun first = new GameRun();
-        GameRun run = InTown(first);
+        using GameRun run = InTown();
         run.Do("frames 150");
         CharacterManagerTown town = GameRun.Find<CharacterManagerTown>();
         Assert.Equal(new[] { "Pip", "Bolt", "Nova" }, town.characterList.Select(c => c.characterInfo.CharacterName));
@@ -70,8 +67,7 @@ public class TownTests
     [Fact]
     public void BackInTheConfirmKeepsTheCharacterLockedAndTheCurrency()
     {
-        using GameRun first = new GameRun();
-        GameRun run = InTown(first);
+        using GameRun run = InTown();
         run.Do("frames 150", "click DebugButton", "click Cheat_SoftCurrency", "click DebugClose",
             "click PriceTag", "click Btn_ActiveCharacter", "frames 60", "click ActivateButton", "frames 60");
         Assert.Contains("ModalNoText \"Back\"", run.Show());
@@ -87,8 +83,7 @@ public class TownTests
     [InlineData("Cheat_UnlockAllLevels", null)]
     public void DebugPanelHoldsTheCameraWhileOpenAndItsCheatsWork(string cheat, string shown)
     {
-        using GameRun first = new GameRun();
-        GameRun run = InTown(first);
+        using GameRun run = InTown();
         ProCamera2DPanAndZoom pan = GameRun.Find<ProCamera2DPanAndZoom>();
         Assert.Contains("no active button", run.Do("click " + cheat));
         run.Do("frames 150", "click DebugButton", "frames 60");
@@ -103,8 +98,7 @@ public class TownTests
     [Fact]
     public void DayNightCycleGoesThroughItsPhasesAndTheClockShowsTheHour()
     {
-        using GameRun first = new GameRun();
-        GameRun run = InTown(first);
+        using GameRun run = InTown();
         Assert.Contains("timeDisplay \"Night : 0:00\"", run.Show());
         string[] expected = { "Morning : 7:00", "Day : 13:00", "Evening : 19:00", "Night : 1:00", "Morning : 5:00" };
         int[] frames = { 900, 1800, 1800, 1800, 1200 };
