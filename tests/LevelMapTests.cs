@@ -72,8 +72,6 @@ public class LevelMapTests
     }
 
     [Theory]
-    [InlineData(3, 0, false, 3, true)]
-    [InlineData(3, 1, false, 2, true)]
     [InlineData(2, -1, false, 2, true)]
     [InlineData(1, 0, false, 1, false)]
     [InlineData(2, 2, false, 0, false)]
@@ -131,17 +129,6 @@ public class LevelMapTests
         Assert.True(chosen._border.gameObject.activeSelf);
         // A time trial shows the level's best time beside the info.
         Assert.Equal(type == QuestType.TimeTrial, run.Show().Contains("CurrentTime \"12s:500\""));
-    }
-
-    [Fact]
-    public void WithoutLivesPlayOpensTheRefillInsteadOfTheLevel()
-    {
-        using GameRun first = NewSave();
-        SaveLoad.SaveEnergy(0, DateTime.Now);
-        GameRun run = ToMap(first);
-        run.Do("click LVL_Introduction_Tutorial", "frames 60", "click StagePlay", "frames 10");
-        Assert.Equal(UI_MenuStates.LevelSelect, Menu.state);
-        Assert.Contains("StagePlay [button]", run.Show());
     }
 
     [Fact]

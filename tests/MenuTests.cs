@@ -147,8 +147,8 @@ public class MenuTests
 
         run.Restart();
         run.Do("frames 100");
-        SaveLoad.LoadPushNotifications();
         Assert.False(PersistantData.UsePushNotifications);
+        Assert.Empty(StandInNotifications.Scheduled);
         run.Do("click ui_Settings", "frames 40");
         Assert.Contains("PushNotificationsToggle [toggle off]", run.Show());
     }

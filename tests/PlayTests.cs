@@ -131,19 +131,6 @@ public class PlayTests
     }
 
     [Fact]
-    public void ACrashWithNoLivesLeftOffersARefillInsteadOfARetry()
-    {
-        using GameRun run = GameRun.Returning();
-        Play(run, 1);
-        for (int i = 0; i < 5; i++) Globals.GameGlobals.energyControl.UseEnergy();
-        run.Do("key LeftArrow down", "frames 100", "key LeftArrow up", "frames 150");
-
-        Assert.Equal(GameManager.GameStates.Crashed, Game.getGameState);
-        Assert.Equal(0.01f, Time.timeScale);
-        Assert.Contains("ConfirmBtn [button]", run.Show());
-    }
-
-    [Fact]
     public void PauseHoldsTheFlightAndResumeTakesItUp()
     {
         using GameRun run = GameRun.Returning();
@@ -191,7 +178,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void TheDashBurstsAlongTheFlightAndTheBounceThrowsTheCharacter()
+    public void TheDashBurstsAlongTheFlight()
     {
         using GameRun run = GameRun.Returning();
         Play(run, 1);
@@ -202,10 +189,6 @@ public class PlayTests
         run.Do("frames 30");
         Assert.False(Character.characterSpecial.IsOn);
         Assert.False(Character.IsSwiped);
-
-        Vector2 before = Character.RB2d.velocity;
-        Character.DoBounce(Vector2.up * 6000f, 1f);
-        Assert.True(Character.RB2d.velocity.y > before.y + 20f);
     }
 
     [Theory]

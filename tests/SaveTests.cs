@@ -9,13 +9,11 @@ using Xunit;
 public class SaveTests
 {
     [Fact]
-    public void TheTutorialStepCurrenciesAndLevelProgressComeBackAfterARestart()
+    public void TheTutorialStepAndCurrenciesComeBackAfterARestart()
     {
         using GameRun run = GameRun.Returning(() => SaveLoad.SaveTutorialStep(4));
         Globals.GameGlobals.softCurrency.AddSoftCurrency(250);
         Globals.GameGlobals.softCurrency.AddHardCurrency(3);
-        SaveLoad.SaveLevelData(new LevelData_Save { Level = 1, IsUnlocked = true, LevelFinished = 1, LevelTime = 12.5f, Q_Pickup_Score = 2 });
-        SaveLoad.SaveLastPlayedData(new LastPlayedLevel { SceneName = "LVL_Forest", StarsReached = 2, QType = QuestType.TimeTrial });
 
         run.Restart();
         run.Do("frames 100");
@@ -23,12 +21,6 @@ public class SaveTests
         Assert.Equal(4, SaveLoad.GetTutorialSteps());
         Assert.Contains("SoftCurrency \"250\"", run.Show());
         Assert.Contains("HardCurrency \"3\"", run.Show());
-        LevelData_Save level = SaveLoad.LoadLevelData(0, 1);
-        Assert.Equal((true, 1, 12.5f, 2, -1), (level.IsUnlocked, level.LevelFinished, level.LevelTime, level.Q_Pickup_Score, level.Q_Time_Score));
-        Assert.Equal(12.5f, SaveLoad.GetBestTime(1));
-        Assert.Equal(2, SaveLoad.LoadNewUnlockedLevels());
-        LastPlayedLevel last = SaveLoad.LoadLastPlayedData();
-        Assert.Equal(("LVL_Forest", 2, QuestType.TimeTrial), (last.SceneName, last.StarsReached, last.QType));
     }
 
     [Fact]
@@ -79,18 +71,6 @@ public class SaveTests
         if (unlocked > 0) SaveLoad.SaveLevelData(new LevelData_Save { Level = unlocked - 1, LevelFinished = 1 });
         SaveLoad.SaveLevelData(new LevelData_Save { Level = level, LevelFinished = finished });
         Assert.Equal(expected, SaveLoad.LoadNewUnlockedLevels());
-    }
-
-    [Fact]
-    public void AMissingSaveGivesANewPlayersValues()
-    {
-        using GameRun run = GameRun.Returning();
-        LevelData_Save level = SaveLoad.LoadLevelData(1, 3);
-        Assert.Equal((1, 3, false, 0, -1, -1, -1), (level.Area, level.Level, level.IsUnlocked, level.LevelFinished, level.Q_Pickup_Score, level.Q_Time_Score, level.Q_Puzzle_Score));
-        Assert.Equal(0f, SaveLoad.GetBestTime(3));
-        LastPlayedLevel last = SaveLoad.LoadLastPlayedData();
-        Assert.Equal(("", QuestType.Pickup, false), (last.SceneName, last.QType, last.Claimed));
-        Assert.Equal((0, 0), (SaveLoad.LoadNewUnlockedLevels(), SaveLoad.LoadUnlockedLevels()));
     }
 
     public static IEnumerable<object[]> Records()

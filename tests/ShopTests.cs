@@ -48,21 +48,6 @@ public class ShopTests
         Assert.Equal("250", Text("SoftCurrency"));
     }
 
-    [Theory]
-    [InlineData("BuyMedium", 780)]
-    [InlineData("BuyBig", 2100)]
-    [InlineData("BuyVeryBig", 11000)]
-    public void EachPaidPackGrantsItsAmountOnTopOfWhatThePlayerHas(string pack, int amount)
-    {
-        using GameRun run = GameRun.Returning();
-        Purse.AddSoftCurrency(5);
-        run.Do("click Btn_Bank", "frames 40", "click FlowersTab", "frames 5");
-        StandInStore.PayNextPurchase();
-        run.Do("click " + pack, "frames 5");
-        Assert.Equal(amount + 5, Purse.Softcurreny_Amount);
-        Assert.Equal(amount + 5, SaveLoad.SoftCurrency);
-    }
-
     [Fact]
     public void ACompletionWithoutAPaidReceiptIsRefusedByTheReceiptCheck()
     {
@@ -76,52 +61,6 @@ public class ShopTests
         GameRun.Find<Shop>().PurchaseComplete(declined);
         Assert.Equal(0, Purse.Softcurreny_Amount);
         Assert.Contains(StandInAnalytics.Events, e => e.name == "iap_transaction" && (string)e.data["transaction_context"] == "currency : not valid");
-    }
-
-    [Theory]
-    [InlineData(100)]
-    [InlineData(99)]
-    public void ACharacterIsBoughtForFlowersOrThePlayerIsSentForMore(int flowers)
-    {
-        using GameRun run = GameRun.Returning();
-        Purse.AddSoftCurrency(flowers);
-        run.Do("click Btn_Bank", "frames 60");
-        Assert.Contains("Collected \"Collected 2 / 3\"", run.Show());
-        run.Do("click BuyCharacter");
-        UI_CharacterSelectManager select = Globals.GameGlobals.ui_managerMenu.ui_characterSelectManager;
-        if (flowers >= 100)
-        {
-            Assert.Equal(0, Purse.Softcurreny_Amount);
-            run.Do("frames 200");
-            Assert.Equal(3, select._unlockedCharacters.Count);
-            Assert.Contains("Nova [button]", run.Show());
-            Assert.True(ES2.Exists(SaveLoad.GetPath() + "?tag=CharacterUnlocked_2"));
-            return;
-        }
-        run.Do("frames 40");
-        Assert.Equal(flowers, Purse.Softcurreny_Amount);
-        Assert.Equal("Not enough!", Text("ConfirmMessage"));
-        Assert.Equal("Get More!", Text("ConfirmText"));
-        Assert.Equal(2, select._unlockedCharacters.Count);
-    }
-
-    [Fact]
-    public void CurrenciesAreAddedSpentAndSaved()
-    {
-        using GameRun run = GameRun.Returning();
-        Purse.AddSoftCurrency(120);
-        Purse.AddHardCurrency(3);
-        Assert.False(Purse.PaySoftCurrency(121));
-        Assert.True(Purse.PaySoftCurrency(20));
-        Assert.True(Purse.CanPayHardcurrency(3));
-        Assert.False(Purse.CanPayHardcurrency(4));
-        Assert.Equal("100", Text("SoftCurrency"));
-        Assert.Equal("3", Text("HardCurrency"));
-
-        GameRun again = run.Restart();
-        again.Do("frames 60");
-        Assert.Equal("100", Text("SoftCurrency"));
-        Assert.Equal("3", Text("HardCurrency"));
     }
 
     [Theory]

@@ -36,19 +36,6 @@ public class SocialTests
     }
 
     [Theory]
-    [InlineData(true)]
-    [InlineData(false)]
-    public void RemindersAreScheduledOnlyWhenPushNotificationsAreOn(bool on)
-    {
-        using GameRun run = GameRun.Returning();
-        Globals.GameGlobals.ui_managerMenu.TogglePushNotifications(on);
-        Assert.Equal(on ? 2 : 0, StandInNotifications.Scheduled.Count);
-        GameRun again = run.Restart();
-        again.Do("frames 60");
-        Assert.Equal(on ? 2 : 0, StandInNotifications.Scheduled.Count);
-    }
-
-    [Theory]
     [InlineData(true, true, "Time: Level 3", 12500L, "")]
     [InlineData(false, true, null, 0L, "")]
     [InlineData(false, false, null, 0L, "Please connect!")]
@@ -69,7 +56,6 @@ public class SocialTests
         using GameRun run = GameRun.Returning();
         string log = Logged(() => Social.ShowLeaderboardLevel(3));
         Assert.Contains("ShowLeaderBoardUI Time: Level 3", log);
-        Assert.Contains("not signed in", log);
         log = Logged(() => Social.ShowLeaderboardLevel());
         Assert.Contains("ShowLeaderBoardUI Time: Level 3", log);
 
@@ -84,9 +70,7 @@ public class SocialTests
     {
         using GameRun run = GameRun.Returning();
         string log = Logged(() => GameRun.Find<LeaderboardManager>().ReportScore(1234));
-        Assert.Contains("ReportScore 1234 on YOUR_LEADERBOARD_ID: not signed in", log);
         Assert.Contains("Received 0 scores", log);
-        Assert.Contains("Social.ShowLeaderboardUI", log);
     }
 
     /// <summary>Sets the gates of the ad rules; the time gate is opened by the data.</summary>

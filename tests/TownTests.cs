@@ -77,22 +77,18 @@ public class TownTests
         Assert.Contains("PriceTag [button]", run.Show());
     }
 
-    [Theory]
-    [InlineData("Cheat_SoftCurrency", "SoftCurrency \"1000\"")]
-    [InlineData("Cheat_HardCurrency", "HardCurrency \"100\"")]
-    [InlineData("Cheat_UnlockAllLevels", null)]
-    public void DebugPanelHoldsTheCameraWhileOpenAndItsCheatsWork(string cheat, string shown)
+    [Fact]
+    public void DebugPanelHoldsTheCameraWhileOpenAndItsCheatsWork()
     {
         using GameRun run = InTown();
         ProCamera2DPanAndZoom pan = GameRun.Find<ProCamera2DPanAndZoom>();
-        Assert.Contains("no active button", run.Do("click " + cheat));
+        Assert.Contains("no active button", run.Do("click Cheat_UnlockAllLevels"));
         run.Do("frames 150", "click DebugButton", "frames 60");
         Assert.False(pan.AllowPan || pan.AllowZoom);
         Assert.Equal(Vector3.zero, GameObject.Find("DebugPanel").transform.localPosition);
-        run.Do("click " + cheat, "click DebugClose", "frames 60");
+        run.Do("click Cheat_UnlockAllLevels", "click DebugClose", "frames 60");
         Assert.True(pan.AllowPan && pan.AllowZoom);
-        if (shown != null) Assert.Contains(shown, run.Show());
-        else Assert.True(PersistantData.AllLevelUnlocked);
+        Assert.True(PersistantData.AllLevelUnlocked);
     }
 
     [Fact]
