@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Job 5: the characters in the town (select, info with skins, buying, the paid random unlock with
+/// The characters in the town (select, info with skins, buying, the paid random unlock with
 /// Eddy), the skin loaders, and the runner version's character select in "Runner_levels".
 /// </summary>
 public class CharacterTests
@@ -19,7 +19,7 @@ public class CharacterTests
     }
 
     /// <summary>
-    /// The town (job 14) picks a random unlocked character two seconds into the menu; these tests
+    /// The town picks a random unlocked character two seconds into the menu; these tests
     /// follow the menu's own choice.
     /// </summary>
     static void KeepTheMenusChoice() { GameRun.Find<CharacterManagerTown>().CancelInvoke(); }

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The main menu (job 3) and the sound and settings (job 11), through the menu scene.</summary>
+/// <summary>The main menu and the sound and settings, through the menu scene.</summary>
 public class MenuTests
 {
     static UI_MenuStates State { get { return Globals.GameGlobals.ui_managerMenu.state; } }

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 9: the level pieces in the caves and the storm answer the character that flies into them,
+/// The level pieces in the caves and the storm answer the character that flies into them,
 /// and each IForce mover flies the character when it is the one on it.
 /// </summary>
 public class PiecesTests

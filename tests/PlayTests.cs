@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 7: a level chosen in the menu is loaded beside it, the balloon brings the character in, the
+/// A level chosen in the menu is loaded beside it, the balloon brings the character in, the
 /// keys and touches fly it, and the end balloon ends the level with the end screens.
 /// </summary>
 public class PlayTests

@@ -6,7 +6,7 @@ using Xunit;
 using LevelScene = Player.Scenes.LevelScene;
 
 /// <summary>
-/// Job 8: the quest a level hands out. The robot of the level wakes with it, the quest controller
+/// The quest a level hands out. The robot of the level wakes with it, the quest controller
 /// shows the items of the quest being played, and the run ends when the quest is done, with the
 /// quest's score as the level's stars and the robot's quest line saved.
 /// </summary>

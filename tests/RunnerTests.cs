@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 13: the endless runner. The runner version's map asks before it flies into "Runner", where
+/// The endless runner. The runner version's map asks before it flies into "Runner", where
 /// the character waits and flies at the first touch while the ObjectPool lays its stages' pieces
 /// end to end ahead of it, by their drop rates; home goes back to the menu.
 /// </summary>

@@ -5,7 +5,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Save and load (job 2): what one run saves is there in the next; ResetGame starts over.</summary>
+/// <summary>Save and load: what one run saves is there in the next; ResetGame starts over.</summary>
 public class SaveTests
 {
     [Fact]

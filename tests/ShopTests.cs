@@ -7,7 +7,7 @@ using UnityEngine.Purchasing;
 using Xunit;
 
 /// <summary>
-/// Job 6: the currencies, the shop with its packs, characters and ads, the energy with its
+/// The currencies, the shop with its packs, characters and ads, the energy with its
 /// refill, and the confirm panels and the dialog.
 /// </summary>
 public class ShopTests

@@ -6,7 +6,7 @@ using UnityEngine.Advertisements;
 using Xunit;
 
 /// <summary>
-/// Job 12: signing in, leaderboards and scores, when an ad is shown, the leaderboard panel and
+/// Signing in, leaderboards and scores, when an ad is shown, the leaderboard panel and
 /// the reminders.
 /// </summary>
 public class SocialTests

@@ -5,7 +5,7 @@ using Spine.Unity;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 15: the characters living in the town, their Brain and routines, the house's places.</summary>
+/// <summary>The characters living in the town, their Brain and routines, the house's places.</summary>
 public class TownLifeTests
 {
     static Character Living(string name) { return UnityEngine.Object.FindObjectsOfType<Character>().First(c => c.name == name); }

@@ -3,7 +3,7 @@ using Com.LuisPedroFonseca.ProCamera2D;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 14: the town in the menu scene, its characters, unlock sheet, debug panel and clock.</summary>
+/// <summary>The town in the menu scene, its characters, unlock sheet, debug panel and clock.</summary>
 public class TownTests
 {
     /// <summary>A returning player's start (again on the save of the run given), up to the frame the town is there.</summary>

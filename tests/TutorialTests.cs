@@ -4,7 +4,7 @@ using Xunit;
 using Scene = Player.Scenes.LevelScene;
 
 /// <summary>
-/// Job 10: a new player gets the intro's pages, then the tutorial level: Eddy holds the character
+/// A new player gets the intro's pages, then the tutorial level: Eddy holds the character
 /// while he talks, the hints wait for their moves, the prompts stop time until the move is made,
 /// and the lightning sends the player on to the first level; the next start goes to the menu.
 /// </summary>
