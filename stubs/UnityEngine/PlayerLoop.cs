@@ -69,7 +69,6 @@ namespace UnityEngine
             Errors.Clear();
             Time.ResetClock();
             Input.Clear();
-            PlayerPrefs.Forget();
             Screen.ResetScreen();
             OnReset?.Invoke();
         }
