@@ -14,7 +14,6 @@ namespace UnityEngine.Advertisements
     public static class Advertisement
     {
         public static bool isInitialized { get { return StandInAds.initialized; } }
-        public static bool isShowing { get { return false; } }
 
         public static void Initialize(string gameId, bool testMode = false) { StandInAds.initialized = true; }
 

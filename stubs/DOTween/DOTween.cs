@@ -8,7 +8,6 @@ namespace DG.Tweening
 {
     public class DOTween
     {
-        public static readonly string Version = "1.2.000";
         public static float timeScale = 1f;
         public static bool defaultTimeScaleIndependent;
         public static bool defaultAutoKill = true;
@@ -45,13 +44,6 @@ namespace DG.Tweening
         {
             int n = 0;
             foreach (Tween t in Matching(targetOrId)) { t.Kill(complete); n++; }
-            return n;
-        }
-
-        public static int KillAll(bool complete = false)
-        {
-            int n = 0;
-            foreach (Tween t in Matching(null)) { t.Kill(complete); n++; }
             return n;
         }
 

@@ -303,20 +303,6 @@ namespace DG.Tweening
             duration = Math.Max(duration, start + t.FullDuration);
         }
 
-        internal void AddCallback(float at, TweenCallback cb)
-        {
-            items.Add(new Item { start = at, callback = cb });
-            duration = Math.Max(duration, at);
-        }
-
-        internal void Shift(float by)
-        {
-            foreach (Item i in items) i.start += by;
-            duration += by;
-        }
-
-        internal void Extend(float by) { duration += by; }
-
         internal float Duration { get { return duration; } }
 
         internal override bool Startup() { return true; }

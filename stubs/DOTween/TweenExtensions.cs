@@ -4,8 +4,6 @@ namespace DG.Tweening
 {
     public static class TweenSettingsExtensions
     {
-        public static T SetAutoKill<T>(this T t, bool autoKillOnCompletion = true) where T : Tween { if (t != null) t.autoKill = autoKillOnCompletion; return t; }
-        public static T SetId<T>(this T t, object objectId) where T : Tween { if (t != null) t.id = objectId; return t; }
         public static T SetTarget<T>(this T t, object target) where T : Tween { if (t != null) t.target = target; return t; }
 
         public static T SetLoops<T>(this T t, int loops) where T : Tween
@@ -47,17 +45,7 @@ namespace DG.Tweening
         }
 
         public static T SetSpeedBased<T>(this T t, bool isSpeedBased = true) where T : Tween { if (t != null && !t.startupDone) t.speedBased = isSpeedBased; return t; }
-        public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween { if (t != null) t.isIndependentUpdate = isIndependentUpdate; return t; }
-        public static T SetUpdate<T>(this T t, UpdateType updateType, bool isIndependentUpdate = false) where T : Tween { return t.SetUpdate(isIndependentUpdate); }
-
-        public static T OnStart<T>(this T t, TweenCallback action) where T : Tween { if (t != null) t.onStart = action; return t; }
-        public static T OnPlay<T>(this T t, TweenCallback action) where T : Tween { if (t != null) t.onPlay = action; return t; }
-        public static T OnPause<T>(this T t, TweenCallback action) where T : Tween { if (t != null) t.onPause = action; return t; }
-        public static T OnRewind<T>(this T t, TweenCallback action) where T : Tween { if (t != null) t.onRewind = action; return t; }
-        public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween { if (t != null) t.onUpdate = action; return t; }
-        public static T OnStepComplete<T>(this T t, TweenCallback action) where T : Tween { if (t != null) t.onStepComplete = action; return t; }
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { if (t != null) t.onComplete = action; return t; }
-        public static T OnKill<T>(this T t, TweenCallback action) where T : Tween { if (t != null) t.onKill = action; return t; }
 
         /// <summary>Makes a TO tween a FROM tween: the target jumps to the given value at once and
         /// tweens back to its current value.</summary>
@@ -72,18 +60,6 @@ namespace DG.Tweening
         public static Sequence Append(this Sequence s, Tween t) { if (s != null) s.AppendItem(t); return s; }
         public static Sequence Join(this Sequence s, Tween t) { if (s != null) s.JoinItem(t); return s; }
         public static Sequence Insert(this Sequence s, float atPosition, Tween t) { if (s != null) s.Add(atPosition, t); return s; }
-        public static Sequence Prepend(this Sequence s, Tween t)
-        {
-            if (s == null || t == null || !t.active || t.sequenceParent != null) return s;
-            s.Shift((t.delayComplete ? 0f : t.delay) + (t.loops < 0 ? t.duration : t.FullDuration));
-            s.Add(0f, t);
-            return s;
-        }
-        public static Sequence AppendInterval(this Sequence s, float interval) { if (s != null) s.Extend(interval); return s; }
-        public static Sequence PrependInterval(this Sequence s, float interval) { if (s != null) s.Shift(interval); return s; }
-        public static Sequence AppendCallback(this Sequence s, TweenCallback callback) { if (s != null) s.AddCallback(s.Duration, callback); return s; }
-        public static Sequence PrependCallback(this Sequence s, TweenCallback callback) { if (s != null) s.AddCallback(0f, callback); return s; }
-        public static Sequence InsertCallback(this Sequence s, float atPosition, TweenCallback callback) { if (s != null) s.AddCallback(atPosition, callback); return s; }
     }
 
     public static class TweenExtensions
@@ -102,25 +78,14 @@ namespace DG.Tweening
             if (t != null && t.active && !t.isPlaying && t.sequenceParent == null) { t.isPlaying = true; Tween.Fire(t.onPlay); }
             return t;
         }
-        public static void TogglePause(this Tween t)
-        {
-            if (t == null) return;
-            if (t.isPlaying) t.Pause(); else t.Play();
-        }
         public static void Restart(this Tween t, bool includeDelay = true)
         {
             if (t == null || !t.active || t.sequenceParent != null) return;
             t.Rewind(includeDelay);
             t.isPlaying = true;
         }
-        public static void Rewind(this Tween t, bool includeDelay = true)
-        {
-            if (t != null && t.active && t.sequenceParent == null) t.Rewind(includeDelay);
-        }
 
         public static bool IsActive(this Tween t) { return t != null && t.active; }
-        public static bool IsPlaying(this Tween t) { return t != null && t.active && t.isPlaying && !t.isComplete; }
-        public static bool IsComplete(this Tween t) { return t != null && t.active && t.isComplete; }
         public static float Duration(this Tween t, bool includeLoops = true)
         {
             if (t == null) return 0f;

@@ -13,7 +13,6 @@ public class ES2Reader
 
     public T Read<T>() { return (T)ReadValue(typeof(T)); }
     public T[] ReadArray<T>() { return (T[])ReadValue(typeof(T[])); }
-    public List<T> ReadList<T>() { return (List<T>)ReadValue(typeof(List<T>)); }
 
     public T[] ReadArray<T>(ES2Type type)
     {
@@ -22,12 +21,6 @@ public class ES2Reader
         T[] result = new T[n];
         for (int i = 0; i < n; i++) result[i] = (T)FromRaw(type.Read(this), typeof(T));
         return result;
-    }
-
-    public List<T> ReadList<T>(ES2Type type)
-    {
-        T[] items = ReadArray<T>(type);
-        return items == null ? null : new List<T>(items);
     }
 
     internal object ReadValue(Type t)

@@ -20,7 +20,6 @@ namespace HedgehogTeam.EasyTouch
         public SwipeDirection swipe;
         public float swipeLength;
         public Vector2 swipeVector;
-        public GameObject pickedObject;
     }
 
     public class EasyTouch : MonoBehaviour

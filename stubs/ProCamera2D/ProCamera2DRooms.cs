@@ -31,7 +31,6 @@ namespace Com.LuisPedroFonseca.ProCamera2D
         Vector3 transitionStart;
 
         public int CurrentRoomIndex { get { return currentRoomIndex; } }
-        public int PreviousRoomIndex { get { return previousRoomIndex; } }
         public Room CurrentRoom { get { return currentRoomIndex >= 0 && currentRoomIndex < Rooms.Count ? Rooms[currentRoomIndex] : null; } }
 
         public void EnterRoom(string roomID, bool useTransition = true)

@@ -1,5 +1,5 @@
 // Stand-in for Com.LuisPedroFonseca.ProCamera2D.ProCamera2DShake (ProCamera2D): the camera does not
-// move; each call is recorded in ShakeLog, and a timed shake reports IsShaking until it ends.
+// move; each call is recorded in ShakeLog, and a timed shake raises OnShakeCompleted when it ends.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -28,8 +28,6 @@ namespace Com.LuisPedroFonseca.ProCamera2D
         [NonSerialized] public List<string> ShakeLog = new List<string>();
         public Action<ProCamera2DShake> OnShakeCompleted;
         float shakeTimeLeft;
-
-        public bool IsShaking { get { return shakeTimeLeft > 0f; } }
         public bool IsConstantShaking { get; private set; }
 
         void Awake() { instance = this; }

@@ -96,7 +96,6 @@ namespace UnityEngine.Purchasing
         public bool availableToPurchase { get; internal set; }
         public string transactionID { get; internal set; }
         public string receipt { get; internal set; }
-        public bool hasReceipt { get { return !string.IsNullOrEmpty(receipt); } }
 
         internal Product(ProductDefinition definition, ProductMetadata metadata)
         {
@@ -112,7 +111,6 @@ namespace UnityEngine.Purchasing
         public Product[] all { get { return list.ToArray(); } }
         public HashSet<Product> set { get { return new HashSet<Product>(list); } }
         public Product WithID(string id) { return list.FirstOrDefault(p => p.definition.id == id); }
-        public Product WithStoreSpecificID(string id) { return list.FirstOrDefault(p => p.definition.storeSpecificId == id); }
     }
 
     public class PurchaseEventArgs

@@ -22,7 +22,6 @@ namespace Spine
         public event TrackEntryEventDelegate Event;
 
         public AnimationStateData Data { get; private set; }
-        public ExposedList<TrackEntry> Tracks { get { return tracks; } }
         public float TimeScale { get; set; } = 1f;
 
         public AnimationState(AnimationStateData data)
@@ -204,21 +203,6 @@ namespace Spine
             return entry;
         }
 
-        public TrackEntry AddEmptyAnimation(int trackIndex, float mixDuration, float delay)
-        {
-            if (delay <= 0f) delay -= mixDuration;
-            TrackEntry entry = AddAnimation(trackIndex, EmptyAnimation, false, delay);
-            entry.MixDuration = mixDuration;
-            entry.TrackEnd = mixDuration;
-            return entry;
-        }
-
-        public void SetEmptyAnimations(float mixDuration)
-        {
-            for (int i = 0; i < tracks.Count; i++)
-                if (tracks.Items[i] != null) SetEmptyAnimation(i, mixDuration);
-        }
-
         public TrackEntry GetCurrent(int trackIndex)
         {
             return trackIndex >= 0 && trackIndex < tracks.Count ? tracks.Items[trackIndex] : null;
@@ -312,7 +296,6 @@ namespace Spine
                 return Math.Min(TrackTime, duration);
             }
         }
-        public bool IsComplete { get { return TrackTime >= Animation.Duration; } }
 
         internal void OnStart() { Start?.Invoke(this); }
         internal void OnInterrupt() { Interrupt?.Invoke(this); }

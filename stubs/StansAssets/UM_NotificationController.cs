@@ -13,8 +13,6 @@ public class UM_NotificationController : Singleton<UM_NotificationController>
         return n.id;
     }
 
-    public void CancelLocalNotification(int id) { StandInNotifications.Scheduled.RemoveAll(n => n.id == id); }
-
     public void CancelAllLocalNotifications() { StandInNotifications.Scheduled.Clear(); }
 }
 

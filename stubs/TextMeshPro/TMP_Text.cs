@@ -9,16 +9,10 @@ namespace TMPro
     public abstract class TMP_Text : MaskableGraphic
     {
         [SerializeField] protected string m_text = "";
-        [SerializeField] protected float m_fontSize = 36f;
-        [SerializeField] protected bool m_enableAutoSizing;
-        [SerializeField] protected float m_fontSizeMin = 18f;
-        [SerializeField] protected float m_fontSizeMax = 72f;
         [SerializeField] protected int m_maxVisibleCharacters = 99999;
         [SerializeField] protected int m_pageToDisplay = 1;
         [SerializeField] protected bool m_enableWordWrapping = true;
         [SerializeField] protected bool m_isRichText = true;
-        [SerializeField] protected TextAlignmentOptions m_textAlignment = TextAlignmentOptions.TopLeft;
-        [SerializeField] protected TMP_FontAsset m_fontAsset;
         [System.NonSerialized] TMP_TextInfo m_textInfo;
         [System.NonSerialized] bool m_infoDirty = true;
 
@@ -39,16 +33,9 @@ namespace TMPro
         public void SetText(string sourceText, bool syncTextInputBox) { text = sourceText; }
 
         public float alpha { get { return color.a; } set { Color c = color; c.a = value; color = c; } }
-        public float fontSize { get { return m_fontSize; } set { m_fontSize = value; } }
-        public bool enableAutoSizing { get { return m_enableAutoSizing; } set { m_enableAutoSizing = value; } }
-        public float fontSizeMin { get { return m_fontSizeMin; } set { m_fontSizeMin = value; } }
-        public float fontSizeMax { get { return m_fontSizeMax; } set { m_fontSizeMax = value; } }
         public int maxVisibleCharacters { get { return m_maxVisibleCharacters; } set { m_maxVisibleCharacters = value; } }
         public int pageToDisplay { get { return m_pageToDisplay; } set { m_pageToDisplay = value; } }
         public bool enableWordWrapping { get { return m_enableWordWrapping; } set { m_enableWordWrapping = value; } }
-        public bool richText { get { return m_isRichText; } set { if (m_isRichText != value) { m_isRichText = value; Changed(); } } }
-        public TextAlignmentOptions alignment { get { return m_textAlignment; } set { m_textAlignment = value; } }
-        public TMP_FontAsset font { get { return m_fontAsset; } set { m_fontAsset = value; } }
 
         void Changed() { havePropertiesChanged = true; m_infoDirty = true; }
 
@@ -94,9 +81,6 @@ namespace TMPro
     {
         public int firstCharacterIndex;
         public int lastCharacterIndex;
-        public float ascender;
-        public float baseLine;
-        public float descender;
     }
 
     public class TMP_TextInfo

@@ -25,18 +25,8 @@ namespace UnityEngine
         public static string dataPath { get { return persistentDataPath; } }
         public static bool isPlaying { get { return true; } }
         public static bool isEditor { get { return false; } }
-        public static bool isMobilePlatform { get { return true; } }
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
         public static string identifier { get { return "com.game.player"; } }
-        public static string version { get { return "1.0"; } }
-        public static string productName { get { return "Game"; } }
-        public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
-        public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
-        public static NetworkReachability internetReachability { get { return NetworkReachability.NotReachable; } }
-        public static bool isQuitting { get; private set; }
-
-        public static void Quit() { isQuitting = true; }
         /// <summary>Nothing is rendered, so the screenshot is an empty file.</summary>
         public static void CaptureScreenshot(string filename, int superSize)
         {
@@ -44,6 +34,5 @@ namespace UnityEngine
             Directory.CreateDirectory(Path.GetDirectoryName(path));
             File.WriteAllBytes(path, new byte[0]);
         }
-        public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
     }
 }

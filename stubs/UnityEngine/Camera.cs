@@ -9,12 +9,8 @@ namespace UnityEngine
     public partial class Camera : Behaviour
     {
         public Color backgroundColor = Color.black;
-        public bool orthographic = true;
         public float orthographicSize = 5f;
-        public float fieldOfView = 60f;
         public float depth;
-        public int cullingMask = -1;
-        public CameraClearFlags clearFlags = CameraClearFlags.SolidColor;
 
         public static Camera main
         {
@@ -24,9 +20,6 @@ namespace UnityEngine
                     .Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled);
             }
         }
-
-        public int pixelWidth { get { return Screen.width; } }
-        public int pixelHeight { get { return Screen.height; } }
         public float aspect { get { return (float)Screen.width / Screen.height; } }
 
         public Vector3 WorldToViewportPoint(Vector3 p)
@@ -48,8 +41,6 @@ namespace UnityEngine
         {
             return ViewportToWorldPoint(new Vector3(s.x / Screen.width, s.y / Screen.height, s.z));
         }
-        public Vector3 ScreenToViewportPoint(Vector3 s) { return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z); }
-        public Vector3 ViewportToScreenPoint(Vector3 v) { return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z); }
     }
 
     public struct Resolution
@@ -67,9 +58,6 @@ namespace UnityEngine
         public static int width { get; private set; } = 1920;
         public static int height { get; private set; } = 1080;
         public static bool fullScreen { get; set; } = true;
-        public static float dpi { get { return 320f; } }
-        public static int sleepTimeout { get; set; }
-        public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
         public static Resolution currentResolution { get { return new Resolution { width = width, height = height, refreshRate = 60 }; } }
         public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
         public static void SetResolution(int w, int h, bool full, int preferredRefreshRate) { SetResolution(w, h, full); }

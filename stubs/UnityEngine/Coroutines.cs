@@ -80,12 +80,10 @@ namespace UnityEngine
         internal bool activationAllowed = true;
         internal float progressField;
         internal bool isDoneField;
-        internal Action onActivate;
 
         public bool isDone { get { return isDoneField; } }
         public float progress { get { return progressField; } }
         public bool allowSceneActivation { get { return activationAllowed; } set { activationAllowed = value; } }
-        public int priority;
         public event Action<AsyncOperation> completed;
 
         internal void Finish()

@@ -35,8 +35,6 @@ namespace UnityEngine
         public GameObject gameObject { get { return this; } }
         public string tag = "Untagged";
         public int layer;
-        public bool isStatic;
-        public HideFlags hideFlags;
 
         public bool activeSelf { get { return activeSelfField; } }
         public bool activeInHierarchy
@@ -125,16 +123,6 @@ namespace UnityEngine
             if (!PlayerLoop.SendMessage(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
-        public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
-        public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-        {
-            bool received = false;
-            foreach (GameObject g in Subtree(false).ToList()) received |= PlayerLoop.SendMessage(g, methodName, parameter);
-            if (!received && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-        }
 
         public static GameObject Find(string name)
         {
@@ -150,9 +138,6 @@ namespace UnityEngine
             }
             return PlayerLoop.LiveObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
         }
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-        public static GameObject FindGameObjectWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
-        public static GameObject[] FindGameObjectsWithTag(string tag) { return PlayerLoop.LiveObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray(); }
     }
 
     public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }

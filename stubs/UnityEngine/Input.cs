@@ -37,8 +37,6 @@ namespace UnityEngine
         static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
         static readonly List<KeyValuePair<KeyCode, bool>> keyQueue = new List<KeyValuePair<KeyCode, bool>>();
 
-        public static bool multiTouchEnabled { get; set; } = true;
-
         /// <summary>Puts a finger down at a screen position, or moves it if it is down.</summary>
         public static void SetTouch(int fingerId, Vector2 screenPosition)
         {
@@ -96,6 +94,5 @@ namespace UnityEngine
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
         public static bool anyKey { get { return held.Count > 0 || touchCount > 0; } }
-        public static bool anyKeyDown { get { return down.Count > 0 || fingers.Any(f => f.live && f.phase == TouchPhase.Began); } }
     }
 }

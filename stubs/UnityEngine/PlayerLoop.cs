@@ -442,11 +442,6 @@ namespace UnityEngine
                 if (e.mb == (object)mb && (method == null || e.method == method)) e.cancelled = true;
         }
 
-        internal static bool IsInvoking(MonoBehaviour mb, string method)
-        {
-            return invokes.Any(e => !e.cancelled && e.mb == (object)mb && (method == null || e.method == method));
-        }
-
         static void RunInvokes()
         {
             foreach (InvokeEntry e in invokes.ToArray())
@@ -466,18 +461,10 @@ namespace UnityEngine
 
         internal static bool SceneExists(string name) { return sceneBuilders.ContainsKey(name); }
         internal static int BuildIndex(string name) { return sceneOrder.IndexOf(name); }
-        internal static int SceneCountInBuild { get { return sceneOrder.Count; } }
         internal static string SceneNameAt(int buildIndex) { return buildIndex >= 0 && buildIndex < sceneOrder.Count ? sceneOrder[buildIndex] : null; }
         internal static int LoadedSceneCount { get { return scenes.Count; } }
         internal static Scene LoadedSceneAt(int i) { return new Scene(scenes[i].handle); }
         internal static Scene ActiveScene { get { return new Scene(activeScene != null ? activeScene.handle : 0); } }
-        internal static bool SetActiveScene(Scene s)
-        {
-            SceneData d = scenes.Find(x => x.handle == s.handle);
-            if (d == null) return false;
-            activeScene = d;
-            return true;
-        }
         internal static Scene FindLoaded(string name)
         {
             SceneData d = scenes.Find(x => x.name == name);
@@ -488,11 +475,6 @@ namespace UnityEngine
             if (handle == DontDestroyOnLoadHandle) return "DontDestroyOnLoad";
             SceneData d = scenes.Find(x => x.handle == handle);
             return d != null ? d.name : null;
-        }
-        internal static int SceneBuildIndex(int handle)
-        {
-            SceneData d = scenes.Find(x => x.handle == handle);
-            return d != null ? d.buildIndex : -1;
         }
         internal static GameObject[] RootsOf(int handle)
         {

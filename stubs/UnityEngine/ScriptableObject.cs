@@ -26,14 +26,6 @@ namespace UnityEngine
         public static Object Load(string path) { return assets.TryGetValue(path, out Object a) ? a : null; }
         public static Object Load(string path, Type type) { Object a = Load(path); return a != null && type.IsInstanceOfType(a) ? a : null; }
         public static T Load<T>(string path) where T : Object { return Load(path) as T; }
-        public static T[] LoadAll<T>(string path) where T : Object
-        {
-            List<T> found = new List<T>();
-            foreach (KeyValuePair<string, Object> p in assets)
-                if (p.Key.StartsWith(path) && p.Value is T t) found.Add(t);
-            return found.ToArray();
-        }
-        public static void UnloadUnusedAssets() { }
         internal static void Clear() { assets.Clear(); }
     }
 }

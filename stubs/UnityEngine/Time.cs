@@ -11,15 +11,11 @@ namespace UnityEngine
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
-        public static float timeSinceLevelLoad { get { return time; } }
         public static float fixedTime { get; private set; }
         public static int frameCount { get; private set; }
         public static float fixedDeltaTime { get; set; } = PlayerLoop.FrameTime;
-        public static float maximumDeltaTime { get; set; } = 1f / 3f;
         public static float deltaTime { get { return inFixedStep ? fixedDeltaTime : frameDelta; } }
         public static float unscaledDeltaTime { get { return unscaledFrameDelta; } }
-        public static float smoothDeltaTime { get { return frameDelta; } }
-        public static float fixedUnscaledDeltaTime { get { return fixedDeltaTime; } }
         public static float timeScale
         {
             get { return scale; }

@@ -14,7 +14,6 @@ namespace UnityEngine.Audio
 
         public bool SetFloat(string name, float value) { values[name] = value; return true; }
         public bool GetFloat(string name, out float value) { return values.TryGetValue(name, out value); }
-        public bool ClearFloat(string name) { return values.Remove(name); }
 
         /// <summary>Finds the snapshot by name; the stand-in makes it the first time it is asked for.</summary>
         public AudioMixerSnapshot FindSnapshot(string name)

@@ -17,7 +17,6 @@ namespace UnityEngine.Events
         internal List<Delegate> listeners = new List<Delegate>();
 
         public void RemoveAllListeners() { listeners.Clear(); }
-        public int GetPersistentEventCount() { return listeners.Count; }
 
         protected void Add(Delegate d) { listeners.Add(d); }
         protected void Remove(Delegate d) { listeners.Remove(d); }
@@ -47,7 +46,6 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) { Add(call); }
-        public void RemoveListener(UnityAction call) { Remove(call); }
         public void Invoke() { Raise(); }
     }
 
@@ -55,7 +53,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) { Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { Remove(call); }
         public void Invoke(T0 arg0) { Raise(arg0); }
     }
 
@@ -63,7 +60,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0, T1> : UnityEventBase
     {
         public void AddListener(UnityAction<T0, T1> call) { Add(call); }
-        public void RemoveListener(UnityAction<T0, T1> call) { Remove(call); }
         public void Invoke(T0 arg0, T1 arg1) { Raise(arg0, arg1); }
     }
 }

@@ -88,13 +88,7 @@ namespace UnityEngine
         Vector2[][] paths = { new[] { new Vector2(-0.5f, -0.5f), new Vector2(0.5f, -0.5f), new Vector2(0.5f, 0.5f), new Vector2(-0.5f, 0.5f) } };
 
         public Vector2[] points { get { return (Vector2[])paths[0].Clone(); } set { paths = new[] { (Vector2[])value.Clone() }; } }
-        public int pathCount
-        {
-            get { return paths.Length; }
-            set { Array.Resize(ref paths, Math.Max(value, 1)); for (int i = 0; i < paths.Length; i++) if (paths[i] == null) paths[i] = new Vector2[0]; }
-        }
         public Vector2[] GetPath(int index) { return (Vector2[])paths[index].Clone(); }
-        public void SetPath(int index, Vector2[] points) { paths[index] = (Vector2[])points.Clone(); }
 
         internal override Shape2D WorldShape()
         {

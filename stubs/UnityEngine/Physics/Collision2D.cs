@@ -20,21 +20,12 @@ namespace UnityEngine
         public Collider2D collider { get; internal set; }
         public Collider2D otherCollider { get; internal set; }
         public Rigidbody2D rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
-        public Rigidbody2D otherRigidbody { get { return otherCollider != null ? otherCollider.attachedRigidbody : null; } }
         public GameObject gameObject { get { Rigidbody2D rb = rigidbody; return rb != null ? rb.gameObject : collider != null ? collider.gameObject : null; } }
         public Transform transform { get { GameObject g = gameObject; return g != null ? g.transform : null; } }
         /// <summary>The receiver's velocity less the incoming body's, taken before the contact was resolved.</summary>
         public Vector2 relativeVelocity { get; internal set; }
         public bool enabled { get { return true; } }
         public ContactPoint2D[] contacts { get { return (ContactPoint2D[])contactList.Clone(); } }
-        public int contactCount { get { return contactList.Length; } }
-        public ContactPoint2D GetContact(int index) { return contactList[index]; }
-        public int GetContacts(ContactPoint2D[] contacts)
-        {
-            int n = System.Math.Min(contacts.Length, contactList.Length);
-            System.Array.Copy(contactList, contacts, n);
-            return n;
-        }
     }
 
     public struct RaycastHit2D

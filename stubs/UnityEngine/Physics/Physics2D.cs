@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.Physics2D (Unity 2D physics), plain: each fixed step it moves the
 // Rigidbody2Ds, pushes dynamic bodies out of solid colliders, and sends the trigger and collision
-// messages; Raycast and OverlapCircle test the colliders against layer masks.
+// messages; Raycast and OverlapCircleNonAlloc test the colliders against layer masks.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,7 +11,6 @@ namespace UnityEngine
     {
         public const int IgnoreRaycastLayer = 1 << 2;
         public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-        public const int AllLayers = ~0;
         /// <summary>Colliders this close count as touching, so resting bodies keep their contact.</summary>
         const float ContactOffset = 0.01f;
 
@@ -77,11 +76,6 @@ namespace UnityEngine
             }
             return best;
         }
-
-        public static Collider2D OverlapCircle(Vector2 point, float radius) { return OverlapCircle(point, radius, DefaultRaycastLayers); }
-        public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask) { return CircleOverlaps(point, radius, layerMask).FirstOrDefault(); }
-        public static Collider2D[] OverlapCircleAll(Vector2 point, float radius) { return OverlapCircleAll(point, radius, DefaultRaycastLayers); }
-        public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask) { return CircleOverlaps(point, radius, layerMask).ToArray(); }
         public static int OverlapCircleNonAlloc(Vector2 point, float radius, Collider2D[] results) { return OverlapCircleNonAlloc(point, radius, results, DefaultRaycastLayers); }
         public static int OverlapCircleNonAlloc(Vector2 point, float radius, Collider2D[] results, int layerMask)
         {

@@ -9,7 +9,6 @@ namespace UnityEngine
         public float mass = 1f;
         public float drag;
         public float angularDrag = 0.05f;
-        public bool useGravity = true;
         public bool isKinematic;
     }
 
@@ -21,19 +20,16 @@ namespace UnityEngine
 
     public class BoxCollider : Collider
     {
-        public Vector3 center;
         public Vector3 size = Vector3.one;
     }
 
     public class SphereCollider : Collider
     {
-        public Vector3 center;
         public float radius = 0.5f;
     }
 
     public class CapsuleCollider : Collider
     {
-        public Vector3 center;
         public float radius = 0.5f;
         public float height = 2f;
         public int direction = 1;
@@ -41,6 +37,5 @@ namespace UnityEngine
 
     public class MeshCollider : Collider
     {
-        public bool convex;
     }
 }

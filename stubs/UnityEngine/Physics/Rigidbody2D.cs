@@ -24,8 +24,6 @@ namespace UnityEngine
         public float angularVelocity;
         public RigidbodyConstraints2D constraints;
         public PhysicsMaterial2D sharedMaterial;
-        public RigidbodyInterpolation2D interpolation;
-        public CollisionDetectionMode2D collisionDetectionMode;
         float massField = 1f;
         Vector2 velocityField;
         [NonSerialized] internal Vector2 force;
@@ -43,11 +41,6 @@ namespace UnityEngine
         {
             get { return velocityField; }
             set { if (bodyType != RigidbodyType2D.Static) velocityField = value; }
-        }
-        public bool freezeRotation
-        {
-            get { return (constraints & RigidbodyConstraints2D.FreezeRotation) != 0; }
-            set { constraints = value ? constraints | RigidbodyConstraints2D.FreezeRotation : constraints & ~RigidbodyConstraints2D.FreezeRotation; }
         }
 
         public Vector2 position
@@ -70,7 +63,6 @@ namespace UnityEngine
         }
 
         public void MovePosition(Vector2 position) { movePosition = position; }
-        public void MoveRotation(float angle) { moveRotation = angle; }
 
         public void AddForce(Vector2 force) { AddForce(force, ForceMode2D.Force); }
         public void AddForce(Vector2 force, ForceMode2D mode)

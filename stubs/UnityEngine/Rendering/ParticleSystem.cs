@@ -44,7 +44,6 @@ namespace UnityEngine
         bool Running { get { return playing && (looping || Elapsed < duration + startLifetime.constantMax); } }
 
         public bool isPlaying { get { Sync(); return Running && !paused; } }
-        public bool isEmitting { get { Sync(); return Running && !paused && emissionEnabled && (looping || Elapsed < duration); } }
 
         IEnumerable<ParticleSystem> Systems(bool withChildren)
         {
@@ -90,7 +89,6 @@ namespace UnityEngine
             internal MainModule(ParticleSystem ps) { this.ps = ps; }
             public float duration { get { return ps.duration; } set { ps.duration = value; } }
             public bool loop { get { return ps.looping; } set { ps.looping = value; } }
-            public bool playOnAwake { get { return ps.playOnAwake; } set { ps.playOnAwake = value; } }
             public MinMaxCurve startLifetime { get { return ps.startLifetime; } set { ps.startLifetime = value; } }
         }
 
@@ -109,8 +107,6 @@ namespace UnityEngine
             float min, max;
             public MinMaxCurve(float constant) { min = max = constant; }
             public MinMaxCurve(float min, float max) { this.min = min; this.max = max; }
-            public float constant { get { return max; } set { min = max = value; } }
-            public float constantMin { get { return min; } set { min = value; } }
             public float constantMax { get { return max; } set { max = value; } }
             public static implicit operator MinMaxCurve(float constant) { return new MinMaxCurve(constant); }
         }

@@ -14,10 +14,8 @@ namespace UnityEngine.SceneManagement
 
         public int handle { get { return sceneHandle; } }
         public string name { get { return PlayerLoop.SceneName(sceneHandle); } }
-        public int buildIndex { get { return PlayerLoop.SceneBuildIndex(sceneHandle); } }
         public bool isLoaded { get { return name != null; } }
         public string path { get { return name; } }
-        public int rootCount { get { return GetRootGameObjects().Length; } }
         public bool IsValid() { return isLoaded; }
         public GameObject[] GetRootGameObjects() { return PlayerLoop.RootsOf(sceneHandle); }
 
@@ -34,17 +32,9 @@ namespace UnityEngine.SceneManagement
         public static event UnityAction<Scene, Scene> activeSceneChanged;
 
         public static int sceneCount { get { return PlayerLoop.LoadedSceneCount; } }
-        public static int sceneCountInBuildSettings { get { return PlayerLoop.SceneCountInBuild; } }
         public static Scene GetSceneAt(int index) { return PlayerLoop.LoadedSceneAt(index); }
         public static Scene GetActiveScene() { return PlayerLoop.ActiveScene; }
         public static Scene GetSceneByName(string name) { return PlayerLoop.FindLoaded(name); }
-        public static bool SetActiveScene(Scene scene)
-        {
-            Scene old = GetActiveScene();
-            if (!PlayerLoop.SetActiveScene(scene)) return false;
-            activeSceneChanged?.Invoke(old, scene);
-            return true;
-        }
 
         public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
         public static void LoadScene(string sceneName, LoadSceneMode mode) { PlayerLoop.RequestLoad(sceneName, mode); }

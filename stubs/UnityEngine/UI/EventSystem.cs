@@ -28,9 +28,6 @@ namespace UnityEngine.EventSystems
             }
         }
 
-        public GameObject currentSelectedGameObject { get { return selected; } }
-        public GameObject firstSelectedGameObject;
-
         public void SetSelectedGameObject(GameObject selected) { this.selected = selected; }
         public void SetSelectedGameObject(GameObject selected, BaseEventData pointer) { this.selected = selected; }
 
@@ -46,9 +43,7 @@ namespace UnityEngine.EventSystems
         readonly EventSystem eventSystem;
         public BaseEventData(EventSystem eventSystem) { this.eventSystem = eventSystem; }
         public bool used { get; private set; }
-        public void Use() { used = true; }
         public void Reset() { used = false; }
-        public GameObject selectedObject { get { return eventSystem != null ? eventSystem.currentSelectedGameObject : null; } set { if (eventSystem != null) eventSystem.SetSelectedGameObject(value, this); } }
     }
 
     public class PointerEventData : BaseEventData
@@ -58,13 +53,6 @@ namespace UnityEngine.EventSystems
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
 
         public InputButton button { get; set; }
-        public int pointerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 delta { get; set; }
-        public Vector2 pressPosition { get; set; }
-        public int clickCount { get; set; }
-        public float clickTime { get; set; }
-        public GameObject pointerPress { get; set; }
-        public GameObject pointerEnter { get; set; }
     }
 }
