@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -7,5 +6,4 @@ using UnityEngine;
 [CreateAssetMenu]
 public class PipNames : ScriptableObject
 {
-    public List<string> Names = new List<string>();
 }
