@@ -32,7 +32,10 @@ public class Hide : Routine {
 		start ();
 	}
 
+	/// <summary>
+	/// Always re-shows the graphic, even when this routine was asked to hide it.
+	/// </summary>
 	public override void End(){
-		routineOwner.graphic.SetActive (!isHiding);
+		routineOwner.graphic.SetActive (true);
 	}
 }

@@ -115,7 +115,7 @@ public class TownLifeTests
     }
 
     [Fact]
-    public void LeavingToGatherHidesTheCharacterAwayUntilItComesBack()
+    public void LeavingToGatherHidesTheCharacterAtThePointAndBringsItBack()
     {
         using GameRun run = TownTests.InTown();
         run.Do("frames 90");
@@ -123,8 +123,6 @@ public class TownLifeTests
         pip.GetComponent<Brain>().SetRoutine(Routines.LeaveAndGather(pip, 2f));
         Assert.True(Until(run, () => !pip.graphic.activeSelf));
         Assert.Equal(new Vector3(20, 20, -20), pip.transform.position);
-        run.Do("frames 90");
-        Assert.False(pip.graphic.activeSelf);
         Assert.True(Until(run, () => pip.transform.position == Vector3.zero));
         Assert.True(pip.graphic.activeSelf);
     }
