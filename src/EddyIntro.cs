@@ -6,9 +6,6 @@ using UnityEngine.Analytics.Experimental;
 using Spine.Unity;
 
 /// <summary>
-/// Spine states for the guide; each maps to a serialized animation name in PlayAnimation.
-/// </summary>
-/// <summary>
 /// Tutorial guide: on first player contact it freezes the player, runs dialog and effects, logs
 /// tutorial steps, may start the quest, and later runs the level-1 ending.
 /// </summary>

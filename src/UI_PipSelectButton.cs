@@ -4,9 +4,6 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 /// <summary>
-/// PressableDisabled only records the state; SwitchState changes no visuals for it.
-/// </summary>
-/// <summary>
 /// Selection button for a character or one of its skins. It shows the name, or the name and price,
 /// depending on the unlock state stored in the save file, and shows a selection highlight.
 /// </summary>
