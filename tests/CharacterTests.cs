@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Job 5: the characters in the town (select, info with skins, buying, the paid random unlock with
+/// The characters in the town (select, info with skins, buying, the paid random unlock with
 /// Eddy), the skin loaders, and the runner version's character select in "Runner_levels".
 /// </summary>
 public class CharacterTests
@@ -13,18 +13,13 @@ public class CharacterTests
     /// <summary>A player past the tutorial with the given flowers saved, started again in the menu.</summary>
     static GameRun Returning(int flowers)
     {
-        GameRun first = new GameRun();
-        first.Do("frames 60");
-        SaveLoad.SaveTutorialStep(5);
-        SaveLoad.SaveCurrency(flowers, 0);
-        GameRun run = first.RestartReturning();
-        run.Do("frames 60");
+        GameRun run = GameRun.Returning(() => { SaveLoad.SaveTutorialStep(5); SaveLoad.SaveCurrency(flowers, 0); });
         KeepTheMenusChoice();
         return run;
     }
 
     /// <summary>
-    /// The town (job 14) picks a random unlocked character two seconds into the menu; these tests
+    /// The town picks a random unlocked character two seconds into the menu; these tests
     /// follow the menu's own choice.
     /// </summary>
     static void KeepTheMenusChoice() { GameRun.Find<CharacterManagerTown>().CancelInvoke(); }

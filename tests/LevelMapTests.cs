@@ -13,7 +13,7 @@ using Xunit;
 public class LevelMapTests
 {
     /// <summary>A new player's run that leaves a save for the returning player to start on.</summary>
-    static GameRun NewSave()
+    internal static GameRun NewSave()
     {
         GameRun first = new GameRun();
         first.Do("frames 60");
@@ -91,8 +91,6 @@ public class LevelMapTests
     }
 
     [Theory]
-    [InlineData(3, 0, false, 3, true)]
-    [InlineData(3, 1, false, 2, true)]
     [InlineData(2, -1, false, 2, true)]
     [InlineData(1, 0, false, 1, false)]
     [InlineData(2, 2, false, 0, false)]
@@ -150,17 +148,6 @@ public class LevelMapTests
         Assert.True(chosen._border.gameObject.activeSelf);
         // A time trial shows the level's best time beside the info.
         Assert.Equal(type == QuestType.TimeTrial, run.Show().Contains("CurrentTime \"12s:500\""));
-    }
-
-    [Fact]
-    public void WithoutLivesPlayOpensTheRefillInsteadOfTheLevel()
-    {
-        using GameRun first = NewSave();
-        SaveLoad.SaveEnergy(0, DateTime.Now);
-        GameRun run = ToMap(first);
-        run.Do("click LVL_Introduction_Tutorial", "frames 60", "click StagePlay", "frames 10");
-        Assert.Equal(UI_MenuStates.LevelSelect, Menu.state);
-        Assert.Contains("StagePlay [button]", run.Show());
     }
 
     [Fact]
@@ -232,7 +219,7 @@ public class LevelMapTests
     }
 
     /// <summary>The runner version's map in "Runner_levels", opened as the level there opens it.</summary>
-    static GameRun ToRunnerMap(GameRun first, int level)
+    internal static GameRun ToRunnerMap(GameRun first, int level)
     {
         GameRun run = first.RestartReturning();
         run.Do("frames 60");

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 9: the level pieces in the caves and the storm answer the character that flies into them,
+/// The level pieces in the caves and the storm answer the character that flies into them,
 /// and each IForce mover flies the character when it is the one on it.
 /// </summary>
 public class PiecesTests
@@ -15,10 +15,7 @@ public class PiecesTests
     /// <summary>A returning player in the given level, the character just taken off.</summary>
     static GameRun Level(int level, System.Action beforeStart = null)
     {
-        GameRun first = new GameRun();
-        first.Do("frames 60");
-        GameRun run = first.RestartReturning();
-        run.Do("frames 60");
+        GameRun run = GameRun.Returning();
         beforeStart?.Invoke();
         PersistantData.LevelDataToPlay = Player.GameData.Levels.GetLevelData(level);
         Globals.GameGlobals.ui_managerMenu.StartLevel();

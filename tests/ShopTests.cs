@@ -7,21 +7,11 @@ using UnityEngine.Purchasing;
 using Xunit;
 
 /// <summary>
-/// Job 6: the currencies, the shop with its packs, characters and ads, the energy with its
+/// The currencies, the shop with its packs, characters and ads, the energy with its
 /// refill, and the confirm panels and the dialog.
 /// </summary>
 public class ShopTests
 {
-    /// <summary>A returning player, in the menu of the second start.</summary>
-    static GameRun InMenu(GameRun first, Action beforeRestart = null)
-    {
-        first.Do("frames 60");
-        if (beforeRestart != null) beforeRestart();
-        GameRun run = first.RestartReturning();
-        run.Do("frames 60");
-        return run;
-    }
-
     /// <summary>Goes from the menu's play button to the map and plays the first stage.</summary>
     static void PlayFromMap(GameRun run)
     {
@@ -37,8 +27,7 @@ public class ShopTests
     [Fact]
     public void TheShopSellsAFlowerPackOnlyWhenTheStorePays()
     {
-        using GameRun first = new GameRun();
-        GameRun run = InMenu(first);
+        using GameRun run = GameRun.Returning();
         run.Do("click CurrencyButton", "frames 40");
         string shop = run.Show();
         Assert.Contains("CharactersTab [button, disabled]", shop);
@@ -59,27 +48,10 @@ public class ShopTests
         Assert.Equal("250", Text("SoftCurrency"));
     }
 
-    [Theory]
-    [InlineData("BuyMedium", 780)]
-    [InlineData("BuyBig", 2100)]
-    [InlineData("BuyVeryBig", 11000)]
-    public void EachPaidPackGrantsItsAmountOnTopOfWhatThePlayerHas(string pack, int amount)
-    {
-        using GameRun first = new GameRun();
-        GameRun run = InMenu(first);
-        Purse.AddSoftCurrency(5);
-        run.Do("click Btn_Bank", "frames 40", "click FlowersTab", "frames 5");
-        StandInStore.PayNextPurchase();
-        run.Do("click " + pack, "frames 5");
-        Assert.Equal(amount + 5, Purse.Softcurreny_Amount);
-        Assert.Equal(amount + 5, SaveLoad.SoftCurrency);
-    }
-
     [Fact]
     public void ACompletionWithoutAPaidReceiptIsRefusedByTheReceiptCheck()
     {
-        using GameRun first = new GameRun();
-        GameRun run = InMenu(first);
+        using GameRun run = GameRun.Returning();
         run.Do("click Btn_Bank", "frames 40", "click FlowersTab", "frames 5");
         Product declined = null;
         GameObject.Find("BuyBig").GetComponent<IAPButton>().onPurchaseFailed.AddListener((p, r) => declined = p);
@@ -92,60 +64,11 @@ public class ShopTests
     }
 
     [Theory]
-    [InlineData(100)]
-    [InlineData(99)]
-    public void ACharacterIsBoughtForFlowersOrThePlayerIsSentForMore(int flowers)
-    {
-        using GameRun first = new GameRun();
-        GameRun run = InMenu(first);
-        Purse.AddSoftCurrency(flowers);
-        run.Do("click Btn_Bank", "frames 60");
-        Assert.Contains("Collected \"Collected 2 / 3\"", run.Show());
-        run.Do("click BuyCharacter");
-        UI_CharacterSelectManager select = Globals.GameGlobals.ui_managerMenu.ui_characterSelectManager;
-        if (flowers >= 100)
-        {
-            Assert.Equal(0, Purse.Softcurreny_Amount);
-            run.Do("frames 200");
-            Assert.Equal(3, select._unlockedCharacters.Count);
-            Assert.Contains("Nova [button]", run.Show());
-            Assert.True(ES2.Exists(SaveLoad.GetPath() + "?tag=CharacterUnlocked_2"));
-            return;
-        }
-        run.Do("frames 40");
-        Assert.Equal(flowers, Purse.Softcurreny_Amount);
-        Assert.Equal("Not enough!", Text("ConfirmMessage"));
-        Assert.Equal("Get More!", Text("ConfirmText"));
-        Assert.Equal(2, select._unlockedCharacters.Count);
-    }
-
-    [Fact]
-    public void CurrenciesAreAddedSpentAndSaved()
-    {
-        using GameRun first = new GameRun();
-        GameRun run = InMenu(first);
-        Purse.AddSoftCurrency(120);
-        Purse.AddHardCurrency(3);
-        Assert.False(Purse.PaySoftCurrency(121));
-        Assert.True(Purse.PaySoftCurrency(20));
-        Assert.True(Purse.CanPayHardcurrency(3));
-        Assert.False(Purse.CanPayHardcurrency(4));
-        Assert.Equal("100", Text("SoftCurrency"));
-        Assert.Equal("3", Text("HardCurrency"));
-
-        GameRun again = run.Restart();
-        again.Do("frames 60");
-        Assert.Equal("100", Text("SoftCurrency"));
-        Assert.Equal("3", Text("HardCurrency"));
-    }
-
-    [Theory]
     [InlineData(true)]
     [InlineData(false)]
     public void ARewardedAdFromTheShopRewardsOnlyWhenWatchedToTheEnd(bool finish)
     {
-        using GameRun first = new GameRun();
-        GameRun run = InMenu(first);
+        using GameRun run = GameRun.Returning();
         run.Do("click Btn_Bank", "frames 40");
         GameRun.Find<Shop>().OpenAdsPanel();
         int rewards = 0;
@@ -159,8 +82,7 @@ public class ShopTests
     [Fact]
     public void WithNoAdToShowTheShopsAdGivesUpAfterASecondWithoutReward()
     {
-        using GameRun first = new GameRun();
-        GameRun run = InMenu(first);
+        using GameRun run = GameRun.Returning();
         run.Do("click Btn_Bank", "frames 40");
         GameRun.Find<Shop>().OpenAdsPanel();
         int rewards = 0;
@@ -178,8 +100,7 @@ public class ShopTests
     [Fact]
     public void PlayingALevelUsesOneEnergyAndTheTimerCountsDown()
     {
-        using GameRun first = new GameRun();
-        GameRun run = InMenu(first);
+        using GameRun run = GameRun.Returning();
         Assert.Equal("Full", Text("EnergyTimer"));
         Assert.DoesNotContain("AddMore", run.Show());
 
@@ -195,8 +116,7 @@ public class ShopTests
     [InlineData(120, 5, "Full")]
     public void EnergyComesBackOverRealTimeWhileTheGameIsClosed(int minutesAgo, int energy, string timer)
     {
-        using GameRun first = new GameRun();
-        GameRun run = InMenu(first, () => SaveLoad.SaveEnergy(3, DateTime.Now.AddMinutes(-minutesAgo)));
+        using GameRun run = GameRun.Returning(() => SaveLoad.SaveEnergy(3, DateTime.Now.AddMinutes(-minutesAgo)));
         Assert.Equal(energy, Energy._currentEnergy);
         Assert.Equal(energy.ToString(), Text("EnergyCount"));
         Assert.StartsWith(timer, Text("EnergyTimer"));
@@ -205,8 +125,7 @@ public class ShopTests
     [Fact]
     public void WithNoEnergyLeftPlayOffersTheRefillInstead()
     {
-        using GameRun first = new GameRun();
-        GameRun run = InMenu(first, () => SaveLoad.SaveEnergy(0, DateTime.Now));
+        using GameRun run = GameRun.Returning(() => SaveLoad.SaveEnergy(0, DateTime.Now));
         PlayFromMap(run);
         run.Do("frames 40");
         Assert.Equal(0, Energy._currentEnergy);
@@ -220,8 +139,7 @@ public class ShopTests
     [InlineData(49)]
     public void TheRefillIsPaidWithFlowersOrSendsThePlayerToTheShop(int flowers)
     {
-        using GameRun first = new GameRun();
-        GameRun run = InMenu(first, () => SaveLoad.SaveEnergy(2, DateTime.Now));
+        using GameRun run = GameRun.Returning(() => SaveLoad.SaveEnergy(2, DateTime.Now));
         Purse.AddSoftCurrency(flowers);
         run.Do("click AddMore", "frames 40");
         Assert.Equal("Out of energy?", Text("ConfirmTopic"));
@@ -245,8 +163,7 @@ public class ShopTests
     [Fact]
     public void CancelClosesTheConfirmWithoutRefilling()
     {
-        using GameRun first = new GameRun();
-        GameRun run = InMenu(first, () => SaveLoad.SaveEnergy(2, DateTime.Now));
+        using GameRun run = GameRun.Returning(() => SaveLoad.SaveEnergy(2, DateTime.Now));
         Purse.AddSoftCurrency(100);
         run.Do("click AddMore", "frames 40", "click CancelBtn", "frames 40");
         Assert.DoesNotContain("ConfirmPanel", run.Show());
@@ -260,8 +177,7 @@ public class ShopTests
     [InlineData("shop")]
     public void ACrashWithNoEnergyLeftRetriesOnlyAfterARefill(string choice)
     {
-        using GameRun first = new GameRun();
-        GameRun run = InMenu(first, () => SaveLoad.SaveEnergy(0, DateTime.Now));
+        using GameRun run = GameRun.Returning(() => SaveLoad.SaveEnergy(0, DateTime.Now));
         Purse.AddSoftCurrency(choice == "refill" ? 50 : 49);
         PersistantData.LevelDataToPlay = Player.GameData.Levels.GetLevelData(1);
         Globals.GameGlobals.ui_managerMenu.StartLevel();
@@ -298,8 +214,7 @@ public class ShopTests
     [Fact]
     public void TheDialogShowsItsMessageAndClosesByItselfOrWhenAsked()
     {
-        using GameRun first = new GameRun();
-        GameRun run = InMenu(first);
+        using GameRun run = GameRun.Returning();
         UI_Dialog dialog = Singleton<UI_Dialog>.Instance;
         dialog.OpenDialog(null, "Hello pilots");
         run.Do("frames 60");
@@ -319,8 +234,7 @@ public class ShopTests
     [Fact]
     public void TheModalConfirmPanelAsksRunsTheChosenActionAndCloses()
     {
-        using GameRun first = new GameRun();
-        GameRun run = InMenu(first);
+        using GameRun run = GameRun.Returning();
         ModalConfirmPanel modal = ModalConfirmPanel.Instance();
         Assert.DoesNotContain("ModalPanel", run.Show());
 

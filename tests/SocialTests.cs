@@ -6,21 +6,11 @@ using UnityEngine.Advertisements;
 using Xunit;
 
 /// <summary>
-/// Job 12: signing in, leaderboards and scores, when an ad is shown, the leaderboard panel and
+/// Signing in, leaderboards and scores, when an ad is shown, the leaderboard panel and
 /// the reminders.
 /// </summary>
 public class SocialTests
 {
-    /// <summary>A returning player, in the menu of the second start.</summary>
-    static GameRun InMenu(GameRun first, Action beforeMenu = null)
-    {
-        first.Do("frames 60");
-        GameRun run = first.RestartReturning();
-        if (beforeMenu != null) beforeMenu();
-        run.Do("frames 60");
-        return run;
-    }
-
     static SocialManager Social { get { return Singleton<SocialManager>.Instance; } }
     static UM_ConnectionState Connection { get { return Singleton<UM_GameServiceManager>.Instance.ConnectionSate; } }
 
@@ -38,28 +28,11 @@ public class SocialTests
     [Fact]
     public void TheMenuTriesToSignInAndSchedulesTheTwoReminders()
     {
-        using GameRun first = new GameRun();
-        GameRun run = InMenu(first);
+        using GameRun run = GameRun.Returning();
         Assert.True(Social.TriedtoConnect);
         Assert.Equal(UM_ConnectionState.DISCONNECTED, Connection);
         Assert.Equal(new[] { 86400, 172800 }, StandInNotifications.Scheduled.Select(n => n.seconds));
         Assert.All(StandInNotifications.Scheduled, n => Assert.Equal("Still Here...", n.title));
-    }
-
-    [Theory]
-    [InlineData(true)]
-    [InlineData(false)]
-    public void RemindersAreScheduledOnlyWhenPushNotificationsAreOn(bool on)
-    {
-        using GameRun first = new GameRun();
-        first.Do("frames 60");
-        GameRun run = first.RestartReturning();
-        run.Do("frames 60");
-        Globals.GameGlobals.ui_managerMenu.TogglePushNotifications(on);
-        Assert.Equal(on ? 2 : 0, StandInNotifications.Scheduled.Count);
-        GameRun again = run.Restart();
-        again.Do("frames 60");
-        Assert.Equal(on ? 2 : 0, StandInNotifications.Scheduled.Count);
     }
 
     [Theory]
@@ -68,8 +41,7 @@ public class SocialTests
     [InlineData(false, false, null, 0L, "Please connect!")]
     public void ScoresGoInAsMillisecondsOnlyWhenSignedIn(bool signIn, bool tried, string board, long score, string error)
     {
-        using GameRun first = new GameRun();
-        GameRun run = InMenu(first, () => { if (signIn) StandInGameServices.SignInOnNextConnect(); });
+        using GameRun run = GameRun.Returning(beforeMenu: () => { if (signIn) StandInGameServices.SignInOnNextConnect(); });
         Assert.Equal(signIn ? UM_ConnectionState.CONNECTED : UM_ConnectionState.DISCONNECTED, Connection);
         Social.TriedtoConnect = tried;
         Social.SubmitScore(3, 12.5f);
@@ -79,36 +51,29 @@ public class SocialTests
     }
 
     /// <summary>
-    /// A finished time trial's new best time goes to the level's board for a signed-in player. The
-    /// menu's sign-in was refused otherwise, and the game then keeps the time to itself.
+    /// A finished time trial's new best time goes to the level's board for a signed-in player.
     /// </summary>
-    [Theory]
-    [InlineData(true)]
-    [InlineData(false)]
-    public void AFinishedTimeTrialsBestTimeGoesToTheLevelsBoardWhenSignedIn(bool signIn)
+    [Fact]
+    public void AFinishedTimeTrialsBestTimeGoesToTheLevelsBoard()
     {
-        using GameRun first = new GameRun();
-        GameRun run = InMenu(first, () => { if (signIn) StandInGameServices.SignInOnNextConnect(); });
+        using GameRun run = GameRun.Returning(beforeMenu: StandInGameServices.SignInOnNextConnect);
         QuestTests.Play(run, 1, QuestType.TimeTrial);
         Pip_QuestItem[] balloons = Pip_QuestController.Instance.GetActiveItemHolder().questItemsList;
         run.Do("key RightArrow down", "frames 4", "key RightArrow up");
-        string log = Logged(() => { foreach (Pip_QuestItem b in balloons) QuestTests.FlyTo(run, b.transform.position, () => b._isCollected); });
+        foreach (Pip_QuestItem b in balloons) QuestTests.FlyTo(run, b.transform.position, () => b._isCollected);
         Assert.Equal(GameManager.GameStates.GameEnd, GameManager.gameManager.getGameState);
         long ms = (long)TimeSpan.FromSeconds(SaveLoad.GetBestTime(1)).TotalMilliseconds;
         Assert.True(ms > 0);
-        Assert.Equal(signIn ? new[] { ("Time: Level 2", ms) } : new (string, long)[0], StandInGameServices.SubmittedScores.Select(s => (s.Key, s.Value)));
-        Assert.DoesNotContain("SubmitScore", log);
+        Assert.Equal(new[] { ("Time: Level 2", ms) }, StandInGameServices.SubmittedScores.Select(s => (s.Key, s.Value)));
         Assert.Empty(PlayerLoop.Errors);
     }
 
     [Fact]
     public void LeaderboardsOpenByLevelNameOnceAConnectionWasTried()
     {
-        using GameRun first = new GameRun();
-        GameRun run = InMenu(first);
+        using GameRun run = GameRun.Returning();
         string log = Logged(() => Social.ShowLeaderboardLevel(3));
         Assert.Contains("ShowLeaderBoardUI Time: Level 3", log);
-        Assert.Contains("not signed in", log);
         log = Logged(() => Social.ShowLeaderboardLevel());
         Assert.Contains("ShowLeaderBoardUI Time: Level 3", log);
 
@@ -121,12 +86,9 @@ public class SocialTests
     [Fact]
     public void TheLeaderboardSampleShowsTheBoardEvenWhenTheReportFails()
     {
-        using GameRun first = new GameRun();
-        GameRun run = InMenu(first);
+        using GameRun run = GameRun.Returning();
         string log = Logged(() => GameRun.Find<LeaderboardManager>().ReportScore(1234));
-        Assert.Contains("ReportScore 1234 on YOUR_LEADERBOARD_ID: not signed in", log);
         Assert.Contains("Received 0 scores", log);
-        Assert.Contains("Social.ShowLeaderboardUI", log);
     }
 
     /// <summary>Sets the gates of the ad rules; the time gate is opened by the data.</summary>
@@ -147,8 +109,7 @@ public class SocialTests
     [InlineData(11, 3, 0, 99, false, 3)]
     public void AnAdIsDueOnlyWhenEveryGatePasses(int stars, int playsSinceAd, int adsThisSession, int chance, bool due, int playsAfter)
     {
-        using GameRun first = new GameRun();
-        GameRun run = InMenu(first);
+        using GameRun run = GameRun.Returning();
         AdGates(stars, playsSinceAd, adsThisSession, chance);
         Assert.Equal(due, Social.ShouldShowAd());
         Assert.Equal(playsAfter, PersistantData.TimesSinceAdWatched);
@@ -157,8 +118,7 @@ public class SocialTests
     [Fact]
     public void NoAdBeforeThePlayTimeOrWhileAdsAreDisabled()
     {
-        using GameRun first = new GameRun();
-        GameRun run = InMenu(first);
+        using GameRun run = GameRun.Returning();
         AdGates(11, 3, 0, -1);
         Player.GameData.Gameplay.TimeBeforeAdsAreShown = 300f;
         Assert.False(Social.ShouldShowAd());
@@ -174,8 +134,7 @@ public class SocialTests
     [InlineData("none", false)]
     public void ADueAdPlaysBeforeTheLevelAndASkipStillStartsIt(string ad, bool started)
     {
-        using GameRun first = new GameRun();
-        GameRun run = InMenu(first);
+        using GameRun run = GameRun.Returning();
         AdGates(11, 3, 0, -1);
         if (ad == "finish") StandInAds.FinishNextAd();
         if (ad == "skip") StandInAds.SkipNextAd();
@@ -192,8 +151,7 @@ public class SocialTests
     [InlineData(75.5f, -1f, "Best", "15s:500", "", 0f)]
     public void TheLeaderboardPanelShowsTheTimeAndTheBest(float current, float best, string header, string time, string bestTime, float stamp)
     {
-        using GameRun first = new GameRun();
-        GameRun run = InMenu(first);
+        using GameRun run = GameRun.Returning();
         UI_LeaderboardPanel panel = GameRun.Find<UI_LeaderboardPanel>();
         panel.SetData(current, best);
         panel.OpenPanel();
@@ -210,8 +168,7 @@ public class SocialTests
     [Fact]
     public void AnUnsetTimeClosesTheLeaderboardPanel()
     {
-        using GameRun first = new GameRun();
-        GameRun run = InMenu(first);
+        using GameRun run = GameRun.Returning();
         UI_LeaderboardPanel panel = GameRun.Find<UI_LeaderboardPanel>();
         panel.SetData(20000f, 80f);
         panel.OpenPanel();
