@@ -149,6 +149,9 @@ public class MenuTests
         Assert.Equal(saved ? -35.5f : 0f, Mixer("sfxVol"));
         run.Do("click ui_Settings", "frames 40");
         Assert.Contains(saved ? "MusicSlider [slider -20]" : "MusicSlider [slider 0]", run.Show());
+        run.Do("click ui_settingsButton", "frames 40");
+        Assert.Contains(saved ? "MusicSlider_lvl [slider -20]" : "MusicSlider_lvl [slider 0]", run.Show());
+        Assert.Contains(saved ? "SFXSlider_lvl [slider -35.5]" : "SFXSlider_lvl [slider 0]", run.Show());
     }
 
     [Fact]

@@ -43,6 +43,7 @@ namespace Player.Scenes
             // The levels' own volume sliders, behind a button of the permanent canvas.
             OpenSubMenu levelSettings = SubMenuButton("ui_settingsButton", perm.transform, "Settings", "ui_settings", globals);
             perm.ui_settingsButton = levelSettings.GetComponent<Button>();
+            perm.ui_settingsButton.onClick.AddListener(volume.SetLevelSliders);
             perm.ui_settings = levelSettings.subMenu;
             volume.MusicSlider_lvl = VolumeSlider("MusicSlider_lvl", perm.ui_settings.transform, "Music", volume.SetMusicLevel);
             volume.SFXSlider_lvl = VolumeSlider("SFXSlider_lvl", perm.ui_settings.transform, "Sound effects", volume.SetSfxLevel);
