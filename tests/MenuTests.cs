@@ -140,6 +140,10 @@ public class MenuTests
         run.Do("click ui_Settings", "frames 40", "slider MusicSlider -20", "slider SFXSlider -35.5");
         Assert.Equal(-20f, Mixer("ambientVol"));
         Assert.Equal(-35.5f, Mixer("jetpackVol"));
+        // The fill is tinted from empty at -80 towards full at 0.
+        Slider music = GameObject.Find("MusicSlider").GetComponent<Slider>();
+        SliderColor tint = music.GetComponent<SliderColor>();
+        Assert.Equal(Color.Lerp(tint.EmptyColor, tint.FullColor, 0.75f), music.fillRect.GetComponent<Image>().color);
         run.Do("frames " + frames);
         if (leave) run.Do("click ui_Back");
 

@@ -67,7 +67,7 @@ namespace Player.Scenes
             tint.EmptyColor = new Color(0.5f, 0.5f, 0.5f);
             tint.FullColor = new Color(0.4f, 0.8f, 0.3f);
             slider.onValueChanged.AddListener(setLevel);
-            slider.onValueChanged.AddListener(tint.ChangeColor);
+            slider.onValueChanged.AddListener(_ => tint.ChangeColor(slider.normalizedValue));
             return slider;
         }
 
