@@ -94,6 +94,7 @@ public class CharacterTests
         Assert.Equal("1/1", Selected);
         ToCharacters(again);
         Assert.Equal("1/1", Selected);
+        Assert.Equal(new[] { "bolt_default:Unlocked:False", "bolt_gold:Unlocked:True" }, Skins());
         Assert.Contains("InfoTabText \"Bolt\"", again.Show());
         Assert.Equal("bolt_gold", Manager.LevelCharacter_buttons[1].characterSkinLoader.GetComponent<SkeletonAnimation>().initialSkinName);
 

@@ -19,8 +19,6 @@ namespace Player.Scenes
             UI_ManagerMenu menu = globals.ui_managerMenu;
             Transform town = globals._MainMenuObject.transform;
 
-            menu.ui_characterInfo = CharacterInfoPanel("CharacterInfo", menu.transform);
-
             UI_CharacterSelectManager manager = Player.Build.Add<UI_CharacterSelectManager>("Characters", town);
             manager.transform.position = new Vector3(100f, 10f, 0f);
             manager.characterCatalog = GameData.Characters;

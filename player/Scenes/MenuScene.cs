@@ -32,6 +32,9 @@ namespace Player.Scenes
 
             Player.Build.Add<EventSystem>("EventSystem");
             Player.Build.Add<SocialManager>("SocialManager");
+            // The characters' info panel is on a canvas of its own, outside the menu root that Globals
+            // hides as it wakes: the panel wakes and starts with the scene, before the menu opens it.
+            UI_CharacterInfo characterInfo = CharacterInfoPanel("CharacterInfo", Player.Build.Add<Canvas>("CharacterInfoCanvas").transform);
 
             Globals globals = Player.Build.Add<Globals>("Globals");
             globals._camSceneController = cameraScene;
@@ -52,6 +55,7 @@ namespace Player.Scenes
             Transform menuCanvas = Player.Build.Add<Canvas>("MenuCanvas", globals._MainMenuObject.transform).transform;
             globals.ui_managerMenu = Player.Build.Add<UI_ManagerMenu>("UI_ManagerMenu", menuCanvas);
             globals.ui_managerMenu.cameraRooms = rooms;
+            globals.ui_managerMenu.ui_characterInfo = characterInfo;
             Menu(globals.ui_managerMenu, globals);
 
             globals._LevelsObject = Player.Build.Object("Levels");
