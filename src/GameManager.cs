@@ -35,6 +35,8 @@ public class GameManager : MonoBehaviour
     public UIAnimation uiAnimation;
     public UI_StageClear ui_stageClear;
     public FinishLevelScreen finishLevelScreen;
+    public StartPanelInfo startPanelInfo;
+    public UI_EndScreen ui_endScreen;
 
     [Header("Level")]
     public Pip_QuestController pip_questController;
@@ -128,6 +130,7 @@ public class GameManager : MonoBehaviour
 
         characterConstructor.CreateCharacter();
         localCharacter.transform.position = spawnPoint.transform.position;
+        startPanelInfo.FillFields(localCharacter);
 
         pip_questController.LoadLevelData(activeLevelData);
         foreach (Pip_QuestGiver giver in FindObjectsOfType<Pip_QuestGiver>())
@@ -324,6 +327,7 @@ public class GameManager : MonoBehaviour
 
         finishLevelScreen.LoadFinalScore();
         ui_stageClear.LoadContentPanel();
+        ui_endScreen.UI_LoadEndScreen();
     }
 
     /// <summary>

@@ -105,16 +105,16 @@ public class CharacterTests
         Assert.Equal("Bolt", character.characterInfo.CharacterName);
         Assert.Equal("bolt_gold", character.Model.GetComponentInChildren<SkeletonAnimation>().initialSkinName);
 
-        // The level's start panel and end screen, which nothing in this version opens.
-        GameRun.Find<StartPanelInfo>().FillFields(character);
+        // The level's start panel tells of the character; the end screen slides its info in once
+        // the flight ends in the end balloon.
         string level = again.Show();
         Assert.Contains("nameField \"Bolt\"", level);
         Assert.Contains("flightTypeField \"Bolt loves to fly.\"", level);
         Assert.Contains("specialTypeField \"Dash\"", level);
         UI_EndScreen end = GameRun.Find<UI_EndScreen>();
         Assert.Equal(-2000f, end.ui_CharacterInfo.transform.localPosition.y);
-        end.UI_LoadEndScreen();
-        again.Do("frames 40");
+        again.Do("key RightArrow down", "frames 80", "key RightArrow up", "frames 520");
+        Assert.Contains("Header \"Stage Clear\"", again.Show());
         Assert.Equal(0f, end.ui_CharacterInfo.transform.localPosition.y);
         Assert.Empty(UnityEngine.PlayerLoop.Errors);
     }

@@ -57,10 +57,10 @@ namespace Player.Scenes
             Wire.Fill(menu._eddyTown);
 
             Transform gameCanvas = globals._gameManager.gameUI.transform.parent;
-            UI_EndScreen endScreen = Player.Build.Add<UI_EndScreen>("EndScreen", gameCanvas);
+            UI_EndScreen endScreen = globals._gameManager.ui_endScreen = Player.Build.Add<UI_EndScreen>("EndScreen", gameCanvas);
             endScreen.ui_Animation = globals.uiAnimation;
             endScreen.ui_CharacterInfo = CharacterInfoPanel("EndCharacterInfo", endScreen.transform);
-            Wire.Fill(Player.Build.Add<StartPanelInfo>("StartPanel", gameCanvas));
+            globals._gameManager.startPanelInfo = Wire.Fill(Player.Build.Add<StartPanelInfo>("StartPanel", gameCanvas));
         }
 
         static CharacterSkinLoader SkinLoader(string name, Transform parent, bool lastSetup)
