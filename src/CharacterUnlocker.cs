@@ -5,8 +5,7 @@ public class CharacterUnlocker : MonoBehaviour {
 	public bool DefaultOn = false;
 	public int CharacterID = 0;
 	/// <summary>
-	/// Stays -1 only until LoadCharacterState runs. A stored value other than 0 or 1 applies
-	/// neither visual state below.
+	/// Stays -1 only until LoadCharacterState runs.
 	/// </summary>
 	public int unlocked = -1;
 	public UnlockPanel unlockPanel;
@@ -68,11 +67,12 @@ public class CharacterUnlocker : MonoBehaviour {
 	}
 
 	private void LoadCharacterState(){
-		// One saved key per CharacterID, so unlockers that share an ID share one flag. The
-		// DefaultOn override is never written back.
+		// One saved key per CharacterID, so unlockers that share an ID share one flag; the key
+		// existing marks the character unlocked, whichever type wrote it. The DefaultOn override
+		// is never written back.
 		string loadPath = SaveLoad.GetPath() + "?tag=CharacterUnlocked_" + CharacterID;
 		if(ES2.Exists(loadPath)){
-			unlocked = ES2.Load<int>(loadPath);
+			unlocked = 1;
 		} else {
 			unlocked = 0;
 		}

@@ -175,6 +175,8 @@ public class CharacterTests
         ToCharacters(again);
         Assert.Contains("Nova [button]", again.Show());
         Assert.Equal("2/0", Selected);
+        // The town's life reads the same unlock as the shop wrote it.
+        Assert.Empty(UnityEngine.PlayerLoop.Errors);
     }
 
     [Fact]
