@@ -147,9 +147,10 @@ public class UnlockPanel : MonoBehaviour
     void UnlockCharacter_Step3()
     {
         // Payment comes before unlocking, then the newly unlocked character is selected
-        // immediately.
+        // immediately and the sheet shows it owned.
         Globals.GameGlobals.softCurrency.PaySoftCurrency(localCharacter.Cost);
         localCharacterTown.UnlockCharacter();
         localCharacterTown.SelectCharacter();
+        InfoPanel(localCharacterTown);
     }
 }

@@ -59,6 +59,10 @@ public class TownTests
         Assert.Same(town.characterList[2], town.activeCharacter);
         Assert.DoesNotContain("PriceTag", run.Show());
         Assert.DoesNotContain("Btn_ActiveCharacter", run.Show());
+        // The sheet now shows her owned: a second unlock charges nothing.
+        Assert.Contains("PlayerAmount \"850\"", run.Show());
+        Assert.Contains("ActivateButton [button, disabled]", run.Show());
+        Assert.Contains("no active button", run.Do("click ActivateButton"));
 
         GameRun again = InTown(run);
         Assert.True(GameRun.Find<CharacterManagerTown>().characterList[2].isUnlocked);
