@@ -61,6 +61,15 @@ namespace Player
                     return "";
                 }
             }
+            // An object with no button of its own passes the click up to the nearest one above it,
+            // as Unity's event system does: a town character is clicked through its model.
+            GameObject hit = GameObject.Find(name);
+            Selectable above = hit != null ? hit.GetComponentInParent<Selectable>() : null;
+            if ((above is Button || above is Toggle) && above.IsInteractable())
+            {
+                ((IPointerClickHandler)above).OnPointerClick(new PointerEventData(EventSystem.current));
+                return "";
+            }
             return "no active button or toggle named " + name;
         }
 

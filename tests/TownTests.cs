@@ -42,6 +42,13 @@ public class TownTests
         Assert.Contains("PipName \"" + town.activeCharacter.characterInfo.CharacterName + "\"", run.Show());
         Assert.Equal(Vector3.zero, GameRun.Find<CharacterInfoPanel>().transform.localPosition);
         Assert.DoesNotContain("Btn_ActiveCharacter", run.Show());
+        // A town character is picked by a tap on it.
+        run.Do("click Model_Bolt(Clone)", "frames 60");
+        Assert.Contains("PipName \"Bolt\"", run.Show());
+        Assert.Equal(1, PersistantData.selectedPipID);
+        run.Do("click Model_Pip(Clone)", "frames 60");
+        Assert.Contains("PipName \"Pip\"", run.Show());
+        Assert.Equal(0, PersistantData.selectedPipID);
 
         run.Do("click PriceTag", "frames 60", "click Btn_ActiveCharacter", "frames 60");
         string sheet = run.Show();

@@ -8,8 +8,8 @@ namespace Player.Scenes
 {
     /// <summary>
     /// The town in the menu scene's town room: CharacterManagerTown lines up a CharacterTown for each
-    /// character (a locked one wears a price tag to tap), the sun's DayNightCycle with the clock, and
-    /// the town's UI under UIManager: the character info bar, the unlock sheet, the debug panel with
+    /// character to tap (a locked one wears a price tag too), the sun's DayNightCycle with the clock,
+    /// and the town's UI under UIManager: the character info bar, the unlock sheet, the debug panel with
     /// the cheats. Town life beside it: a house whose Occupants give places to sit and sleep, and a
     /// CharacterUnlocker per character holding its living Character (Brain, movement, animation);
     /// CharacterManager keeps their prefabs.
@@ -60,6 +60,9 @@ namespace Player.Scenes
             CharacterTown character = prefab.AddComponent<CharacterTown>();
             character.CostText = Player.Build.Add<TextMeshPro>("CostText", prefab.transform);
             Player.Build.Button("PriceTag", character.CostText.transform, character.SelectCharacter);
+            // Tapping the character itself picks it too, locked or not.
+            prefab.AddComponent<Image>();
+            prefab.AddComponent<Button>().onClick.AddListener(character.SelectCharacter);
             lineup.characterTown = Player.Build.Prefab(prefab).GetComponent<CharacterTown>();
 
             DayNightCycle sun = Player.Build.Add<DayNightCycle>("Sun", town);
