@@ -122,6 +122,10 @@ public class MenuTests
         run.Do("click ui_Settings", "frames 40", "slider MusicSlider -20", "slider SFXSlider -35.5");
         Assert.Equal(-20f, Mixer("ambientVol"));
         Assert.Equal(-35.5f, Mixer("jetpackVol"));
+        // The fill is tinted from empty at -80 towards full at 0.
+        Slider music = GameObject.Find("MusicSlider").GetComponent<Slider>();
+        SliderColor tint = music.GetComponent<SliderColor>();
+        Assert.Equal(Color.Lerp(tint.EmptyColor, tint.FullColor, 0.75f), music.fillRect.GetComponent<Image>().color);
         run.Do("frames " + frames);
         if (leave) run.Do("click ui_Back");
 
@@ -131,6 +135,9 @@ public class MenuTests
         Assert.Equal(saved ? -35.5f : 0f, Mixer("sfxVol"));
         run.Do("click ui_Settings", "frames 40");
         Assert.Contains(saved ? "MusicSlider [slider -20]" : "MusicSlider [slider 0]", run.Show());
+        run.Do("click ui_settingsButton", "frames 40");
+        Assert.Contains(saved ? "MusicSlider_lvl [slider -20]" : "MusicSlider_lvl [slider 0]", run.Show());
+        Assert.Contains(saved ? "SFXSlider_lvl [slider -35.5]" : "SFXSlider_lvl [slider 0]", run.Show());
     }
 
     [Fact]

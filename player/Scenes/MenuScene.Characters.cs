@@ -19,8 +19,6 @@ namespace Player.Scenes
             UI_ManagerMenu menu = globals.ui_managerMenu;
             Transform town = globals._MainMenuObject.transform;
 
-            menu.ui_characterInfo = CharacterInfoPanel("CharacterInfo", menu.transform);
-
             UI_CharacterSelectManager manager = Player.Build.Add<UI_CharacterSelectManager>("Characters", town);
             manager.transform.position = new Vector3(100f, 10f, 0f);
             manager.characterCatalog = GameData.Characters;
@@ -59,10 +57,10 @@ namespace Player.Scenes
             Wire.Fill(menu._eddyTown);
 
             Transform gameCanvas = globals._gameManager.gameUI.transform.parent;
-            UI_EndScreen endScreen = Player.Build.Add<UI_EndScreen>("EndScreen", gameCanvas);
+            UI_EndScreen endScreen = globals._gameManager.ui_endScreen = Player.Build.Add<UI_EndScreen>("EndScreen", gameCanvas);
             endScreen.ui_Animation = globals.uiAnimation;
             endScreen.ui_CharacterInfo = CharacterInfoPanel("EndCharacterInfo", endScreen.transform);
-            Wire.Fill(Player.Build.Add<StartPanelInfo>("StartPanel", gameCanvas));
+            globals._gameManager.startPanelInfo = Wire.Fill(Player.Build.Add<StartPanelInfo>("StartPanel", gameCanvas));
         }
 
         static CharacterSkinLoader SkinLoader(string name, Transform parent, bool lastSetup)

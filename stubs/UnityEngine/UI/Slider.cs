@@ -28,6 +28,11 @@ namespace UnityEngine.UI
         public virtual float value { get { return m_Value; } set { Set(value, true); } }
         public virtual void SetValueWithoutNotify(float input) { Set(input, false); }
 
+        public float normalizedValue
+        {
+            get { return m_MinValue == m_MaxValue ? 0f : Mathf.Clamp01((value - m_MinValue) / (m_MaxValue - m_MinValue)); }
+        }
+
         float ClampValue(float input)
         {
             return Mathf.Clamp(input, m_MinValue, m_MaxValue);
