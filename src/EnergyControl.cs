@@ -92,6 +92,21 @@ public class EnergyControl : MonoBehaviour
         Recharge();
     }
 
+    /// <summary>
+    /// A play costs a life; without one the refill offer opens instead and the play does not start.
+    /// </summary>
+    public bool SpendLifeToPlay()
+    {
+        if (SaveLoad.UseEnergy && _currentEnergy <= 0)
+        {
+            Globals.GameGlobals.ui_perm.ui_Energy.AddMorePressed();
+            return false;
+        }
+
+        UseEnergy();
+        return true;
+    }
+
     public void RechargeAll()
     {
         _currentEnergy = _maxEnergy;

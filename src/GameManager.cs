@@ -438,13 +438,9 @@ public class GameManager : MonoBehaviour
     /// </summary>
     void PlayLevel(LevelData _level)
     {
-        if (SaveLoad.UseEnergy && Globals.GameGlobals.energyControl._currentEnergy <= 0)
-        {
-            Globals.GameGlobals.ui_perm.ui_Energy.AddMorePressed();
+        if (!Globals.GameGlobals.energyControl.SpendLifeToPlay())
             return;
-        }
 
-        Globals.GameGlobals.energyControl.UseEnergy();
         Time.timeScale = 1;
         StopAllCoroutines();
         ui_stageClear.ClosePanel();

@@ -72,13 +72,9 @@ public class UI_StageInfo : MonoBehaviour
     /// </summary>
     public void Play()
     {
-        if (SaveLoad.UseEnergy && Globals.GameGlobals.energyControl._currentEnergy <= 0)
-        {
-            Globals.GameGlobals.ui_perm.ui_Energy.AddMorePressed();
+        if (!Globals.GameGlobals.energyControl.SpendLifeToPlay())
             return;
-        }
 
-        Globals.GameGlobals.energyControl.UseEnergy();
         ClosePanel();
         Globals.GameGlobals.ui_managerMenu.SetUIState(UI_MenuStates.Play);
     }
