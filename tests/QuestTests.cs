@@ -226,7 +226,8 @@ public class QuestTests
     /// <summary>
     /// A new player's first flight plays the robot's activation quest, which has no items: the
     /// tutorial's hint waits for the robot, and flying to it wakes it. The lightning's end
-    /// finishes the quest, so the robot's line moves on: on the map its next quest counts down
+    /// finishes the quest, and the Forest that follows a slow way out waits with its balloon
+    /// broken. The robot's line moves on: on the map its next quest counts down
     /// and a star unlocks it.
     /// </summary>
     [Fact]
@@ -252,6 +253,10 @@ public class QuestTests
         first.Do("frames 330");
         Assert.Contains("scene LVL_Forest", first.Show());
         Assert.True(ben.IsActivated());
+        // Left slowly, the old character stands where the Forest's exit must not be.
+        first.Do("frames 600");
+        Assert.Contains("scene LVL_Forest", first.Show());
+        Assert.True(GameObject.Find("BrokenBalloon"));
 
         SaveLoad.SaveCurrency(0, 1);
         SaveLoad.SaveTutorialStep(2);

@@ -99,7 +99,8 @@ namespace Player.Scenes
             eddy._startTutorial = null;
 
             Pip_QuestTrigger exit = Player.Build.Add<Pip_QuestTrigger>("ExitTrigger", eddy.transform);
-            exit.transform.position = TutorialEndPosition;
+            // Past the wall, short of where the tutorial's exit leaves the old character.
+            exit.transform.position = ObstaclePosition + new Vector3(-4f, 0f, 0f);
             exit.type = TriggerType.OneShot;
             exit.OnTriggered += eddy.StartEddy_Ending;
             Trigger(exit.gameObject, Gate);
