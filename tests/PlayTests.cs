@@ -232,6 +232,7 @@ public class PlayTests
         Assert.Equal(GameManager.GameStates.Ready, Game.getGameState);
         Assert.Equal(Spawn, Character.transform.position);
         Assert.DoesNotContain("StageClearPanel", run.Show());
+        Assert.Equal(-2000f, GameRun.Find<UI_EndScreen>().ui_CharacterInfo.transform.localPosition.y);
     }
 
     [Fact]

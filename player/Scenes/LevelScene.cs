@@ -26,6 +26,7 @@ namespace Player.Scenes
             QuestPieces(level);
             LevelPieces(level);
             TutorialPieces(level);
+            EndScreen();
         }
 
         // The quests' items, the level pieces and the tutorial's guides add themselves here.
@@ -87,6 +88,18 @@ namespace Player.Scenes
             obstacle.size = new Vector2(2f, 14f);
             obstacle.gameObject.AddComponent<SpriteRenderer>();
             return obstacle.gameObject;
+        }
+
+        /// <summary>The end screen, whose Start closes its character panel as each play loads it.</summary>
+        public static UI_EndScreen EndScreen()
+        {
+            // It takes the place of the blank one that the menu's wiring gave the game manager.
+            if (GameManager.gameManager.ui_endScreen) Object.Destroy(GameManager.gameManager.ui_endScreen.gameObject);
+            Canvas canvas = Player.Build.Add<Canvas>("EndScreenCanvas");
+            UI_EndScreen endScreen = GameManager.gameManager.ui_endScreen = Player.Build.Add<UI_EndScreen>("EndScreen", canvas.transform);
+            endScreen.ui_Animation = Globals.GameGlobals.uiAnimation;
+            endScreen.ui_CharacterInfo = MenuScene.CharacterInfoPanel("EndCharacterInfo", endScreen.transform);
+            return endScreen;
         }
 
         /// <summary>The robot of the level's first quest line, which the player meets in flight.</summary>

@@ -57,9 +57,6 @@ namespace Player.Scenes
             Wire.Fill(menu._eddyTown);
 
             Transform gameCanvas = globals._gameManager.gameUI.transform.parent;
-            UI_EndScreen endScreen = globals._gameManager.ui_endScreen = Player.Build.Add<UI_EndScreen>("EndScreen", gameCanvas);
-            endScreen.ui_Animation = globals.uiAnimation;
-            endScreen.ui_CharacterInfo = CharacterInfoPanel("EndCharacterInfo", endScreen.transform);
             globals._gameManager.startPanelInfo = Wire.Fill(Player.Build.Add<StartPanelInfo>("StartPanel", gameCanvas));
         }
 
