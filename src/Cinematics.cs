@@ -175,10 +175,12 @@ public class Cinematics : MonoBehaviour {
             {               
                 TopBar.DOKill(false);
                 BottomBar.DOKill(false);
+                topActive = false;
+                bottomActive = false;
             }
             IsTransitioning = true;
             // Only bars that are not already shown animate, so a repeated open does not restart
-            // them.
+            // them; bars stopped mid-slide above count as not shown and slide on from there.
             if (_top && !topActive)
             {
                 topActive = true;

@@ -18,6 +18,7 @@ public class Loader : MonoBehaviour
     private bool isLoading;
     private bool isDoneLoading;
     private AsyncOperation curLoading;
+    private AsyncOperation heldLoading;
     public Image bgOverlay;
 
     [SerializeField] private float m_minDuration = 0.5f;
@@ -64,6 +65,9 @@ public class Loader : MonoBehaviour
         if (loadingSceneRoutine != null)
         {
             StopCoroutine(loadingSceneRoutine);
+            // A load already asked for cannot be cancelled and the new one queues behind it, so it
+            // is let through together with the new one.
+            heldLoading = curLoading;
         }
         curLoading = SceneManager.LoadSceneAsync(_sceneToLoad);
         // Holds scene activation back so the loading screen shows for at least m_minDuration.
@@ -99,6 +103,7 @@ public class Loader : MonoBehaviour
         }
 
         // Allow Next Scene to load
+        if (heldLoading != null) heldLoading.allowSceneActivation = true;
         curLoading.allowSceneActivation = true;
 
         isDoneLoading = true;

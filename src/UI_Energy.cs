@@ -173,10 +173,12 @@ public class UI_Energy : MonoBehaviour
     }
 
     /// <summary>
-    /// Runs when energyRecharged fires: it resets the level and then spends energy for the retry.
+    /// Runs once when energyRecharged fires: it resets the level and then spends energy for the
+    /// retry.
     /// </summary>
     public void RefilledEnergy_InGame()
     {
+        Globals.GameGlobals.energyControl.energyRecharged -= RefilledEnergy_InGame;
         GameManager.gameManager.SetGameState(GameManager.GameStates.Reset);
         Globals.GameGlobals.energyControl.UseEnergy();
     }

@@ -122,6 +122,7 @@ public class UI_LevelButton : MonoBehaviour
         mainText.color = BaseColor;
         _circle.sprite = Circle_NotSelected;
         _circle.color = BaseColor;
+        _circle.gameObject.SetActive(true);
 
         switch (_newState)
         {

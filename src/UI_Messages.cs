@@ -64,14 +64,11 @@ public class UI_Messages : MonoBehaviour
             return;
 
 
-        uiMenu.SetUIState(UI_MenuStates.Hidden, false);
-        _IsDialogActive = true;
-
-
-        // An index beyond the array opens nothing, but the menu stays hidden and _IsDialogActive
-        // stays true. Any later call then goes to NextPage.
+        // An index beyond the array opens nothing and leaves the menu as it is.
         if (_currentMessage < Messages.Length)
         {
+            uiMenu.SetUIState(UI_MenuStates.Hidden, false);
+            _IsDialogActive = true;
             dialog.OpenDialog(Creator_Icon, Messages[_currentMessage]);
 
             if (!_hasSeenMessage)

@@ -12,6 +12,16 @@ public class BootTests
         Assert.Equal("IntroCinematic", run.Scene);
     }
 
+    [Fact]
+    public void AStartAskedAgainWhileTheLoaderWaitsStillLoadsTheScene()
+    {
+        using GameRun run = new GameRun();
+        run.Do("frames 10");
+        GameRun.Find<MainMenu>().StartGame();
+        run.Do("frames 60");
+        Assert.Equal("IntroCinematic", run.Scene);
+    }
+
     /// <summary>A player who has flown the first level goes to the menu; one who left before goes to the intro again.</summary>
     [Theory]
     [InlineData(true, "CharacterSelect")]

@@ -173,6 +173,22 @@ public class LevelMapTests
         Assert.DoesNotContain("QuestBar1", run.Show());
     }
 
+    [Fact]
+    public void ALevelButtonThatWasLockedGetsItsCircleBackOnceTheLevelBeforeIsFinished()
+    {
+        using GameRun first = NewSave();
+        GameRun run = ToMap(first);
+        UI_LevelButton button = GameRun.Find<UI_LevelSelect>().ui_levelButtons[2];
+        button.LoadLevelButton(null);
+        Assert.Equal(UI_LevelButton.LevelButtonState.Locked_Unavailable, button._state);
+        Assert.False(button._circle.gameObject.activeSelf);
+
+        Finished(1);
+        button.LoadLevelButton(null);
+        Assert.Equal(UI_LevelButton.LevelButtonState.Unlocked, button._state);
+        Assert.True(button._circle.gameObject.activeSelf);
+    }
+
     [Theory]
     [InlineData(1, true)]
     [InlineData(0, false)]

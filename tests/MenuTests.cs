@@ -111,6 +111,15 @@ public class MenuTests
         Assert.DoesNotContain("NewMessage_text", run.Show());
     }
 
+    [Fact]
+    public void PastTheLastMessageTheMailboxOpensNothingAndTheMenuStays()
+    {
+        using GameRun run = GameRun.Returning(() => SaveLoad.SaveLevelData(new LevelData_Save { Level = 3, LevelFinished = 1 }));
+        run.Do("click MessagesButton", "frames 60", "click MessagesButton", "frames 60");
+        Assert.Equal(UI_MenuStates.MainMenu, State);
+        Assert.False(UI_Dialog.Instance.DialogIsActive());
+    }
+
     [Theory]
     [InlineData(70, false, true)]
     [InlineData(20, false, false)]

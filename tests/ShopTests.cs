@@ -194,6 +194,9 @@ public class ShopTests
             Assert.Equal(1f, Time.timeScale);
             Assert.Equal(GameManager.GameStates.PreGame, GameManager.gameManager.getGameState);
             Assert.DoesNotContain("ConfirmPanel", run.Show());
+            // The retry is paid for once: a later refill gives the energy and leaves the level be.
+            Energy.RechargeAll();
+            Assert.Equal(5, Energy._currentEnergy);
             return;
         }
         if (choice == "cancel")

@@ -276,5 +276,13 @@ public class TutorialTests
         Assert.Equal(1f, ProCamera2D.Instance.CameraTargets[0].TargetInfluenceH);
         Assert.DoesNotContain(ProCamera2D.Instance.CameraTargets, t => t.TargetTransform == eddy);
         Assert.Same(Character.transform, ProCamera2D.Instance.CameraTargets[0].TargetTransform);
+
+        // Opened again while its bars still slide in, the cinematic carries them on to open.
+        cinematics.SetCinematic(Cinematics.CinematicState.open);
+        run.Do("frames 10");
+        cinematics.SetCinematic(Cinematics.CinematicState.open);
+        run.Do("frames 60");
+        Assert.Equal(0.88f, cinematics.TopBar.anchorMin.y, 3);
+        Assert.Equal(0.12f, cinematics.BottomBar.anchorMax.y, 3);
     }
 }
