@@ -99,6 +99,7 @@ public class UIAnimation : MonoBehaviour
 
     public void QuickOpen(GameObject panel, bool BlurOff)
     {
+        panel.transform.DOKill(false);
         panel.transform.localPosition = new Vector3(0,0,0);
         panel.SetActive(true);
         Blur(BlurOff);

@@ -126,10 +126,9 @@ public class UI_CharacterSelectManager : MonoBehaviour
                 activeSkin = ES2.Load<int>(path2);
             }
 
-            // The saved skin is dropped to 0 when the last character differs from the active one;
-            // on the first call activeCharacter is still -1, so any saved character resets the
-            // skin.
-            if(lastCharacter != activeCharacter)
+            // The saved skin is dropped to 0 when a character is already active and differs from
+            // the last one; before any character is active the saved skin is the last one's.
+            if(activeCharacter > -1 && lastCharacter != activeCharacter)
             {
                 activeSkin = 0;
             }
