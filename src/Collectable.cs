@@ -129,8 +129,7 @@ public class Collectable : MonoBehaviour
     {
         endRot = new Vector3(0, 0, 360);
         childGraphic.transform.DOKill(true);
-        // An all-zero quaternion is not a valid rotation.
-        childGraphic.transform.rotation = new Quaternion(0, 0, 0, 0);
+        childGraphic.transform.rotation = Quaternion.identity;
         // Random durations keep neighbouring pickups out of step; both tweens loop forever until
         // killed.
         childGraphic.transform.DOLocalRotate(endRot, UnityEngine.Random.Range(3,10), RotateMode.FastBeyond360).SetLoops(-1).SetEase(Ease.InOutBack);
@@ -332,8 +331,8 @@ public class Collectable : MonoBehaviour
         {
             childGraphic.transform.DOComplete();
             childGraphic.transform.DOKill();
-            childGraphic.transform.rotation      = new Quaternion(0, 0, 0, 0);
-            childGraphic.transform.localRotation = new Quaternion(0, 0, 0, 0); // reset rotation        
+            childGraphic.transform.rotation      = Quaternion.identity;
+            childGraphic.transform.localRotation = Quaternion.identity; // reset rotation        
         }
 
 
@@ -488,6 +487,7 @@ public class Collectable : MonoBehaviour
         {
             
             collectableChildren[childToEnable].thisObject.SetActive(true);
+            if (collectableChildren[childToEnable].sp_child != null) collectableChildren[childToEnable].sp_child.gameObject.SetActive(true);
             if (collectableChildren[childToEnable].childGraphic != null) collectableChildren[childToEnable].childGraphic.transform.localScale       = new Vector3(1, 1, 1);
             collectableChildren[childToEnable].SetupColliders();
             childToEnable++;

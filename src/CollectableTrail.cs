@@ -90,7 +90,7 @@ public class CollectableTrail : MonoBehaviour
 
   public void Backpack_UpdateContent()
   {
-        ui_ingame.SetBackpackActive(true,3);
+        ui_ingame.SetBackpackActive(true,GameManager.gameManager.localCharacter.flightSettings.O_MaxPickupCarryAmount);
         ui_ingame.SetBackpackFilledAmount(_questItemStorage.Count);
         // Every slot is reset first so slots freed by a removal go back to empty.
         for (int i = 0; i < Backpack_ContentList.Length; i++)
@@ -99,9 +99,8 @@ public class CollectableTrail : MonoBehaviour
             Backpack_ContentList[i].color = emptyColor;
         }
 
-    // Indexes the slot array by item count, so storage must never hold more items than
-    // Backpack_ContentList has images.
-    for (int ql = 0; ql < _questItemStorage.Count; ql++)
+    // Items past the last slot image, which a quest without a carry limit allows, get no slot.
+    for (int ql = 0; ql < _questItemStorage.Count && ql < Backpack_ContentList.Length; ql++)
     {
         Backpack_ContentList[ql].color = Color.white;
         Backpack_ContentList[ql].sprite = ItemSlot;
@@ -117,8 +116,8 @@ public class CollectableTrail : MonoBehaviour
   public Pip_QuestItem RemoveCollectableWithItem()
   {
     Pip_QuestItem tmp = null;
-    // Reads the last element without a count check, so calling this on an empty backpack throws.
-    if (_questItemStorage[_questItemStorage.Count - 1])
+    // An empty backpack gives null.
+    if (_questItemStorage.Count > 0 && _questItemStorage[_questItemStorage.Count - 1])
     {
 
         
@@ -131,7 +130,7 @@ public class CollectableTrail : MonoBehaviour
 
   public void RemoveCollectable()
   {
-    if (_questItemStorage[_questItemStorage.Count - 1])
+    if (_questItemStorage.Count > 0 && _questItemStorage[_questItemStorage.Count - 1])
     {
       _questItemStorage.RemoveAt(_questItemStorage.Count - 1);
     }

@@ -74,6 +74,8 @@ public class PiecesTests
         int currency = SaveLoad.SoftCurrency;
         Put(20f, 0.6f);
         run.Do("frames 10");
+        // The coins that the chain reveals show with their graphic.
+        Assert.All(new[] { "ChainCoin1", "ChainCoin2", "ChainCoin3" }, coin => Assert.True(Find("Chain/" + coin).GetComponent<Collectable>().childGraphic.activeInHierarchy));
         foreach (string coin in new[] { "ChainCoin3", "ChainCoin1", "ChainCoin2" })
         {
             Vector3 at = Find("Chain/" + coin).position;
@@ -140,6 +142,33 @@ public class PiecesTests
         Assert.True(fewerAfterMost > 0);
         Assert.Equal(0.25f, slowest);
         Assert.Equal(1f, fastest);
+    }
+
+    [Fact]
+    public void TheTrailShowsTheCharactersSlotsAndTakesItemsPastThemWhenTheQuestSetsNoLimit()
+    {
+        using GameRun run = Level(2);
+        Away();
+        Character.flightSettings = Object.Instantiate(Character.flightSettings);
+        Character.flightSettings.O_MaxPickupCarryAmount = 2;
+        UI_InGame inGame = Character.GetComponentInChildren<UI_InGame>();
+        CollectableTrail trail = Player.Build.Add<CollectableTrail>("Trail");
+        trail.ui_ingame = inGame;
+        trail.ItemSlot = Player.Build.Sprite("ItemSlot");
+        trail.Backpack_ContentList = new[] { Player.Build.Add<UnityEngine.UI.Image>("Slot0", trail.transform), Player.Build.Add<UnityEngine.UI.Image>("Slot1", trail.transform) };
+        Player.Wire.Set(trail, "ui_background", Player.Build.Add<UnityEngine.UI.Image>("Background", trail.transform));
+        trail.Init(Character);
+        run.Do("frames 1");
+        Assert.True(inGame.Slot2.gameObject.activeSelf);
+        Assert.False(inGame.Slot3.gameObject.activeSelf);
+
+        // Nothing to take off an empty trail; the activation quest sets no carry limit.
+        trail.RemoveCollectable();
+        for (int i = 0; i < 3; i++) trail.AddCollectable(Player.Build.Add<Pip_QuestItem>("Part" + i));
+        Assert.Equal(3, trail.questItems_Stored);
+        Assert.False(trail._isfull);
+        Assert.Equal(trail.ItemSlot, trail.Backpack_ContentList[1].sprite);
+        Assert.False(inGame.Slot3.gameObject.activeSelf);
     }
 
     [Fact]
