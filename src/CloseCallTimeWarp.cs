@@ -38,6 +38,8 @@ public class CloseCallTimeWarp : MonoBehaviour
 
 	void Update()
 	{
+		// An obstacle destroyed while tracked ends the warp.
+		if(isActive && ActiveObject == null) TimeReset();
 		if(isActive)
 		{
 			distance = Vector3.Distance (transform.position, ActiveObject.transform.position);

@@ -29,6 +29,9 @@ public class Spawn_Hazard : MonoBehaviour, TriggerChild
 		// The wait is built once, so changes to IntervalTime after Start have no effect.
 		_wait = new WaitForSeconds(IntervalTime);
 		Preload(MaxSpawnObjects);
+		if (_StartActive) {
+			_spawner = StartCoroutine (KeepSpawning ());
+		}
 	}
 
 	void Preload(int _amount)
@@ -82,6 +85,7 @@ public class Spawn_Hazard : MonoBehaviour, TriggerChild
 			StopSpawning ();
 		} else {
 
+			StopSpawning ();
 			_spawner = StartCoroutine (KeepSpawning ());
 		}
 	}

@@ -17,7 +17,7 @@ public class SpriteSeperator : MonoBehaviour
         {
             GameObject _go = new GameObject();
             _go.transform.position = Vector3.zero;
-            _go.transform.parent = transform;
+            _go.transform.SetParent(transform, false);
             _go.transform.localScale = new Vector3(Size, Size, Size);
 
             SpriteRenderer _newspriteRenderer = _go.AddComponent<SpriteRenderer>();

@@ -52,8 +52,10 @@ public class TimeWarp : MonoBehaviour
 
     private void TimeReset()
     {
-        // Stopping all coroutines here also ends TimeWarpCounter when the reset comes from Invoke.
+        // Stopping all coroutines here also ends TimeWarpCounter when the reset comes from Invoke,
+        // and cancelling the backup reset keeps an earlier one from ending a later warp.
         StopAllCoroutines();
+        CancelInvoke("TimeReset");
         Time.timeScale = timeNormal;
         isActive = false;
     }

@@ -145,6 +145,63 @@ public class PiecesTests
     }
 
     [Fact]
+    public void TriggeredTwiceTheRockSpawnerRunsOneLoopAndASpawnerThatStartsActiveSpawnsAlone()
+    {
+        using GameRun run = Level(2);
+        Away();
+        Spawn_Hazard rocks = Find("RockSpawner").GetComponent<Spawn_Hazard>();
+        TriggerSystem system = rocks.GetComponentInParent<TriggerSystem>();
+        system.Triggered();
+        run.Do("frames 3");
+        system.Triggered();
+        rocks.ResetObject();
+        run.Do("frames 150");
+        Assert.Empty(Object.FindObjectsOfType<DeactivateSelf>());
+
+        // Outside any trigger system, a spawner that starts active spawns from its own start.
+        Spawn_Hazard stones = Player.Build.Add<Spawn_Hazard>("StoneSpawner");
+        stones.transform.position = new Vector3(-80f, 30f, 0f);
+        stones.MaxSpawnObjects = 1;
+        stones.IntervalTime = 0.5f;
+        stones.ResetTime = 5f;
+        stones.TargetPos = stones.transform;
+        stones.TargetObject = rocks.TargetObject;
+        run.Do("frames 3");
+        Assert.Single(Object.FindObjectsOfType<DeactivateSelf>());
+    }
+
+    [Fact]
+    public void TheCloseCallEndsWhenItsObstacleIsDestroyed()
+    {
+        using GameRun run = Level(2);
+        Away();
+        Rigidbody2D boulder = Player.Build.Add<Rigidbody2D>("Boulder");
+        boulder.tag = "Obstacle";
+        boulder.gravityScale = 0f;
+        boulder.gameObject.AddComponent<CircleCollider2D>();
+        boulder.transform.position = new Vector3(58f, 2f, 0f);
+        run.Do("frames 3");
+        Assert.Equal(0.25f, Time.timeScale);
+
+        Object.Destroy(boulder.gameObject);
+        run.Do("frames 3");
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Empty(PlayerLoop.Errors);
+    }
+
+    [Fact]
+    public void ASeparatedSpriteDrawsWhereItsOriginalStands()
+    {
+        using GameRun run = new GameRun();
+        SpriteRenderer sign = Player.Build.Add<SpriteRenderer>("Sign");
+        sign.transform.position = new Vector3(5f, 3f, 0f);
+        sign.gameObject.AddComponent<SpriteSeperator>();
+        run.Do("frames 1");
+        Assert.False(sign.enabled);
+        Assert.Equal(sign.transform.position, sign.transform.GetChild(0).position);
+    }
+
+    [Fact]
     public void TheTrailShowsTheCharactersSlotsAndTakesItemsPastThemWhenTheQuestSetsNoLimit()
     {
         using GameRun run = Level(2);
