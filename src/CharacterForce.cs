@@ -248,7 +248,7 @@ public class CharacterForce : MonoBehaviour, IForce {
 		float angle = 0;
 		// Spins through a full turn over saltoDuration, e.g. a start at 0 facing right goes from 0
 		// to 270 on the raw scale and wraps afterwards.
-		if(flightControl.CharacterDirection == Vector2.right) angle = Mathf.Lerp((180-startAngle),450, saltoStartTime/saltoDuration)-180;
+		if(flightControl.CharacterDirection == Vector2.right) angle = Mathf.Lerp((180+startAngle),450, saltoStartTime/saltoDuration)-180;
 		else angle = Mathf.Lerp((-180+startAngle),-450, saltoStartTime/saltoDuration)+180;
 
 		return angle;

@@ -136,8 +136,8 @@ public class CharacterForce_absolute2Finger : MonoBehaviour, IForce {
             // limit they halve.
             AbsoluteForce = AbsoluteForce * (flightControl.flightSettings.F_MaxVelocity / currentSpeed);
             // Dividing by the ratio multiplies the brake term by current over max, so it grows
-            // quickly with overspeed.
-            AbsoluteForce += brakeVelocity/(flightControl.flightSettings.F_MaxVelocity / currentSpeed);
+            // quickly with overspeed; it is taken against the direction of travel.
+            AbsoluteForce -= brakeVelocity/(flightControl.flightSettings.F_MaxVelocity / currentSpeed);
             RelativeForce = RelativeForce * (flightControl.flightSettings.F_MaxVelocity / currentSpeed); 
          }
 

@@ -135,8 +135,8 @@ public class CharacterForce_absoluteForce : MonoBehaviour, IForce
 
 			AbsoluteForce *= MaxVelocity / currentSpeed;
 			// The brake term is the overspeed along the velocity divided by 0.75, here 1000/0.75 ≈
-			// 1333, and it is added in the direction of travel.
-			AbsoluteForce += brakeVelocity / (MaxVelocity / currentSpeed);
+			// 1333, and it is taken against the direction of travel.
+			AbsoluteForce -= brakeVelocity / (MaxVelocity / currentSpeed);
 
 			RelativeForce *= MaxVelocity / currentSpeed;
 		}

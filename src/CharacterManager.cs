@@ -109,9 +109,10 @@ public class CharacterManager : MonoBehaviour {
 		var tempPipScript = tempPip.gameObject.GetComponent<Character>();
 		//setup pipdata;
 		var tempPipData = new PipData ();
-		// The new PipData is filled but not attached to the spawned character or stored here.
 		tempPipData.lastPosition = newCharacterPostion;
 		tempPipData.pipID = _index;
+		tempPipScript.pipData = tempPipData;
+		tempPip.transform.position = tempPipData.lastPosition;
 		//update pipmanager;
 		characters.Add (tempPipScript);
 		UnlockedCharacters.Add (_index);

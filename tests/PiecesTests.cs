@@ -391,4 +391,43 @@ public class PiecesTests
         Assert.True(Character.transform.position.x > start.x + 4f, "moved right");
         Assert.True(Character.transform.position.y > start.y + 1f, "moved up");
     }
+
+    /// <summary>A returning player in the Forest, the character flown by the given mover.</summary>
+    static GameRun WithMover(System.Type mover)
+    {
+        return Level(1, () =>
+        {
+            GameObject body = Globals.GameGlobals._gameManager.characterConstructor.characterBase;
+            if (mover == typeof(CharacterForce_absolute2Finger)) return;
+            Object.DestroyImmediate(body.GetComponent<CharacterForce_absolute2Finger>());
+            Player.Wire.Fill(body.AddComponent(mover));
+        });
+    }
+
+    [Fact]
+    public void ASomersaultFacingRightStartsFromTheBodysTilt()
+    {
+        using GameRun run = WithMover(typeof(CharacterForce));
+        Put(0f, 400f);
+        Character.RB2d.rotation = 30f;
+        ((CharacterForce)Character.force).SwipeBackwards();
+        run.Do("frames 1");
+        Assert.Equal(Vector2.right, Character.CharacterDirection);
+        Assert.InRange(Character.RB2d.rotation, 30f, 45f);
+    }
+
+    /// <summary>Past its top speed a mover brakes the character back toward it.</summary>
+    [Theory]
+    [InlineData(typeof(CharacterForce_absolute2Finger), 25f)]
+    [InlineData(typeof(CharacterForce_absoluteForce), 3000f)]
+    public void EachMoverBrakesTheCharacterFlyingPastItsTopSpeed(System.Type mover, float top)
+    {
+        using GameRun run = WithMover(mover);
+        // No drag, no touch: along the flight only the brake acts.
+        Character.flightSettings.P_LinearDrag = Character.RB2d.drag = 0f;
+        Put(0f, 400f);
+        Character.RB2d.velocity = new Vector2(top * 3f, 0f);
+        run.Do("frames 20");
+        Assert.True(Character.RB2d.velocity.x < top * 3f, Character.RB2d.velocity.ToString());
+    }
 }

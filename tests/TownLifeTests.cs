@@ -164,11 +164,16 @@ public class TownLifeTests
         manager.UnlockCharacter_step1(2, Vector3.zero);
         Assert.False(ModalConfirmPanel.Instance().PanelBG.activeSelf);
         Globals.GameGlobals.CHEAT_SoftCurreny();
-        manager.UnlockCharacter_step1(2, Vector3.zero);
+        manager.UnlockCharacter_step1(2, new Vector3(3f, 1f, 0f));
         Assert.Equal("Want to unlock for?150", ModalConfirmPanel.Instance().questionObj.text);
         run.Do("click ModalYes", "frames 30");
         Assert.Equal(850, Globals.GameGlobals.softCurrency.Softcurreny_Amount);
-        Assert.Equal("Nova", manager.CharacterContainer.GetComponentInChildren<Character>().pipData.name);
+        // The new character stands where it was placed, its record saying so.
+        Character nova = manager.CharacterContainer.GetComponentInChildren<Character>();
+        Assert.Equal("Nova", nova.pipData.name);
+        Assert.Equal(2, nova.pipData.pipID);
+        Assert.Equal(new Vector3(3f, 1f, 0f), nova.pipData.lastPosition);
+        Assert.Equal(new Vector3(3f, 1f, 0f), nova.transform.position);
         Assert.Equal(new[] { 2 }, manager.UnlockedCharacters);
         Assert.Null(manager.UnlockCharacter(2));
 
