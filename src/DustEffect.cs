@@ -103,7 +103,7 @@ public class DustEffect : MonoBehaviour
 
                     // Delayed start; an Invoke can be queued again every frame until it fires and
                     // sets isOn.
-                    if (!isOn) Invoke("EnableEffect", 0.1f);
+                    if (!isOn && activeFX) Invoke("EnableEffect", 0.1f);
                 
             }
             else
@@ -119,9 +119,10 @@ public class DustEffect : MonoBehaviour
 
     void SetType(Collider2D coll)
     {
-        // Surfaces tagged NoEffect stop the dust, but the counter force above has already been set
-        // for them.
+        // Surfaces tagged NoEffect stop the dust and leave no effect to start, but the counter force
+        // above has already been set for them.
         if (coll.CompareTag("NoEffect")) {
+            activeFX = null;
             if (isOn) DisableEffect();
             return;
         }

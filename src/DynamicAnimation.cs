@@ -87,10 +87,11 @@ public class DynamicAnimation : MonoBehaviour {
     { 
             relative         = transform.eulerAngles;
             parentRot        = parentCharacter.transform.eulerAngles;
-            // Averages the two world Z angles, both in 0..360, so the clamp to -360..0 leaves only
-            // 0 or, at most, a negative result never reached; the head is set from that.
+            // Averages the two world Z angles, taken as -180..180, and turns the head by that
+            // from its offset, kept within -360..0.
             float newRotAngle = (relative.z + parentRot.z)/2f;
-            newRotAngle       = Mathf.Clamp(newRotAngle, -360f, 0f);
+            if (newRotAngle > 180f) newRotAngle -= 360f;
+            newRotAngle       = Mathf.Clamp(newRotAngle + HeadAnimationOffset, -360f, 0f);
         
         Head_Bone.Rotation = newRotAngle;
     }

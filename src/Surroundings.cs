@@ -30,13 +30,13 @@ public class Surroundings : MonoBehaviour {
 
     void UpdateNeighbors()
     {
-        // Slots that are not overwritten keep colliders from an earlier query.
-        Physics2D.OverlapCircleNonAlloc(transform.position, searchRadius, localsNeighbors);
+        // Only the slots this query filled are summed; the rest may hold an earlier query's.
+        int found = Physics2D.OverlapCircleNonAlloc(transform.position, searchRadius, localsNeighbors);
 
         Vector3 _counterDir = Vector3.zero;
         float _cutOff = 10;
 
-        for (int i = 0; i < localsNeighbors.Length; i++)
+        for (int i = 0; i < found; i++)
         {
             if (localsNeighbors[i])
             {

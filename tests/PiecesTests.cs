@@ -314,9 +314,12 @@ public class PiecesTests
 
         run.Do("key LeftArrow up", "key RightArrow up");
         Put(-60f, 20f);
+        Character.RB2d.rotation = -20f;
         run.Do("frames 15");
         Assert.False(dust.ParticleObject.GetComponent<ParticleSystem>().emission.enabled, "no dust high up");
         Assert.True(stretched.localScale.y < 0.8f, "squashed falling");
+        // The head turns from its offset by the body's tilt, nose down here.
+        Assert.Equal(-210f, skeleton.Skeleton.FindBone("head").Rotation, 1);
 
         // Walls push from the side they are on; obstacles count as none.
         Put(38.5f, 1f);

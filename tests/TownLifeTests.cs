@@ -156,6 +156,27 @@ public class TownLifeTests
     }
 
     [Fact]
+    public void SurroundingsPushAwayFromTheNeighboursNearNowOnly()
+    {
+        using GameRun run = new GameRun();
+        GameObject Body(float x, float y)
+        {
+            GameObject body = new GameObject("Body");
+            body.transform.position = new Vector3(x, y, 0f);
+            body.AddComponent<CircleCollider2D>().radius = 0.5f;
+            return body;
+        }
+        Surroundings crowd = Body(500f, 500f).AddComponent<Surroundings>();
+        crowd.searchRadius = 5f;
+        Body(502f, 500f);
+        GameObject leaving = Body(500f, 503f);
+        Assert.True(Vector3.Distance(new Vector3(-0.4f, -0.9f, 0f), crowd.CounterVector()) < 0.001f);
+        leaving.transform.position = new Vector3(500f, 600f, 0f);
+        Vector3 after = crowd.CounterVector();
+        Assert.True(Vector3.Distance(new Vector3(-0.4f, 0f, 0f), after) < 0.001f, after.ToString());
+    }
+
+    [Fact]
     public void CharacterManagerUnlocksForSoftCurrencyOnceAndTheUnlockerShowsASavedUnlock()
     {
         using GameRun run = TownTests.InTown();
