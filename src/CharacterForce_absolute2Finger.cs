@@ -411,7 +411,7 @@ public class CharacterForce_absolute2Finger : MonoBehaviour, IForce {
         {
             previousDirection = Vector2.right;
             flightControl.Model.transform.localScale = new Vector3(1, 1, 1);
-            currentRotation = -flightControl.Model.transform.localRotation.eulerAngles.z;
+            currentRotation = AngleWrapAround(-flightControl.Model.transform.localRotation.eulerAngles.z);
             newAngle = currentRotation;
             previousRotation = -previousRotation;
         }
@@ -419,7 +419,7 @@ public class CharacterForce_absolute2Finger : MonoBehaviour, IForce {
         {
             previousDirection = Vector2.left;
             flightControl.Model.transform.localScale = new Vector3(-1, 1, 1);
-            currentRotation = -flightControl.Model.transform.localRotation.eulerAngles.z;
+            currentRotation = AngleWrapAround(-flightControl.Model.transform.localRotation.eulerAngles.z);
             newAngle = currentRotation;
             previousRotation = -previousRotation;
         }
@@ -459,7 +459,7 @@ public class CharacterForce_absolute2Finger : MonoBehaviour, IForce {
             if (angle < flightControl.flightSettings.Rotation_MaxAngle && angle > 0)
             {
                 float diff = flightControl.flightSettings.Rotation_MaxAngle - angle;
-                angle -= diff * 0.01f;
+                angle += diff * 0.01f;
             }
             else if (angle < 0 && angle > -flightControl.flightSettings.Rotation_MaxAngle)
             {

@@ -92,8 +92,6 @@ public class CharacterMovement : MonoBehaviour
 
 		startTime = Time.time;
 
-		// Journey time is taken from oldPosition, which is the position at the last step, not
-		// startPosition.
 		GetJourneyTime ();
 
 		// Ends only on exact arrival; Lerp reaches the target once timer passes timeToTravel
@@ -191,8 +189,8 @@ public class CharacterMovement : MonoBehaviour
 	}
 
 	void GetJourneyTime(){
-		var currentDist = (targetLocation - oldPosition).magnitude;
-		journeyTime = currentDist / maxSpeed;
+		var currentDist = (targetLocation - startPosition).magnitude;
+		journeyTime = currentDist / (maxSpeed * currentSpeed);
 	}
 
 	private bool AreWeAtNewLocation(float precision)

@@ -20,8 +20,7 @@ public class Idle : Routine
 	{
 		base.start ();
 		currentIdleDuration = 0;
-		// The name is appended to on every start, so Reset makes it longer each time.
-		routineName = routineName + " :: Idle for" + idleDuration;
+		routineName = " :: Idle for" + idleDuration;
 		routineIcon = RoutineIcon.Wait;
 	}
 

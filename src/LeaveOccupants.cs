@@ -17,7 +17,7 @@ public class LeaveOccupants : Routine {
 	public override void start(){
 		base.start ();
 		
-		routineName += " :: Leaving the Building ";
+		routineName = " :: Leaving the Building ";
 		routineOwner.pipData.pipTownData.targetObject = building;
 
 	}

@@ -13,7 +13,7 @@ public class SetSource : Routine {
 	public override void start(){
 		base.start ();
 		
-		routineName += "Select the original object";
+		routineName = "Select the original object";
 		
 	}
 	

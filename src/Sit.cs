@@ -17,7 +17,7 @@ public class Sit : Routine {
 	public override void start(){
 		base.start ();
 
-		routineName += " Sitting ";
+		routineName = " Sitting ";
 		counter = 0;
 
 		if (!routineOwner.pipData.pipTownData.targetObject) {
