@@ -156,6 +156,27 @@ public class TownLifeTests
     }
 
     [Fact]
+    public void SurroundingsPushAwayFromTheNeighboursNearNowOnly()
+    {
+        using GameRun run = new GameRun();
+        GameObject Body(float x, float y)
+        {
+            GameObject body = new GameObject("Body");
+            body.transform.position = new Vector3(x, y, 0f);
+            body.AddComponent<CircleCollider2D>().radius = 0.5f;
+            return body;
+        }
+        Surroundings crowd = Body(500f, 500f).AddComponent<Surroundings>();
+        crowd.searchRadius = 5f;
+        Body(502f, 500f);
+        GameObject leaving = Body(500f, 503f);
+        Assert.True(Vector3.Distance(new Vector3(-0.4f, -0.9f, 0f), crowd.CounterVector()) < 0.001f);
+        leaving.transform.position = new Vector3(500f, 600f, 0f);
+        Vector3 after = crowd.CounterVector();
+        Assert.True(Vector3.Distance(new Vector3(-0.4f, 0f, 0f), after) < 0.001f, after.ToString());
+    }
+
+    [Fact]
     public void CharacterManagerUnlocksForSoftCurrencyOnceAndTheUnlockerShowsASavedUnlock()
     {
         using GameRun run = TownTests.InTown();
@@ -164,11 +185,16 @@ public class TownLifeTests
         manager.UnlockCharacter_step1(2, Vector3.zero);
         Assert.False(ModalConfirmPanel.Instance().PanelBG.activeSelf);
         Globals.GameGlobals.CHEAT_SoftCurreny();
-        manager.UnlockCharacter_step1(2, Vector3.zero);
+        manager.UnlockCharacter_step1(2, new Vector3(3f, 1f, 0f));
         Assert.Equal("Want to unlock for?150", ModalConfirmPanel.Instance().questionObj.text);
         run.Do("click ModalYes", "frames 30");
         Assert.Equal(850, Globals.GameGlobals.softCurrency.Softcurreny_Amount);
-        Assert.Equal("Nova", manager.CharacterContainer.GetComponentInChildren<Character>().pipData.name);
+        // The new character stands where it was placed, its record saying so.
+        Character nova = manager.CharacterContainer.GetComponentInChildren<Character>();
+        Assert.Equal("Nova", nova.pipData.name);
+        Assert.Equal(2, nova.pipData.pipID);
+        Assert.Equal(new Vector3(3f, 1f, 0f), nova.pipData.lastPosition);
+        Assert.Equal(new Vector3(3f, 1f, 0f), nova.transform.position);
         Assert.Equal(new[] { 2 }, manager.UnlockedCharacters);
         Assert.Null(manager.UnlockCharacter(2));
 
