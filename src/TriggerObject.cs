@@ -221,8 +221,8 @@ public class TriggerObject : MonoBehaviour
 
 	public void InitMaterial (MyTriggerType _type)
 	{
-		// Needs _Graphic set; for Invisible, InitGraphic has just destroyed it.
-		_Material = _Graphic.GetComponent<SpriteRenderer>();
+		// For Invisible, InitGraphic has just destroyed the graphic, so there is no material.
+		_Material = _Graphic ? _Graphic.GetComponent<SpriteRenderer>() : null;
 		Material tempMat = new Material(Shader.Find("Sprites/Default"));
 		switch(_type)
 		{
@@ -270,7 +270,7 @@ public class TriggerObject : MonoBehaviour
 			_Color = _MyGroupTriggers [0]._Color;
 		} 
 
-		_Material.color = _Color;
+		if (_Material) _Material.color = _Color;
 	
 	}
 
@@ -445,7 +445,7 @@ public class TriggerObject : MonoBehaviour
             {
             case TriState.reset:
 				Debug.Log("RESET zonder Hitbyplayer");
-				_Graphic.transform.DOScale (Vector3.one, 0.5f);
+				if (_Graphic) _Graphic.transform.DOScale (Vector3.one, 0.5f);
 				NewState = TriState.idle;
                 // Moving to idle with no hit still tells listeners they were released when the
                 // previous state was not idle.
@@ -462,11 +462,11 @@ public class TriggerObject : MonoBehaviour
 						}
 				}
 				//alles hieronder voor listener en button gedeelde code
-				_Graphic.transform.DOScale (Vector3.one, 0.5f);
-				_Material.DOKill (false);
-				_Material.DOFade (1f, 0.1f);
-				_Material.DOKill (true);
-					_Material.DOFade (0.6f, 1f).SetLoops(-1, LoopType.Yoyo);
+				if (_Graphic) _Graphic.transform.DOScale (Vector3.one, 0.5f);
+				if (_Material) _Material.DOKill (false);
+				if (_Material) _Material.DOFade (1f, 0.1f);
+				if (_Material) _Material.DOKill (true);
+					if (_Material) _Material.DOFade (0.6f, 1f).SetLoops(-1, LoopType.Yoyo);
 				
 				break;
 				
@@ -486,25 +486,25 @@ public class TriggerObject : MonoBehaviour
 				break;
 				
 			case TriState.activated: //AF
-				_Graphic.transform.DOScale (Vector3.one, 0.5f);
-				_Graphic.transform.DOKill (true);
-				_Material.DOKill(false);
+				if (_Graphic) _Graphic.transform.DOScale (Vector3.one, 0.5f);
+				if (_Graphic) _Graphic.transform.DOKill (true);
+				if (_Material) _Material.DOKill(false);
 
 				switch(_ResetMode)
 				{
 				case MyListenerReset.Timed:
 					// Same cast order as the player-hit branch: the fractional part of _ResetTime
 					// is dropped before multiplying by 4.
-					_Material.DOFade(0.1f, 0.25f).SetLoops((int) _ResetTime*4, LoopType.Yoyo).SetEase(Ease.Flash);	
+					if (_Material) _Material.DOFade(0.1f, 0.25f).SetLoops((int) _ResetTime*4, LoopType.Yoyo).SetEase(Ease.Flash);	
 					NewState = TriState.idle;
 					StartCoroutine(StateChange(NewState, _ResetTime));
 
 				break;
 				case MyListenerReset.NoReset:
-					_Material.DOFade(0.1f, 1f);	
+					if (_Material) _Material.DOFade(0.1f, 1f);	
 				break;
 				case MyListenerReset.Switch:
-					_Material.DOFade (0.5f, 1f).SetLoops(-1, LoopType.Yoyo);	
+					if (_Material) _Material.DOFade (0.5f, 1f).SetLoops(-1, LoopType.Yoyo);	
 					break;
 				}
 

@@ -180,7 +180,7 @@ public class TriggerObjectListener : TriggerObject
                 transform.DOMove(_Pivot, _Duration).SetEase(_BehaviorEase);
                 break;
             case MyListenerAction.Rotate:
-                Vector3 _targetAngle = new Vector3(transform.localRotation.x, transform.localRotation.y, transform.localRotation.z - _Rotation);
+                Vector3 _targetAngle = new Vector3(transform.localEulerAngles.x, transform.localEulerAngles.y, transform.localEulerAngles.z - _Rotation);
                 Debug.Log("_targetAngle"+ _targetAngle);
                 transform.DOLocalRotate(_targetAngle , _Duration);
                 break;

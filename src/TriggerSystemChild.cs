@@ -47,9 +47,7 @@ public class TriggerSystemChild : MonoBehaviour, TriggerChild {
         graphic = GetComponentInChildren<SpriteRenderer>();
 
         startingPosition = (Vector2)this.transform.localPosition;
-        // This reads the quaternion's z component, not an Euler angle, so it equals degrees only
-        // when the rotation is zero.
-        startingAngle = this.transform.localRotation.z;
+        startingAngle = this.transform.localEulerAngles.z;
 
         if (graphic != null) {
             startingAlpha = graphic.color.a;
@@ -86,9 +84,9 @@ public class TriggerSystemChild : MonoBehaviour, TriggerChild {
 
         
 
-        // With multiple triggers disabled, any request back to the StartActive state is ignored,
-        // so the piece changes only once.
-        if (isOn == StartActive && !CanBeTriggerdMultipleTimes) {
+        // With multiple triggers disabled, any request back to the StartActive state after the
+        // reset is ignored, so the piece changes only once.
+        if (isOn == StartActive && !CanBeTriggerdMultipleTimes && !isFirstActivation) {
             return;
         }
         // Only a switch caused by play makes a sound, never the reset.
@@ -231,7 +229,7 @@ public class TriggerSystemChild : MonoBehaviour, TriggerChild {
         // The start values are captured again here, so move the object to its rest pose before
         // previewing.
         startingPosition = (Vector2)this.transform.localPosition;
-        startingAngle = this.transform.localRotation.z;
+        startingAngle = this.transform.localEulerAngles.z;
 
         if (graphic != null) {
             startingAlpha = graphic.color.a;

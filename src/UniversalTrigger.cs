@@ -55,7 +55,10 @@ public class UniversalTrigger : MonoBehaviour {
     private void OnTriggerEnter2D(Collider2D Col) {
         if (!IsTriggered && Col.CompareTag("Player") && GameManager.gameManager.localCharacter.flightState == FlightControlled.Flight_States.flight) {
             triggersystem.Triggered();
-            SetDisabledState();
+            // A switch that follows other triggers has just been disabled by the system's call.
+            if (!IsTriggered) {
+                SetDisabledState();
+            }
         }
     }
 
@@ -94,9 +97,9 @@ public class UniversalTrigger : MonoBehaviour {
             return;
         }
         if (IsTriggered) {
-            SetDisabledState();
-        } else {
             SetEnabledState();
+        } else {
+            SetDisabledState();
         }
     }
 

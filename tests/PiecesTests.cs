@@ -109,6 +109,91 @@ public class PiecesTests
         Assert.Equal(1f, Sprite("DoorSystem/DoorSwitch/Graphic").color.a);
     }
 
+    static T Above<T>(string name, Transform parent, float x) where T : Component
+    {
+        T piece = Player.Build.Add<T>(name, parent);
+        piece.transform.position = new Vector3(x, 30f, 0f);
+        Player.Build.Add<SpriteRenderer>(name + "Graphic", piece.transform);
+        return piece;
+    }
+
+    /// <summary>
+    /// A system high above the caves: a switch, a switch that follows it, a door that starts open
+    /// and turns only once, and a bar set at an angle. The switch closes the door, turns the bar on
+    /// from its angle and switches the follower off; its recharge turns the bar back and the
+    /// follower on, and leaves the door closed.
+    /// </summary>
+    [Fact]
+    public void ASwitchTurnsItsFollowerAndThePiecesOfItsSystemFromHowTheyWereSet()
+    {
+        using GameRun run = Level(2);
+        GameObject system = new GameObject("TestSystem");
+        system.SetActive(false);
+        system.AddComponent<TriggerSystem>();
+        UniversalTrigger trigger = Above<UniversalTrigger>("TestSwitch", system.transform, 10f);
+        trigger.gameObject.AddComponent<BoxCollider2D>().isTrigger = true;
+        trigger.ResetAfterTime = trigger.ResetChildrenAfterReset = true;
+        trigger.TimedReset = 2f;
+        UniversalTrigger follower = Above<UniversalTrigger>("TestFollower", system.transform, 14f);
+        follower.IsTriggedByOtherTriggers = true;
+        TriggerSystemChild door = Above<TriggerSystemChild>("OnceDoor", system.transform, 18f);
+        door.CanBeTriggerdMultipleTimes = false;
+        TriggerSystemChild bar = Above<TriggerSystemChild>("TiltedBar", system.transform, 22f);
+        bar.StartActive = bar._dissapear = false;
+        bar._rotate = true;
+        bar.transform.localEulerAngles = new Vector3(0f, 0f, 30f);
+        system.SetActive(true);
+        Away();
+        run.Do("frames 70");
+        Assert.Equal(0f, door.graphic.color.a);
+        Assert.Equal(30f, bar.transform.localEulerAngles.z, 1);
+
+        Put(10f, 30f);
+        run.Do("frames 3");
+        Away();
+        run.Do("frames 70");
+        Assert.Equal(1f, door.graphic.color.a);
+        Assert.Equal(120f, bar.transform.localEulerAngles.z, 1);
+        Assert.Equal(0f, follower.childGraphic.color.a);
+
+        run.Do("frames 120");
+        Assert.Equal(1f, door.graphic.color.a);
+        Assert.Equal(30f, bar.transform.localEulerAngles.z, 1);
+        Assert.Equal(1f, follower.childGraphic.color.a);
+    }
+
+    /// <summary>
+    /// An invisible trigger, in a group of its own with a listener set at an angle, has no graphic
+    /// to set up; flown into, it turns the listener on from that angle.
+    /// </summary>
+    [Fact]
+    public void AnInvisibleTriggerTurnsItsListenerOnFromTheAngleItWasSetAt()
+    {
+        using GameRun run = Level(2);
+        GameObject group = new GameObject("BetaGroup");
+        group.SetActive(false);
+        TriggerObject trigger = Player.Build.Add<TriggerObject>("InvisibleTrigger", group.transform);
+        trigger.transform.position = new Vector3(10f, 30f, 0f);
+        trigger.gameObject.AddComponent<BoxCollider2D>().isTrigger = true;
+        trigger._Group = TriggerObject.MyTriggerGroup.Beta;
+        trigger._Type = TriggerObject.MyTriggerType.Invisible;
+        TriggerObjectListener turn = Above<TriggerObjectListener>("TiltedListener", group.transform, 14f);
+        turn._Pivot = turn.transform.position;
+        turn.transform.localEulerAngles = new Vector3(0f, 0f, 30f);
+        turn._Group = TriggerObject.MyTriggerGroup.Beta;
+        turn._Type = TriggerObject.MyTriggerType.NoTrigger;
+        turn._IsTrigger = false;
+        turn._ListenerAction = TriggerObjectListener.MyListenerAction.Rotate;
+        turn._Rotation = 90f;
+        turn._Duration = 0.5f;
+        group.SetActive(true);
+        Put(10f, 30f);
+        run.Do("frames 40");
+
+        Assert.Equal(300f, turn.transform.localEulerAngles.z, 1);
+        Assert.Empty(PlayerLoop.Errors);
+    }
+
     [Fact]
     public void TheRockSwitchStartsTheFallingRocksAndTimeSlowsWhileOneFallsPastTheMiddle()
     {
