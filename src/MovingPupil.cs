@@ -46,6 +46,8 @@ public class MovingPupil : MonoBehaviour {
     void EnableEye() {
         chilPupil.SetActive(true);
         this.IsOn = true;
+        // Kills a shrink still running without completing it, so it cannot hide the pupil.
+        chilPupil.transform.DOKill();
         chilPupil.transform.DOScaleY(startScale.y, 0.5f).SetEase(Ease.InOutBounce);
     }
 

@@ -186,6 +186,10 @@ public class ObjectPool : MonoBehaviour
 
         if (UseTypes)
         {
+            // An empty list grows the pool with a new instance, as on the untyped path.
+            if (listSize < 0)
+                return CreateObjectInstance(ActiveListOrigins);
+
             for (int i = 0; i < 100; i++)                               // we try to find the wanted object by couting a number of 1~100 and seeing if it matches the wanted, then returning the object.
             {
                 // The exclusive upper bound means the last element is never picked by this loop.
@@ -198,8 +202,7 @@ public class ObjectPool : MonoBehaviour
                 }
             }
 
-            // After 100 misses the last piece is taken whatever its type; an empty list throws
-            // here, as nothing is created on this path.
+            // After 100 misses the last piece is taken whatever its type.
             obj = ActiveList[listSize];
 
             ActiveList.RemoveAt(listSize);
@@ -217,7 +220,7 @@ public class ObjectPool : MonoBehaviour
                 ActiveList.RemoveAt(choice);
             }
 
-            // Only on this path does an empty list grow the pool with a new instance.
+            // An empty list grows the pool with a new instance.
             if (obj == null)                                            // if it could not find an object, make a new one, add it to the list and return it.
                 obj = CreateObjectInstance(ActiveListOrigins);          // feed it with the right list of objects for the level
 

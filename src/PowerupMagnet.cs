@@ -33,11 +33,15 @@ public class PowerupMagnet : MonoBehaviour {
     }
 
     public void StartCustomMagnetTimer (float _duration){
-        // The normal duration is saved so DisableMagnet can put it back after a custom run.
-        baseDuration = MagnetDuration;
+        // The normal duration is saved so DisableMagnet can put it back after a custom run; a run
+        // already on keeps the one saved before it.
+        if (!MagnetOn) {
+            baseDuration = MagnetDuration;
+        }
         MagnetDuration = _duration;
         magnetTimer = 0;
         EnableMagnet ();
+        StopCoroutine ("MagnetTimer");
         StartCoroutine ("MagnetTimer");
     }
 

@@ -50,6 +50,9 @@ public class ToxicBubble : MonoBehaviour
     }
     void SetInactive()
     {
+        _isActive = false;
+        if (outerCollider) outerCollider.enabled = false;
+        if (centerCollider) centerCollider.enabled = false;
         _graphic.DOFade(0, 0.15f);
     }
 

@@ -52,8 +52,8 @@ public class Trigger_Bounce : MonoBehaviour {
         }
 
 
-        // Throws if there is no renderer on self or children and the object has no parent.
-        rendererofChild = transform.parent.GetComponentInChildren<SpriteRenderer>();
+        // A pad at the scene root has no parent to look in.
+        rendererofChild = transform.parent ? transform.parent.GetComponentInChildren<SpriteRenderer>() : null;
         if (rendererofChild != null) {
             graphic = rendererofChild.gameObject;
             return true;

@@ -256,6 +256,12 @@ public class PiecesTests
         Put(x, 0f);
         run.Do("frames 30");
         Assert.Equal(0f, Sprite(bubble + "/Graphic").color.a);
+
+        // Popped, it no longer stands in the way.
+        run.Do("frames 30");
+        Put(x, 0f);
+        run.Do("frames 3");
+        Assert.Equal(x, Character.transform.position.x, 1);
     }
 
     [Fact]
@@ -293,6 +299,12 @@ public class PiecesTests
         Put(-30f, -2f);
         run.Do("frames 3");
         Assert.Equal(-31f, Find("Pupil").position.x, 2);
+        // Back within the half second that the pupil takes to shrink, it stays.
+        Away();
+        run.Do("frames 10");
+        Put(-30f, -2f);
+        run.Do("frames 40");
+        Assert.NotNull(GameObject.Find("Pupil"));
         Away();
         run.Do("frames 40");
         Assert.Null(GameObject.Find("Pupil"));
@@ -455,6 +467,18 @@ public class PiecesTests
         Assert.Equal(0.5f, pickup.radius);
         Assert.Equal(6f, magnet.MagnetDuration);
         Assert.False(magnet.RadiusIcon.activeSelf);
+
+        // Started again while on, the magnet runs its time from then, and then its normal one.
+        magnet.StartCustomMagnetTimer(1f);
+        run.Do("frames 30");
+        magnet.StartCustomMagnetTimer(1f);
+        run.Do("frames 45");
+        Assert.Equal(10f, pickup.radius);
+        run.Do("frames 30");
+        Assert.Equal(0.5f, pickup.radius);
+        magnet.StartMagnet();
+        run.Do("frames 300");
+        Assert.Equal(10f, pickup.radius);
     }
 
     [Theory]

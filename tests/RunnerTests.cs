@@ -159,4 +159,27 @@ public class RunnerTests
         Assert.True(laid.Count(p => p.name == "Common") > laid.Count(p => p.name == "Rare") * 3);
         Assert.True(laid.Count(p => p.name == "Common2") > laid.Count(p => p.name == "Rare2"));
     }
+
+    /// <summary>A pool that picks its pieces by type makes a new piece when it has none left.</summary>
+    [Fact]
+    public void APoolWithTypesMakesANewPieceWhenItRunsDry()
+    {
+        using GameRun run = new GameRun();
+        run.Do("frames 10");
+        GameObject holder = new GameObject("TypedPool");
+        holder.SetActive(false);
+        ObjectPool pool = holder.AddComponent<ObjectPool>();
+        pool.UseTypes = true;
+        pool.StartingOffset = new Vector2(1000f, -50f);
+        pool.Levels = new List<LevelAssets>
+        {
+            new LevelAssets { Name = "A", InitialAmount = 1, AmountOnScreen = 3,
+                LevelObjects = new List<PoolObject> { RunnerScene.Piece("Calm", 1f, 1) } },
+        };
+        holder.SetActive(true);
+        run.Do("frames 1");
+
+        Assert.Equal(new[] { 1000f, 1001f, 1002f }, Laid(pool).Select(p => p.transform.position.x));
+        Assert.Empty(PlayerLoop.Errors);
+    }
 }
