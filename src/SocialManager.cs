@@ -152,11 +152,11 @@ public class SocialManager : Singleton<SocialManager>
 
         leaderboard = "Time: Level " + lvl;
 
-        // When disconnected and not yet tried, the submit waits for the connected event; if a
-        // connection was already attempted the score is dropped.
+        // When disconnected after a connection was tried, the submit waits for the connected
+        // event and tries to connect again.
         if (Singleton<UM_GameServiceManager>.Instance.ConnectionSate != UM_ConnectionState.CONNECTED)
         {
-            if (!TriedtoConnect)
+            if (TriedtoConnect)
             {
                 UM_GameServiceManager.OnPlayerConnected += SubmitTestScore;
                 ConnectPlayer();

@@ -419,8 +419,9 @@ public class UI_CharacterInfo : MonoBehaviour
     }
     public void OpenPanel()
     {
-        mainPanel.SetActive(true);
+        // A running close completes first, so its hide comes before the panel is shown.
         mainPanel.transform.DOKill(true);
+        mainPanel.SetActive(true);
         mainPanel.transform.DOScaleY(1, .25f).SetEase(Ease.InOutSine);
     }
     public void ClosePanel()

@@ -269,6 +269,7 @@ public class UI_ManagerMenu : MonoBehaviour
                 ui_Settings.onClick.RemoveAllListeners();
                 ui_Settings.onClick.AddListener(() => { SetUIState(UI_MenuStates.Settings); });
 
+                ui_Animation.CloseButton(ui_Back.gameObject);
                 ui_Animation.CloseButton(ui_Bank.gameObject);
                 break;
 

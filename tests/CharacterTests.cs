@@ -115,6 +115,16 @@ public class CharacterTests
     }
 
     [Fact]
+    public void TheInfoTabFoldsTheDetailsOutAgainWhileTheyFoldIn()
+    {
+        using GameRun run = Returning(0);
+        ToCharacters(run);
+        run.Do("click InfoTab", "frames 30", "click InfoTab", "frames 5", "click InfoTab", "frames 30");
+        Assert.Contains("CharacterName \"Pip\"", run.Show());
+        Assert.Equal(1f, Globals.GameGlobals.ui_managerMenu.ui_characterInfo.mainPanel.transform.localScale.y);
+    }
+
+    [Fact]
     public void ASkinTooDearOffersTheShopAndSpendsNothing()
     {
         using GameRun run = Returning(50);

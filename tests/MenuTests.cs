@@ -42,6 +42,7 @@ public class MenuTests
         run.Do("click ui_Back", "frames 40");
         Assert.Equal(UI_MenuStates.MainMenu, State);
         Assert.Equal(-1500f, PanelY);
+        Assert.Contains("ui_Back [button] (scale 0)", run.Show());
         run.Do("click Btn_Bank", "frames 40");
         Assert.Equal(UI_MenuStates.Shop, State);
         Assert.Equal(3, Room);

@@ -50,6 +50,16 @@ public class SocialTests
         Assert.Equal(error, string.Join("", PlayerLoop.Errors));
     }
 
+    [Fact]
+    public void AScoreSentWhileSignedOutGoesInWhenTheRetriedSignInSucceeds()
+    {
+        using GameRun run = GameRun.Returning();
+        Assert.Equal(UM_ConnectionState.DISCONNECTED, Connection);
+        StandInGameServices.SignInOnNextConnect();
+        Social.SubmitScore(3, 12.5f);
+        Assert.Equal(new[] { ("Time: Level 3", 12500L) }, StandInGameServices.SubmittedScores.Select(s => (s.Key, s.Value)));
+    }
+
     /// <summary>
     /// A finished time trial's new best time goes to the level's board for a signed-in player.
     /// </summary>
