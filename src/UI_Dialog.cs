@@ -110,14 +110,14 @@ public class UI_Dialog : Singleton<UI_Dialog>
 
     IEnumerator KeepOpen()
     {
-        // openTime only counts once the text reveal has finished.
-        while (!shouldClosePanel && openTime < MinStayDuration)
+        // openTime only counts once the text reveal has finished; the dialog stays at least
+        // MinStayDuration and until it is asked to close.
+        while (!shouldClosePanel || openTime < MinStayDuration)
         {
             if (textReveal.IsDone)
             {
                 openTime += Time.deltaTime;
-                // Can only fire if AutomaticClosetime is below MinStayDuration, since the loop
-                // stops at MinStayDuration.
+                // Without ProgressWithTime only CloseDialog closes the dialog.
                 if (openTime > AutomaticClosetime && ProgressWithTime)
                 {
                     shouldClosePanel = true;
@@ -126,6 +126,8 @@ public class UI_Dialog : Singleton<UI_Dialog>
             yield return null;
         }
 
+        // Marked closed as the fade starts, so a new message opens the panel again.
+        isOpen = false;
         group.DOKill(false);
         group.DOFade(0, 0.25f);
 

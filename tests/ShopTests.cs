@@ -220,13 +220,31 @@ public class ShopTests
         run.Do("frames 60");
         Assert.Contains("DialogText \"Hello pilots\"", run.Show());
         Assert.True(dialog.DialogIsActive());
-        run.Do("frames 400");
+        // Two seconds of reveal, then it closes by itself after four more.
+        run.Do("frames 240");
+        Assert.True(dialog.DialogIsActive());
+        run.Do("frames 160");
         Assert.DoesNotContain("DialogPanel", run.Show());
 
+        // Asked to close early, it still stays its two seconds past the reveal.
         dialog.OpenDialog(null, "Again");
         run.Do("frames 10");
         dialog.CloseDialog();
         run.Do("frames 30");
+        Assert.True(dialog.DialogIsActive());
+        // A message that comes while it fades out is shown in full.
+        for (int i = 0; i < 600 && dialog.group.alpha == 1f; i++) run.Do("frames 1");
+        dialog.OpenDialog(null, "Next");
+        run.Do("frames 60");
+        Assert.Contains("DialogText \"Next\"", run.Show());
+        Assert.Equal(1f, dialog.group.alpha);
+
+        // Without progress by time it waits until asked, then closes at once.
+        dialog.ProgressWithTime = false;
+        dialog.OpenDialog(null, "Stay");
+        run.Do("frames 600");
+        Assert.True(dialog.DialogIsActive());
+        dialog.CloseDialog();
         Assert.False(dialog.DialogIsActive());
         Assert.DoesNotContain("DialogPanel", run.Show());
     }
