@@ -93,10 +93,12 @@ public class LevelInfoScreen : MonoBehaviour {
         NextButton.gameObject.SetActive(false);
         NextPageButton.gameObject.SetActive(true);
 
-        // PlayButton is only ever disabled here, never re-enabled, so it stays non-interactable
-        // after paging past a disabled level.
+        // A disabled level cannot be played; paging on to an enabled one makes Play work again.
         if(active_LevelData.IsDisabled) {
             PlayButton.interactable = false;
+        }
+        else {
+            PlayButton.interactable = true;
         }
 
         LoadLevelInfo();

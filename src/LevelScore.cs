@@ -165,7 +165,7 @@ public class LevelScore : MonoBehaviour
 
     public void UnlockNewLevel()
     {
-        if (LevelButtons.Count > newLevelUnlocked)
+        if (levelDataList.Count > newLevelUnlocked)
         {
             if (!levelDataList[newLevelUnlocked].IsDisabled)
             {

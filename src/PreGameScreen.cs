@@ -31,7 +31,8 @@ public class PreGameScreen : MonoBehaviour {
 	float fillTime = 0.5f;
 
 	/// <summary>
-	/// Moves each star to its stored x position and keeps its current y.
+	/// Moves the stars to a third, two thirds and the end of the goal bar, as the bar fills a
+	/// third per star, and keeps their current y.
 	/// </summary>
 	void SetStars()
 	{
@@ -46,6 +47,9 @@ public class PreGameScreen : MonoBehaviour {
 		var width = fRight - fLeft;
 		var fPivotOffset = rt.localPosition.x - width / 2;
 
+		Star1Position = fLeft + width / 3;
+		Star2Position = fLeft + width * 2 / 3;
+		Star3Position = fRight;
 		Star1.transform.localPosition = new Vector2 (Star1Position, Star1.transform.localPosition.y);
 		Star2.transform.localPosition = new Vector2 (Star2Position, Star2.transform.localPosition.y);
 		Star3.transform.localPosition = new Vector2 (Star3Position, Star3.transform.localPosition.y);

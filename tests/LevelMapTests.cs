@@ -290,4 +290,47 @@ public class LevelMapTests
         Assert.True(GameRun.Find<LevelScore>().LevelButtons[2].GetComponent<LevelButton>().StarImage.gameObject.activeSelf);
         Assert.Equal(2, SaveLoad.LoadUnlockedLevels());
     }
+
+    [Fact]
+    public void PagingFromADisabledLevelToAnEnabledOneLetsItBePlayed()
+    {
+        using GameRun first = NewSave();
+        Finished(0);
+        SaveLoad.SaveLevelProgress(1);
+        GameRun run = ToRunnerMap(first, 1);
+        GameData.Levels.GetLevelData(1).IsDisabled = true;
+        run.Do("click MapLevel_1", "frames 10", "click InfoNextPage", "frames 10");
+        Assert.Contains("InfoPlay [button, disabled]", run.Show());
+        run.Do("click InfoPrevious", "frames 10", "click InfoPlay", "frames 10");
+        Assert.Equal(0, PersistantData.LevelToPlay);
+    }
+
+    /// <summary>
+    /// After the last level a map with a button to spare still opens; the pregame screen puts its
+    /// stars along the goal bar.
+    /// </summary>
+    [Fact]
+    public void AMapWithASpareButtonOpensAfterTheLastLevelAndThePregameStarsSpreadOverTheBar()
+    {
+        using GameRun first = NewSave();
+        for (int level = 0; level < 4; level++) Finished(level);
+        SaveLoad.SaveLevelProgress(3);
+        GameRun run = ToRunnerMap(first, 3);
+        LevelMapController map = GameRun.Find<LevelMapController>();
+        UnityEngine.UI.Button spare = Build.Button("MapLevel_5", map.levelScore.transform);
+        Build.Text("Number", spare.transform);
+        map.levelScore.LevelButtons.Add(spare);
+        run.Do("click MapBack", "frames 40");
+        map.OpenLevelMap(false);
+        run.Do("frames 40");
+        Assert.Empty(PlayerLoop.Errors);
+        Assert.Contains("MapLevel_4 [button]", run.Show());
+
+        PreGameScreen pregame = map.PregameScreen.GetComponent<PreGameScreen>();
+        pregame.gameObject.SetActive(true);
+        pregame.LoadAchievedScore(map.levelScore.LevelButtons[0].GetComponent<LevelButton>());
+        float[] x = { pregame.Star1.transform.localPosition.x, pregame.Star2.transform.localPosition.x, pregame.Star3.transform.localPosition.x };
+        Assert.True(x[0] < x[1] && x[1] < x[2]);
+        Assert.Equal(x[1] - x[0], x[2] - x[1], 3);
+    }
 }
