@@ -190,11 +190,12 @@ public class GameUI : MonoBehaviour {
 
     public void MoveImageTopRight()
     {
-        // Stops a running move so two coroutines never drive the image at once. Tweens already
-        // started keep running.
+        // Stops a running move and its tweens so two moves never drive the image at once.
         if (_MoveImage != null)
         {
             StopCoroutine(_MoveImage);
+            MoveingImage.DOKill();
+            MoveingImage.rectTransform.DOKill();
         }
         _MoveImage = StartCoroutine(MoveImageToTopRight());
     }

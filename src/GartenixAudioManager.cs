@@ -278,8 +278,9 @@ public class GartenixAudioManager : MonoBehaviour
 
 		jetpack_onMix.TransitionTo(jetpackOn);
 
-		// Skips restarting the loop while it plays, so repeated calls don't cut it.
-		if(SFX_Jetpack_loop != null && SFX_Jetpack_loop.Length > 0 && !jetpackSource.isPlaying)
+		// Skips restarting the loop while it plays, so repeated calls don't cut it; the idle tune
+		// on the same source gives way to the loop.
+		if(SFX_Jetpack_loop != null && SFX_Jetpack_loop.Length > 0 && (!jetpackSource.isPlaying || System.Array.IndexOf(SFX_Jetpack_loop, jetpackSource.clip) < 0))
 		{
 			jetpackSource.clip = SFX_Jetpack_loop[Random.Range(0,SFX_Jetpack_loop.Length)];
 			jetpackSource.volume = jetpackLoopVolume;

@@ -32,7 +32,8 @@ public class OpenSubMenu : MonoBehaviour
         else
         {
             // The menu is activated in the same frame the grow tween starts, so the scale
-            // animation is visible.
+            // animation is visible; a hide still pending from a close is cancelled.
+            CancelInvoke("SetNonActive");
             subMenu.transform.DOScale(1, 0.5f);
             IsOpen = true;                 
             subMenu.SetActive(true);

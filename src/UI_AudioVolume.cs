@@ -93,13 +93,12 @@ public class UI_AudioVolume : MonoBehaviour
         sfxLevels = sfxLvl;
         _timerSinceChange = 0;
         _changed = true;
-        // Outside a running save coroutine, or when the component is inactive, this saves straight
-        // away. _saveAfterchange is never assigned, so every change also starts another waiting
-        // coroutine.
+        // Starts the one waiting save when none runs, which a later change only holds back; when
+        // the component is inactive this saves straight away.
         if(_saveAfterchange == null && isActiveAndEnabled)
         {
-            StartCoroutine(SaveAfterTime());
-        } else {
+            _saveAfterchange = StartCoroutine(SaveAfterTime());
+        } else if (!isActiveAndEnabled) {
             SaveVolumeLevels();
         }
     }
@@ -113,8 +112,8 @@ public class UI_AudioVolume : MonoBehaviour
         _changed = true;
         if (_saveAfterchange == null && isActiveAndEnabled)
         {
-            StartCoroutine(SaveAfterTime());
-        } else {
+            _saveAfterchange = StartCoroutine(SaveAfterTime());
+        } else if (!isActiveAndEnabled) {
             SaveVolumeLevels();
         }
     }
@@ -143,6 +142,7 @@ public class UI_AudioVolume : MonoBehaviour
             _timerSinceChange += Time.deltaTime;
             yield return null;
         }
+        _saveAfterchange = null;
         SaveVolumeLevels();
     }
 }
