@@ -210,14 +210,14 @@ public class Pip_QuestController : Singleton<Pip_QuestController>
     }
 
     /// <summary>
-    /// Uses activeQuestType rather than _activeQuest.type; the two differ when Tutorial or None is
+    /// Uses _activeQuest.type rather than activeQuestType; the two differ when Tutorial or None is
     /// mapped to pickupQuest.
     /// </summary>
     public void StartQuest()
     {
         for(int i=0; i < QuestItemHolders.Count; i++)
         {
-            if (QuestItemHolders[i].type == activeQuestType)
+            if (QuestItemHolders[i].type == _activeQuest.type)
             {
                 QuestItemHolders[i].StartQuestLogic();
             }
@@ -239,7 +239,7 @@ public class Pip_QuestController : Singleton<Pip_QuestController>
 
         for(int i = 0; i < QuestItemHolders.Count; i++)
         {
-            if(QuestItemHolders[i].type != activeQuestType)
+            if(QuestItemHolders[i].type != _activeQuest.type)
             {
                 if (QuestItemHolders[i]._pickupManager != null)
                 {

@@ -64,8 +64,7 @@ public class Pip_QuestItem : MonoBehaviour
     }
 
     /// <summary>
-    /// Runs once; start pose is stored for Reset. ColorSprite runs before _sp exists on the first
-    /// setup, so recolouring has no effect then.
+    /// Runs once; start pose is stored for Reset. ColorSprite runs once the child _sp exists.
     /// </summary>
     public virtual void SetupItem(QuestItem_Holder _holder)
     {
@@ -81,11 +80,10 @@ public class Pip_QuestItem : MonoBehaviour
         _oldSprite         = GetComponent<SpriteRenderer>();
 
 
-        ColorSprite();
-
         _coll = GetComponent<Collider2D>();
         _oldSprite = GetComponent<SpriteRenderer>();
         CreateChildSprite();
+        ColorSprite();
         
         _isSetup = true;
     }
@@ -114,11 +112,11 @@ public class Pip_QuestItem : MonoBehaviour
     
     void OnTriggerExit2D(Collider2D collision)
     {
-        if (collision.CompareTag("Player") && GameManager.gameManager.localCharacter.flightState == FlightControlled.Flight_States.flight)
+        if (collision.CompareTag("Player"))
         {
             _playerIsInTrigger = false;
 
-            if (type == TriggerType.Exit)
+            if (type == TriggerType.Exit && GameManager.gameManager.localCharacter.flightState == FlightControlled.Flight_States.flight)
             {
                 TriggeredByPlayer();
             }
@@ -131,9 +129,10 @@ public class Pip_QuestItem : MonoBehaviour
     /// </summary>
     void OnTriggerStay2D(Collider2D collision)
     {
-        if (collision.CompareTag("Player") && !_playerIsInTrigger && GameManager.gameManager.localCharacter.flightState == FlightControlled.Flight_States.flight)
+        if (collision.CompareTag("Player") && !_playerIsInTrigger && type == TriggerType.Stay && GameManager.gameManager.localCharacter.flightState == FlightControlled.Flight_States.flight)
         {
-            StartCoroutine(OnStay(collision));
+            _playerIsInTrigger = true;
+            _onStay = StartCoroutine(OnStay(collision));
         }
     }
 

@@ -127,7 +127,7 @@ public class Pip_QuestTrigger : MonoBehaviour
             if (OnTriggered != null)
                 OnTriggered();
         }
-        else
+        else if (collision.CompareTag("Player"))
         {
             _playerIsInTrigger = false;
             timer = 0;

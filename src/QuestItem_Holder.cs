@@ -112,9 +112,9 @@ public class QuestItem_Holder : MonoBehaviour
                 int _r = UnityEngine.Random.Range(0, questItemsList.Length);
                 outLoopNr++;
 
-                // A pick that lands on an item already shown adds nothing but still counts toward
-                // the 200 passes.
-                if (!questItemsList[_r].isActiveAndEnabled || !questItemsList[_r]._isActive)
+                // A pick that lands on an item already shown or collected adds nothing but still
+                // counts toward the 200 passes.
+                if (!questItemsList[_r]._isCollected && (!questItemsList[_r].isActiveAndEnabled || !questItemsList[_r]._isActive))
 				{
                     questItemsList[_r].GetGameObject().SetActive(_isOn);
                     questItemsList[_r].SetActiveState(true);
@@ -272,7 +272,9 @@ public class QuestItem_Holder : MonoBehaviour
         {
             GameManager.gameManager.localCharacter.pickupBackpack.Init(GameManager.gameManager.localCharacter);
             GameManager.gameManager.localCharacter.pickupBackpack.Backpack_UpdateContent();
-            // DeregisterBackpackState in OnDisable removes this handler.
+            // DeregisterBackpackState in OnDisable removes this handler; removing it first keeps a
+            // single one when the objectives are set again.
+            GameManager.gameManager.localCharacter.pickupBackpack.OnBackpackStateChanged -= CheckBackpackState;
             GameManager.gameManager.localCharacter.pickupBackpack.OnBackpackStateChanged += CheckBackpackState;
         }
     }

@@ -171,7 +171,7 @@ public class TtBalloon : Pip_QuestItem
         _balloonSprite.DOKill();
         // Lower elapsed time gives a higher SpriteNum: 4 up to targetScore[0], down to 0 after
         // targetScore[3]. _feedbackSprites needs at least five entries.
-        if (_targetScore < targetScore[3])
+        if (_targetScore > targetScore[3])
         {
             _sp.DOKill(true);
             _sp.DOFade(1, 0.1f);

@@ -129,6 +129,8 @@ public class TutorialOrb : MonoBehaviour
             default:
                 break;
         }
+        // Set before the delay, so a touch during it does not start the orb twice.
+        HasBeenTriggered = true;
         yield return new WaitForSeconds(DelayBeforeStart);
         if(PlayAudio == true)
           Singleton<AudioObject>.Instance.Audio.Play_SFX(GartenixAudioManager.SFX.TipPickup);
@@ -153,7 +155,7 @@ public class TutorialOrb : MonoBehaviour
         
 
         // Runs until the objective is met, or until TimeBeforeReset seconds pass when UseTime is
-        // set; with UseTime off it ends only on success.
+        // set, which fails the step; with UseTime off it ends only on success.
         while (HasBeenCompleted == false &&
             (TimeSinceTriggerStart < TimeBeforeReset || UseTime == false))
         {
@@ -173,6 +175,7 @@ public class TutorialOrb : MonoBehaviour
             
             yield return null;
         }
+        StartCoroutine(StartFailedTutorial());
         yield break;
 
 

@@ -240,12 +240,12 @@ public class UI_QuestStatusBar : MonoBehaviour
     public void SetState(QuestBarState _state)
     {
 
-        // SetState always detaches both quest handlers first, including the CheckQuestState
-        // handler added in LoadQuest. The Active and Activation cases then attach only the
-        // progress handler again.
-        Unsubscribe();
+        // SetState always detaches the progress handler first; the CheckQuestState handler added
+        // in LoadQuest stays. The Active and Activation cases then attach the progress handler
+        // again.
         if (activeQuest != null)
         {
+            activeQuest.OnQuestStatusProgress -= UpdateCounter;
             QuestIcon.color = questCatalog.QuestCatalog_Color;
             // The description is a format string, and the robot name fills its {0} placeholder.
             string desc = string.Format(activeQuest.Description, questCatalog.RobotName_Fancy);

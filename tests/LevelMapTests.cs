@@ -150,6 +150,10 @@ public class LevelMapTests
         Assert.Equal(type == QuestType.TimeTrial, run.Show().Contains("CurrentTime \"12s:500\""));
     }
 
+    /// <summary>
+    /// The level list opens the levels up to the last finished; a level shows its robots' quests,
+    /// and a quest shown on its own follows the quest.
+    /// </summary>
     [Fact]
     public void TheLevelListOpensLevelsUpToTheLastFinishedWithTheirRobotsQuests()
     {
@@ -166,6 +170,14 @@ public class LevelMapTests
         Assert.Contains("LevelHeader \"2. The Forest\"", map);
         Assert.Contains("QuestText1 \"Wake Ben up\"", map);
         Assert.Contains("QuestText3 \"Wake Narcis up\"", map);
+
+        // A robot's quest shown on its own row follows the quest's changes.
+        UI_QuestOverview overview = GameRun.Find<UI_QuestOverview>();
+        PipQuest wake = GameData.QuestCatalogs[0].GetNewPipQuest();
+        overview.ShowNewQuest(wake, GameData.QuestCatalogs[0]);
+        Assert.Equal(QuestBarState.NewQuest, overview.ui_questbar1.state);
+        wake.StartQuest();
+        Assert.Equal(QuestBarState.Activation, overview.ui_questbar1.state);
 
         // The introduction has no quests to show.
         run.Do("click LevelSelect_1", "frames 30");

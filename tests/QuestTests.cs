@@ -407,4 +407,113 @@ public class QuestTests
         Assert.Equal(5, SaveLoad.LoadLevelData(0, 0).Q_Pickup_Score);
         Assert.True(PlayerLoop.Errors.Count == 0, string.Join("\n", PlayerLoop.Errors));
     }
+
+    /// <summary>Holds the flying character still at a point for the given frames.</summary>
+    static void Hold(GameRun run, Vector3 at, int frames)
+    {
+        for (int i = 0; i < frames; i++)
+        {
+            Character.transform.position = at;
+            Character.RB2d.velocity = Vector2.zero;
+            run.Do("frames 1");
+        }
+    }
+
+    /// <summary>
+    /// A stay counts only the player's own stay: the robot's wake trigger fires once for a player
+    /// who stays while another body passes through; a photo spot counts a player who takes off
+    /// inside it after landing there, but not one knocked out of it by a crash.
+    /// </summary>
+    [Fact]
+    public void AStayCountsWhileThePlayerStaysAndNotAfterTheyLeave()
+    {
+        using GameRun run = GameRun.Returning();
+        Play(run, 1, QuestType.Photo);
+        run.Do("key RightArrow down", "frames 4", "key RightArrow up");
+        Pip_QuestTrigger wake = Item<Pip_QuestTrigger>("WakeTrigger");
+        int fired = 0;
+        wake.OnTriggered += () => fired++;
+        Hold(run, LevelScene.WakeTriggerPosition, 70);
+        Assert.Equal(1, fired);
+        GameObject body = new GameObject("Body");
+        body.transform.position = LevelScene.WakeTriggerPosition + new Vector3(1f, 0f, 0f);
+        body.AddComponent<Rigidbody2D>().gravityScale = 0f;
+        body.AddComponent<CircleCollider2D>().radius = 0.3f;
+        Hold(run, LevelScene.WakeTriggerPosition, 5);
+        body.transform.position = new Vector3(40f, 40f, 0f);
+        Hold(run, LevelScene.WakeTriggerPosition, 80);
+        Assert.Equal(1, fired);
+
+        Pip_QuestItem landed = Item<Pip_QuestItem>("PhotoSpot1"), crashed = Item<Pip_QuestItem>("PhotoSpot2");
+        Character.transform.position = new Vector3(20f, -3f, 0f);
+        for (int i = 0; i < 120 && Character.flightState != FlightControlled.Flight_States.Landed; i++) run.Do("frames 1");
+        landed.transform.position = Character.transform.position;
+        run.Do("frames 2", "key RightArrow down", "frames 2", "key RightArrow up");
+        Hold(run, landed.transform.position, 75);
+        Assert.True(landed._isCollected);
+
+        crashed.transform.position = LevelScene.ObstaclePosition + new Vector3(1.8f, 0f, 0f);
+        run.Do("key RightArrow down", "frames 2", "key RightArrow up");
+        Hold(run, crashed.transform.position, 1);
+        Character.RB2d.velocity = new Vector2(-8f, 0f);
+        run.Do("frames 90");
+        Assert.True(Character.IsCrashed);
+        Assert.False(crashed._isCollected);
+        Assert.Equal(1, Quest.Delivered);
+    }
+
+    /// <summary>
+    /// The tutorial stage plays the pickup quest with the pickup holder: its pickups stay out and
+    /// start with the flight. Its objectives switched off and on again leave a collected item out
+    /// of the target.
+    /// </summary>
+    [Fact]
+    public void TheTutorialStagesPickupHolderStartsWithTheFlightAndCountsOnlyItemsLeft()
+    {
+        using GameRun run = GameRun.Returning();
+        Play(run, 0, QuestType.Tutorial);
+        QuestItem_Holder holder = Item<QuestItem_Holder>("Quest_Pickup");
+        GameObject pickup = Player.Build.Object("Coin", Player.Build.Add<PickupManager>("Pickups", holder.transform).transform);
+        Quests.SetupQuest();
+        run.Do("key RightArrow down", "frames 4", "key RightArrow up");
+        Assert.True(pickup.activeSelf);
+
+        Collect(run, "Pickup1");
+        holder.SetQuestObjectives(holder._catalog, Quest);
+        holder.SetQuestObjectives(holder._catalog, Quest, true);
+        Assert.Equal(2, Quest.Target);
+    }
+
+    /// <summary>
+    /// Quest items that no level of the start holds: an item set to take its quest line's colour
+    /// takes it on setup, and a time-trial balloon reached late, after one reached in time, shows
+    /// the late feedback.
+    /// </summary>
+    [Fact]
+    public void AnItemTakesItsQuestLinesColourAndALateBalloonShowsTheLateFeedback()
+    {
+        using GameRun run = GameRun.Returning();
+        QuestItem_Holder holder = new GameObject("Holder").AddComponent<QuestItem_Holder>();
+        holder._catalog = GameData.QuestCatalogs[1];
+        holder.questItemsList = new Pip_QuestItem[0];
+        GameObject item = new GameObject("Item", typeof(SpriteRenderer), typeof(CircleCollider2D));
+        item.transform.parent = holder.transform;
+        item.AddComponent<Pip_QuestItem>().recolorSprite = true;
+        holder.Init();
+        Assert.Equal(holder._catalog.QuestCatalog_Color, item.GetComponent<Pip_QuestItem>()._sp.color);
+
+        holder.type = QuestType.TimeTrial;
+        TtBalloon balloon = new GameObject("TtBalloon", typeof(SpriteRenderer), typeof(CircleCollider2D)).AddComponent<TtBalloon>();
+        balloon._feedbackSprites = Enumerable.Range(0, 5).Select(i => Player.Build.Sprite("score" + i)).ToArray();
+        balloon.SetupItem(holder);
+        foreach (float time in new[] { 1f, 20f })
+        {
+            balloon._isCollected = false;
+            balloon.SetActiveState(true);
+            balloon.ItemScore = time;
+            balloon.TriggeredByPlayer();
+        }
+        Assert.Equal(0, balloon.SpriteNum);
+        Assert.Same(balloon._feedbackSprites[0], balloon._sp.sprite);
+    }
 }

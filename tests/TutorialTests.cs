@@ -185,7 +185,8 @@ public class TutorialTests
     /// <summary>
     /// The robot's hints wait for the robot's quest line: the activation hint for the activation
     /// to be ready to finish, then it brings out the landing hint, which waits for the woken robot
-    /// to give its reward. A hint not followed within its time stops waiting.
+    /// to give its reward. A hint not followed within its time fails, then goes until flown into
+    /// again.
     /// </summary>
     [Theory]
     [InlineData("Orb_ActivateRobot", 60)]
@@ -202,7 +203,7 @@ public class TutorialTests
         run.Do("frames 10");
         Assert.Equal(orb.EnabledText, orb.GetComponentInChildren<TMPro.TMP_Text>().text);
         run.Do("frames " + wait);
-        Assert.Equal(orb.EnabledText, orb.GetComponentInChildren<TMPro.TMP_Text>().text);
+        Assert.Equal(wait > 600 ? orb.FailedText : orb.EnabledText, orb.GetComponentInChildren<TMPro.TMP_Text>().text);
 
         if (orb == land)
         {
@@ -220,8 +221,9 @@ public class TutorialTests
         run.Do("frames 5");
         if (wait > 600)
         {
-            Assert.Equal(orb.EnabledText, orb.GetComponentInChildren<TMPro.TMP_Text>().text);
             Assert.False(land.gameObject.activeSelf);
+            run.Do("frames 300");
+            Assert.Null(orb.GetComponentInChildren<TMPro.TMP_Text>());
             return;
         }
         Assert.Equal("Completed!", orb.GetComponentInChildren<TMPro.TMP_Text>().text);
