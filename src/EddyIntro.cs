@@ -194,6 +194,8 @@ public class EddyIntro : MonoBehaviour
         }
         if(!_level1Eddy)
         {
+          // A single page never reached the stop on later pages, so the shake ends here too.
+          _shake.StopConstantShaking(0.3f);
           PlayAnimation(EddyAnimations.dissapear);
         }
     }

@@ -193,6 +193,8 @@ public class UI_QuestInformation : MonoBehaviour {
         if (questStatus != QuestStatusBarStates.TutorialStart)
         {
             SetState(QuestStatusBarStates.QuestInformation);
+            // SetState opens the panel again; its fade-in must not undo the close.
+            group.DOKill();
         }
         if (_keepOpen != null)
         {

@@ -163,7 +163,8 @@ public class UI_QuestOverview : MonoBehaviour
     {
         SetWindowState(QuestWindowState.Open_single);
         ui_questbar1.LoadQuest(_quest,_cat);
-        // Each call adds another subscription; only LoadQuestOverview and OnDisable remove it.
+        // Removed first, so repeated calls keep a single subscription.
+        ui_questbar1.OnStatusNotification -= PanelUpdated;
         ui_questbar1.OnStatusNotification += PanelUpdated;
     }
     public void ShowLockedQuest(QuestCatalog _cat)
@@ -175,6 +176,7 @@ public class UI_QuestOverview : MonoBehaviour
     {
         ui_questbar1.LoadQuestData(_cat);
         SetWindowState(QuestWindowState.Open_single);
+        ui_questbar1.OnStatusNotification -= PanelUpdated;
         ui_questbar1.OnStatusNotification += PanelUpdated;
     }
     public void OpenPanel()
@@ -184,6 +186,8 @@ public class UI_QuestOverview : MonoBehaviour
         {
             return;
         }
+        // A peek's pending close would shut the panel just opened.
+        CancelInvoke("ClosePanel");
         Icon.color = DarkBlue;
         Line.color = LightBlue;
         HeaderText.color = DarkBlue;

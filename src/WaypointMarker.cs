@@ -93,6 +93,8 @@ public class WaypointMarker : MonoBehaviour {
         if (screenPos.x >= .35f && screenPos.x <= 0.65f && screenPos.y >= 0.35f && screenPos.y <= 0.65f) {
 
             _Show = false;
+            // The kill ends any red flash, so the next danger event may start a new one.
+            _flickerOn = false;
             _MyImg.DOKill(true);
             _MyImg.DOFade(0, .1f);
             _MyImg.DOColor(Color.white, 0.5f).SetLoops(0, LoopType.Yoyo);
