@@ -239,14 +239,17 @@ public class Pip_QuestGiver : MonoBehaviour
                 // Progress is set again to ReadyToFinish whether it is already that state or has
                 // only now reached Target.
                 Singleton<Pip_QuestController>.Instance.ActiveQuest.SetQuestProgress(QuestProgress.ReadyToFinish);
-                FinishQuest();
+                // A delivery made just now has already finished the quest at its end.
+                if (_casualText)
+                    FinishQuest();
                 yield break;
             }
 
             if (Singleton<Pip_QuestController>.Instance.ActiveQuest.Delivered >= Singleton<Pip_QuestController>.Instance.ActiveQuest.Target)
             {
                 Singleton<Pip_QuestController>.Instance.ActiveQuest.SetQuestProgress(QuestProgress.ReadyToFinish);
-                FinishQuest();
+                if (_casualText)
+                    FinishQuest();
                 yield break;
             }
         }
