@@ -10,7 +10,7 @@ public class FindSitSpot : Routine {
 	public override void start(){
 		base.start ();
 		
-		routineName += "Finding a place to sit";
+		routineName = "Finding a place to sit";
 		
 		// Fails at start when no building is targeted.
 		if (!routineOwner.pipData.pipTownData.targetObject) {

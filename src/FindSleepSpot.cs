@@ -10,7 +10,7 @@ public class FindSleepSpot : Routine {
 	public override void start(){
 		base.start ();
 
-		routineName += "Finding a place to sleep";
+		routineName = "Finding a place to sleep";
 
 		if (!routineOwner.pipData.pipTownData.targetObject) {
 			Failure();

@@ -16,7 +16,7 @@ public class IsAtDestination : Routine {
 
 	public override void start(){
 		 base.start ();
-		routineName += " Are we at location?";
+		routineName = " Are we at location?";
 		// With no target it fails immediately, before isAtDestination could dereference a missing
 		// object.
 		if (!targetObject) {

@@ -30,7 +30,7 @@ public class MoveTo : Routine {
 	public override void start(){
 		base.start ();
 
-		routineName += " :: Going somewhere ";
+		routineName = " :: Going somewhere ";
 		// The parameterless constructor uses the current shared targetObject at start time; if
 		// none is set the destination stays Vector3.zero.
 		if (!useCustomDestination && routineOwner.pipData.pipTownData.targetObject) {

@@ -12,7 +12,7 @@ public class Sleep : Routine {
 	public override void start(){
 		base.start ();
 
-		routineName += " Sleeping ";
+		routineName = " Sleeping ";
 		// Failure path also sends IsSleeping false so the owner's flag never stays set.
 		if (!routineOwner.pipData.pipTownData.targetObject) {
 			Failure();
