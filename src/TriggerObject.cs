@@ -463,10 +463,12 @@ public class TriggerObject : MonoBehaviour
 				}
 				//alles hieronder voor listener en button gedeelde code
 				if (_Graphic) _Graphic.transform.DOScale (Vector3.one, 0.5f);
-				if (_Material) _Material.DOKill (false);
-				if (_Material) _Material.DOFade (1f, 0.1f);
-				if (_Material) _Material.DOKill (true);
-					if (_Material) _Material.DOFade (0.6f, 1f).SetLoops(-1, LoopType.Yoyo);
+				if (_Material) {
+					_Material.DOKill (false);
+					_Material.DOFade (1f, 0.1f);
+					_Material.DOKill (true);
+						_Material.DOFade (0.6f, 1f).SetLoops(-1, LoopType.Yoyo);
+				}
 				
 				break;
 				
@@ -486,8 +488,10 @@ public class TriggerObject : MonoBehaviour
 				break;
 				
 			case TriState.activated: //AF
-				if (_Graphic) _Graphic.transform.DOScale (Vector3.one, 0.5f);
-				if (_Graphic) _Graphic.transform.DOKill (true);
+				if (_Graphic) {
+					_Graphic.transform.DOScale (Vector3.one, 0.5f);
+					_Graphic.transform.DOKill (true);
+				}
 				if (_Material) _Material.DOKill(false);
 
 				switch(_ResetMode)
