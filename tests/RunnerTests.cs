@@ -129,6 +129,21 @@ public class RunnerTests
         Assert.Empty(PlayerLoop.Errors);
     }
 
+    /// <summary>A pool of its own in the running game, laying from (1000, -50), one frame on.</summary>
+    static ObjectPool NewPool(GameRun run, bool useTypes, params LevelAssets[] levels)
+    {
+        run.Do("frames 10");
+        GameObject holder = new GameObject("TestPool");
+        holder.SetActive(false);
+        ObjectPool pool = holder.AddComponent<ObjectPool>();
+        pool.UseTypes = useTypes;
+        pool.StartingOffset = new Vector2(1000f, -50f);
+        pool.Levels = new List<LevelAssets>(levels);
+        holder.SetActive(true);
+        run.Do("frames 1");
+        return pool;
+    }
+
     /// <summary>
     /// Past the pieces made first, a stage's pieces are drawn by their drop rates, counted afresh
     /// for each stage: a pool of 100 narrow pieces that changes stage halfway.
@@ -137,20 +152,11 @@ public class RunnerTests
     public void PiecesBeyondTheFirstAreDrawnByEachStagesDropRates()
     {
         using GameRun run = new GameRun();
-        run.Do("frames 10");
-        GameObject holder = new GameObject("TestPool");
-        holder.SetActive(false);
-        ObjectPool pool = holder.AddComponent<ObjectPool>();
-        pool.StartingOffset = new Vector2(1000f, -50f);
-        pool.Levels = new List<LevelAssets>
-        {
+        ObjectPool pool = NewPool(run, false,
             new LevelAssets { Name = "A", levelEnd_Distance = 1049.5f, InitialAmount = 2, AmountOnScreen = 100,
                 LevelObjects = new List<PoolObject> { RunnerScene.Piece("Rare", 1f, 1), RunnerScene.Piece("Common", 1f, 30) } },
             new LevelAssets { Name = "B", InitialAmount = 2,
-                LevelObjects = new List<PoolObject> { RunnerScene.Piece("Rare2", 1f, 1), RunnerScene.Piece("Common2", 1f, 9) } },
-        };
-        holder.SetActive(true);
-        run.Do("frames 1");
+                LevelObjects = new List<PoolObject> { RunnerScene.Piece("Rare2", 1f, 1), RunnerScene.Piece("Common2", 1f, 9) } });
 
         List<PoolObject> laid = Laid(pool);
         Assert.Equal(100, laid.Count);
@@ -165,19 +171,9 @@ public class RunnerTests
     public void APoolWithTypesMakesANewPieceWhenItRunsDry()
     {
         using GameRun run = new GameRun();
-        run.Do("frames 10");
-        GameObject holder = new GameObject("TypedPool");
-        holder.SetActive(false);
-        ObjectPool pool = holder.AddComponent<ObjectPool>();
-        pool.UseTypes = true;
-        pool.StartingOffset = new Vector2(1000f, -50f);
-        pool.Levels = new List<LevelAssets>
-        {
+        ObjectPool pool = NewPool(run, true,
             new LevelAssets { Name = "A", InitialAmount = 1, AmountOnScreen = 3,
-                LevelObjects = new List<PoolObject> { RunnerScene.Piece("Calm", 1f, 1) } },
-        };
-        holder.SetActive(true);
-        run.Do("frames 1");
+                LevelObjects = new List<PoolObject> { RunnerScene.Piece("Calm", 1f, 1) } });
 
         Assert.Equal(new[] { 1000f, 1001f, 1002f }, Laid(pool).Select(p => p.transform.position.x));
         Assert.Empty(PlayerLoop.Errors);
