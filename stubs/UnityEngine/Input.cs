@@ -80,8 +80,7 @@ namespace UnityEngine
 
         static Touch Make(Finger f)
         {
-            Touch t = new Touch { fingerId = f.id, position = f.pos, rawPosition = f.pos, deltaPosition = f.phase == TouchPhase.Began ? Vector2.zero : f.pos - f.last, deltaTime = Time.unscaledDeltaTime, tapCount = 1, phase = f.phase };
-            return t;
+            return new Touch { fingerId = f.id, position = f.pos, rawPosition = f.pos, deltaPosition = f.phase == TouchPhase.Began ? Vector2.zero : f.pos - f.last, deltaTime = Time.unscaledDeltaTime, tapCount = 1, phase = f.phase };
         }
 
         internal static void AfterFrame() { foreach (Finger f in fingers) f.last = f.pos; }
