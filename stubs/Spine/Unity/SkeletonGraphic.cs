@@ -1,7 +1,7 @@
 // Stand-in for Spine.Unity.SkeletonGraphic (spine-unity): the UI version of SkeletonAnimation.
 // Initialize builds the skeleton with the initial skin and starts startingAnimation on track 0;
 // Update advances it by Time.deltaTime * timeScale. Nothing is drawn; color and material, which
-// Unity's Graphic gives it, are held here until the UI stand-in's MaskableGraphic is its base.
+// Unity's Graphic gives it, are held here: its base is MonoBehaviour, not the UI stand-in's MaskableGraphic.
 using System;
 using UnityEngine;
 
