@@ -41,21 +41,21 @@ public class UI_CharacterSelectManager : MonoBehaviour
         for (int i = 0; i < LevelCharacter_buttons.Length; i++)
         {
             string path = SaveLoad.GetPath() + "?tag=CharacterUnlocked_" + i;
-            bool temp = false;
+            bool unlocked = false;
             if (ES2.Exists(path))
             {
-                temp = true;
+                unlocked = true;
             }
             else
             {
-                temp = false;
+                unlocked = false;
             }
             if (LevelCharacter_buttons[i].characterInfo.DefaultUnlocked)
             {
-                temp = true;
+                unlocked = true;
             }
 
-            if (temp)
+            if (unlocked)
             {
                 _unlockedCharacters.Add(i);
             }
@@ -120,10 +120,10 @@ public class UI_CharacterSelectManager : MonoBehaviour
                 lastCharacter = ES2.Load<int>(path);
             }
 
-            string path2 = SaveLoad.GetPath() + "?tag=CharacterSkinLastUsed";
-            if (ES2.Exists(path2))
+            string skinPath = SaveLoad.GetPath() + "?tag=CharacterSkinLastUsed";
+            if (ES2.Exists(skinPath))
             {
-                activeSkin = ES2.Load<int>(path2);
+                activeSkin = ES2.Load<int>(skinPath);
             }
 
             // The saved skin is dropped to 0 when a character is already active and differs from
