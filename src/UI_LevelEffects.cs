@@ -8,8 +8,8 @@ public class UI_LevelEffects : MonoBehaviour
     /// <summary>
     /// Shows or hides the single toxic effect object.
     /// </summary>
-    public void SetToxic(bool _true)
+    public void SetToxic(bool _on)
     {
-        _toxicEffects_1.SetActive(_true);
+        _toxicEffects_1.SetActive(_on);
     }
 }

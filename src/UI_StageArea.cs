@@ -115,11 +115,11 @@ public class UI_StageArea : MonoBehaviour {
 		// Draws the area above its neighbours while it scales up; the old sorting order is
 		// restored at the end.
 		_grayScaleSprite.sortingOrder = 10000;
-		Vector3 _starScale = _grayScaleSprite.transform.localScale;
-		Vector3 _targetScale = _starScale * 1.4f;
+		Vector3 _startScale = _grayScaleSprite.transform.localScale;
+		Vector3 _targetScale = _startScale * 1.4f;
 		_grayScaleSprite.transform.DOScale(_targetScale, 0.25f)
 			.SetEase(Ease.InOutQuad);
-		_grayScaleSprite.transform.DOScale(_starScale, 0.5f)
+		_grayScaleSprite.transform.DOScale(_startScale, 0.5f)
 			.SetDelay(0.5f)
 			.SetEase(Ease.InOutBack);
 
