@@ -243,8 +243,8 @@ public class UI_CharacterInfo : MonoBehaviour
             // previewing a locked skin leaves the saved value alone.
             PersistantData.selectedPipSkinID = activeSkinID;
 
-            string Id = SaveLoad.GetPath() + "?tag=CharacterSkinLastUsed";
-            ES2.Save(activeSkinID, Id);
+            string path = SaveLoad.GetPath() + "?tag=CharacterSkinLastUsed";
+            ES2.Save(activeSkinID, path);
         }
 
         // Must follow the IsUnlocked update, as the style and panel switch depend on it.
@@ -385,7 +385,7 @@ public class UI_CharacterInfo : MonoBehaviour
 
     public void OpenGoToShop()
     {
-        UI_Confirm confirm_b = UI_Confirm.Instance;
+        UI_Confirm confirm = UI_Confirm.Instance;
         print("not enough cash money!");
         EventButton confirmButton = new EventButton
         {
@@ -393,7 +393,7 @@ public class UI_CharacterInfo : MonoBehaviour
             action = () =>
             {
                 Globals.GameGlobals.ui_managerMenu.ui_shop.OpenShop();
-                confirm_b.ClosePanel();
+                confirm.ClosePanel();
             }
         };
 
@@ -402,11 +402,11 @@ public class UI_CharacterInfo : MonoBehaviour
             buttonTitle = "Cancel!",
             action = () =>
             {
-                confirm_b.ClosePanel();
+                confirm.ClosePanel();
             }
         };
 
-        confirm_b.Confirm(BuyMoreMessage, confirmButton, closeButton, BuyMoreHeader, Globals.GameGlobals._flowerIcon);
+        confirm.Confirm(BuyMoreMessage, confirmButton, closeButton, BuyMoreHeader, Globals.GameGlobals._flowerIcon);
     }
 
     // Buy Character
@@ -414,8 +414,8 @@ public class UI_CharacterInfo : MonoBehaviour
     {
         IsUnlocked = true;
         // One save entry per character id; SelectSkin saves the last used skin under a single tag.
-        string Id = SaveLoad.GetPath() + "?tag=CharacterUnlocked_" + activeCharacterID;
-        ES2.Save(IsUnlocked, Id);
+        string path = SaveLoad.GetPath() + "?tag=CharacterUnlocked_" + activeCharacterID;
+        ES2.Save(IsUnlocked, path);
     }
     public void OpenPanel()
     {
