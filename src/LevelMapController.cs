@@ -288,7 +288,7 @@ public class LevelMapController : MonoBehaviour
     {
         ModalConfirmPanel confirm = ModalConfirmPanel.Instance();
         
-        EventButtonDetails up = new EventButtonDetails()
+        EventButtonDetails flyButton = new EventButtonDetails()
         {
             action = () =>
             {
@@ -296,7 +296,7 @@ public class LevelMapController : MonoBehaviour
             }
         };
 
-        EventButtonDetails down = new EventButtonDetails()
+        EventButtonDetails backButton = new EventButtonDetails()
         {
             action = () =>
             {
@@ -304,11 +304,11 @@ public class LevelMapController : MonoBehaviour
             }
         };
 
-        up.buttonTitle = "Fly!";
-        down.buttonTitle = "Back";
+        flyButton.buttonTitle = "Fly!";
+        backButton.buttonTitle = "Back";
         
         // The endless run starts only after confirming with "Fly!".
-        confirm.NewChoice(up, down, "Fly in the Endless lands?");
+        confirm.NewChoice(flyButton, backButton, "Fly in the Endless lands?");
     }
 
 
