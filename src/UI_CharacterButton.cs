@@ -71,9 +71,9 @@ public class UI_CharacterButton : MonoBehaviour
         _characterReward.Clicked();
     }
 
-    public void LoadButton( int _id, UI_CharacterSelectManager _charm )
+    public void LoadButton( int _id, UI_CharacterSelectManager _manager )
     {
-        _uiCharSelect = _charm;
+        _uiCharSelect = _manager;
 
 
         id = _id;

@@ -242,8 +242,8 @@ public class UI_LevelButton : MonoBehaviour
 
         _centerIcon.gameObject.SetActive(true);
         _centerIcon.color = LockColor;
-        Vector3 _scaleB = _centerIcon.transform.localScale * 0.5f;
-        _centerIcon.transform.DOPunchScale(_scaleB, 1.5f, 2, 0.5f).SetEase(Ease.InOutBack).OnComplete(() =>
+        Vector3 _punchScale = _centerIcon.transform.localScale * 0.5f;
+        _centerIcon.transform.DOPunchScale(_punchScale, 1.5f, 2, 0.5f).SetEase(Ease.InOutBack).OnComplete(() =>
         {
         });
         _centerIcon.DOFade(0, 1);
