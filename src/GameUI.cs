@@ -208,8 +208,6 @@ public class GameUI : MonoBehaviour {
         MoveingImage.rectTransform.anchorMin = new Vector2(0f, 0f);
         MoveingImage.preserveAspect = true;
 
-        var targetPos = UI_Target;
-
         MoveingImage.DOFade(1, 0.1f);
 
         // Holds the image in place for 0.75 s before it moves.
@@ -217,8 +215,8 @@ public class GameUI : MonoBehaviour {
 
         MoveingImage.rectTransform.DOScale(0.15F, 0.5f);
         // Tweening the anchors carries the stretched image onto UI_Target's anchor area.
-        MoveingImage.rectTransform.DOAnchorMax(targetPos.anchorMax, 1).SetEase(Ease.InOutBack);
-        MoveingImage.rectTransform.DOAnchorMin(targetPos.anchorMin, 1).SetEase(Ease.InOutBack);
+        MoveingImage.rectTransform.DOAnchorMax(UI_Target.anchorMax, 1).SetEase(Ease.InOutBack);
+        MoveingImage.rectTransform.DOAnchorMin(UI_Target.anchorMin, 1).SetEase(Ease.InOutBack);
         MoveingImage.DOFade(0, 1f).SetDelay(0.25f);
         // 1.25 s covers the 1 s anchor tweens and the fade, which ends after 0.25 s delay plus 1
         // s.

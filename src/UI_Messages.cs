@@ -97,10 +97,7 @@ public class UI_Messages : MonoBehaviour
 
     int GetCurrentLevelMessage()
     {
-        int count = 0;
-        count = SaveLoad.LoadNewUnlockedLevels();
-
-        return count;
+        return SaveLoad.LoadNewUnlockedLevels();
     }
 
     /// <summary>
