@@ -97,12 +97,12 @@ public class UIAnimation : MonoBehaviour
         Blur(blurOn);
     }
 
-    public void QuickOpen(GameObject panel, bool BlurOff)
+    public void QuickOpen(GameObject panel, bool blurOn)
     {
         panel.transform.DOKill(false);
         panel.transform.localPosition = new Vector3(0,0,0);
         panel.SetActive(true);
-        Blur(BlurOff);
+        Blur(blurOn);
     }
 
     public void Blur(bool on)
