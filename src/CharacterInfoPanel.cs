@@ -43,14 +43,14 @@ public class CharacterInfoPanel : MonoBehaviour {
         backpackIcons = new GameObject[10];
         for (int i = 0; i < backpackIcons.Length; i++)
         {
-            GameObject b = Instantiate(backpackSlot);
+            GameObject slot = Instantiate(backpackSlot);
             // Passing false keeps the slot's local values instead of its world position, so it
             // lays out under the parent.
-            b.transform.SetParent(backpackParent.transform, false);
-            b.transform.localScale = Vector3.one;
-            b.transform.localPosition = Vector3.zero;
-            b.gameObject.SetActive(false);
-            backpackIcons[i] = b;
+            slot.transform.SetParent(backpackParent.transform, false);
+            slot.transform.localScale = Vector3.one;
+            slot.transform.localPosition = Vector3.zero;
+            slot.gameObject.SetActive(false);
+            backpackIcons[i] = slot;
         }
 
     }
