@@ -535,33 +535,33 @@ public class UI_QuestStatusBar : MonoBehaviour
     public void UnlockQuest()
     {
 
-        var ces = Singleton<UI_Confirm>.Instance;
+        var confirmPanel = Singleton<UI_Confirm>.Instance;
 
-        EventButton eb1 = new EventButton()
+        EventButton unlock = new EventButton()
         {
             action = () =>
             {
                 // The unlock step runs before the dialog closes; UnlockQuestStep2 then reloads the
                 // bar from the catalog.
                 UnlockQuestStep2();
-                ces.ClosePanel();
+                confirmPanel.ClosePanel();
             },
             buttonTitle = "Unlock"
         };
 
-        EventButton eb2 = new EventButton()
+        EventButton cancel = new EventButton()
         {
             action = () =>
             {
-                ces.ClosePanel();
+                confirmPanel.ClosePanel();
             },
             buttonTitle = "Cancel"
         };
 
         // This prompt text matches the cost of 1 that the Locked state checks for.
-        string belt_str = string.Concat("Unlock level now for 1?");
+        string message = "Unlock level now for 1?";
 
-        ces.Confirm(belt_str, eb1, eb2);
+        confirmPanel.Confirm(message, unlock, cancel);
     }
 
     public void UnlockQuestStep2()
