@@ -18,7 +18,7 @@ public class Pip_QuestTrigger : MonoBehaviour
     private SpriteRenderer localSprite;
     private Color localColor;
     private ParticleSystem ps;
-    private ParticleSystem.EmissionModule EnabledModule;
+    private ParticleSystem.EmissionModule emission;
 
     void Awake()
     {
@@ -28,15 +28,15 @@ public class Pip_QuestTrigger : MonoBehaviour
         ps = GetComponent<ParticleSystem>();
         if (ps != null)
         {
-            EnabledModule = ps.emission;
-            EnabledModule.enabled = false;
+            emission = ps.emission;
+            emission.enabled = false;
         }
     }
 
     void OnEnable()
     {
         if (ps != null)
-            EnabledModule.enabled = true;
+            emission.enabled = true;
 
         localColor = Color.white;
 
@@ -47,7 +47,7 @@ public class Pip_QuestTrigger : MonoBehaviour
     void OnDisable()
     {
         if (ps != null)
-            EnabledModule.enabled = false;
+            emission.enabled = false;
     }
 
     void OnTriggerEnter2D(Collider2D collision)
