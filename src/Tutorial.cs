@@ -27,7 +27,7 @@ public class Tutorial : MonoBehaviour {
     private bool SwitchDirectionFinished;
 
 
-    private CanvasGroup gr;
+    private CanvasGroup fadingGroup;
 
     void Awake() {
         TouchGraphic.SetActive(false);
@@ -121,8 +121,8 @@ public class Tutorial : MonoBehaviour {
         NormalTime();
         // Reset right away so the same completion is not handled again next frame.
         this.activeColl = TutorialColl.None;
-        gr = graphic.GetComponent <CanvasGroup>();
-        if (gr) {
+        fadingGroup = graphic.GetComponent <CanvasGroup>();
+        if (fadingGroup) {
             StartCoroutine("FadeOutCanvas");
         } else {
             graphic.SetActive(false);
@@ -131,13 +131,13 @@ public class Tutorial : MonoBehaviour {
 
     IEnumerator FadeOutCanvas () {
 
-        while (gr.alpha > 0.0f) {
+        while (fadingGroup.alpha > 0.0f) {
             // Runs after NormalTime restores timescale 1, so at 5 per second the fade from 1 takes
             // about 0.2s.
-            gr.alpha -= Time.deltaTime * 5.0f;
+            fadingGroup.alpha -= Time.deltaTime * 5.0f;
             yield return 0;
         }
-        gr.gameObject.SetActive(false);
+        fadingGroup.gameObject.SetActive(false);
     }
 
     void EnableGraphic (GameObject graphic) {
