@@ -13,7 +13,6 @@ public class Pip_QuestItemPuzzle : Pip_QuestItem
     void Awake()
     {
         ps = GetComponent<ParticleSystem>();
-        ParticleSystem.EmissionModule em = ps.emission;
 
     }
 

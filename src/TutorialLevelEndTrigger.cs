@@ -72,8 +72,6 @@ public class TutorialLevelEndTrigger : MonoBehaviour
             _mat[i].SetColor("_OverlayColor", _oldColor);
         }
         yield return new WaitForSeconds(2);
-        string lvl_name = PersistantData.LevelDataToPlay.Name;
-        string lvl_subtext = PersistantData.LevelDataToPlay.SubText;
        
         GameManager.gameManager.thunderStorm.DisableStorm();
         Globals.GameGlobals._camSceneController._transitionFX.TransitionExit();
