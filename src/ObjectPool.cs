@@ -123,9 +123,9 @@ public class ObjectPool : MonoBehaviour
     private PoolObject CreateObjectInstance(List<PoolObject> _ListToSelectFrom)
     {
         // TotalChancePool holds the active stage's drop rates, counted when the stage became active.
-        int range = Random.Range(0, TotalChancePool + 1); // +1 cause ceiling is exclusive
+        int draw = Random.Range(0, TotalChancePool + 1); // +1 cause ceiling is exclusive
 
-        GameObject obj = ChooseObject(range, _ListToSelectFrom);
+        GameObject obj = ChooseObject(draw, _ListToSelectFrom);
         obj.transform.parent = transform;
         PoolObject poolObjScript = obj.GetComponent<PoolObject>();
         poolObjScript.OwnerPool = this;
@@ -138,10 +138,10 @@ public class ObjectPool : MonoBehaviour
     private PoolObject CreateRandomObjectInstance(List<PoolObject> _ListToSelectFrom, int _level)
     {
         // Uniform pick that ignores DropRate, unlike CreateObjectInstance.
-        int range = Random.Range(0, _ListToSelectFrom.Count);
+        int index = Random.Range(0, _ListToSelectFrom.Count);
 
-        GameObject obj = Object.Instantiate(_ListToSelectFrom[range].gameObject);
-        obj.name = _ListToSelectFrom[range].name;
+        GameObject obj = Object.Instantiate(_ListToSelectFrom[index].gameObject);
+        obj.name = _ListToSelectFrom[index].name;
         obj.transform.parent = transform;
 
         PoolObject poolObjScript = obj.GetComponent<PoolObject>();
@@ -182,18 +182,18 @@ public class ObjectPool : MonoBehaviour
     {
         PoolObject obj = null;
         // The index of the last element, or -1 when the list is empty.
-        int listSize = ActiveList.Count - 1;
+        int lastIndex = ActiveList.Count - 1;
 
         if (UseTypes)
         {
             // An empty list grows the pool with a new instance, as on the untyped path.
-            if (listSize < 0)
+            if (lastIndex < 0)
                 return CreateObjectInstance(ActiveListOrigins);
 
             for (int i = 0; i < 100; i++)                               // we try to find the wanted object by couting a number of 1~100 and seeing if it matches the wanted, then returning the object.
             {
                 // The exclusive upper bound means the last element is never picked by this loop.
-                choice = Random.Range(0, listSize);                     // if not after that many time there will just be chosen an object from the entire type.
+                choice = Random.Range(0, lastIndex);                    // if not after that many time there will just be chosen an object from the entire type.
                 if (ActiveList[choice].levelType == nextLevelType)
                 {
                     obj = ActiveList[choice];
@@ -203,18 +203,18 @@ public class ObjectPool : MonoBehaviour
             }
 
             // After 100 misses the last piece is taken whatever its type.
-            obj = ActiveList[listSize];
+            obj = ActiveList[lastIndex];
 
-            ActiveList.RemoveAt(listSize);
+            ActiveList.RemoveAt(lastIndex);
             return obj;
         }           
         else                                                            
         {
-            if (listSize >= 0)
+            if (lastIndex >= 0)
             {
                 // The exclusive upper bound skips the last element, and with one element index 0
                 // is still returned.
-                choice = Random.Range(0, listSize);                     // get from the available list  
+                choice = Random.Range(0, lastIndex);                    // get from the available list  
                 obj = ActiveList[choice];
 
                 ActiveList.RemoveAt(choice);
