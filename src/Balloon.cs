@@ -122,11 +122,11 @@ public class Balloon : MonoBehaviour
 				}
 				else
 				{
-					Vector3 tempTutPos = _startPosition + new Vector3(150f, 100f, 0f);
+					Vector3 landingStart = _startPosition + new Vector3(150f, 100f, 0f);
 					DisableLights();
 					// From() reverses the tween: the balloon starts offset by (150, 100) and
 					// settles where it stands, over 2 s.
-					transform.DOLocalMove(tempTutPos, 2f).From().SetEase(Ease.OutQuad).OnComplete(() => 
+					transform.DOLocalMove(landingStart, 2f).From().SetEase(Ease.OutQuad).OnComplete(() => 
                     {
                         GameManager.gameManager.localCharacter.transform.DOKill();
                         // Passing true keeps the character's world position when it leaves the
@@ -154,8 +154,8 @@ public class Balloon : MonoBehaviour
 			        GameManager.gameManager.localCharacter.flightAnimations.SetAnimation(FlightAnimations.FlightAnimation.wait, 0f);
 			    }
 			    // Flies 200 right and 150 up over 7.5 s, accelerating as it goes.
-			    Vector3 temp = transform.position + new Vector3(200f, 150f, 0f);
-				transform.DOMove(temp, 7.5f).SetEase(Ease.InCirc);
+			    Vector3 leaveTarget = transform.position + new Vector3(200f, 150f, 0f);
+				transform.DOMove(leaveTarget, 7.5f).SetEase(Ease.InCirc);
 			
 				break;
 			default:
