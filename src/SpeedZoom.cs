@@ -23,14 +23,13 @@ public class SpeedZoom : MonoBehaviour
 
 		// Uses squared speed, so maxSpeed is in squared units; 2500 squared speed gives 0.5 of the
 		// zoom range.
-		float velocity = GameManager.gameManager.localCharacter.RB2d.velocity.sqrMagnitude;
-		float velocityPercentage = Mathf.Clamp(velocity / maxSpeed, 0, 1);
+		float sqrSpeed = GameManager.gameManager.localCharacter.RB2d.velocity.sqrMagnitude;
+		float velocityPercentage = Mathf.Clamp(sqrSpeed / maxSpeed, 0, 1);
 		// Slow means pulled back by maxZoomOut, fast means pushed in by maxZoomIn, relative to the
 		// starting depth.
 		float targetZoomPoint = Mathf.Lerp(startZ - maxZoomOut, startZ + maxZoomIn, velocityPercentage);
 		// Eases over about one second so sudden speed changes do not jerk the camera.
-		float zoom = Mathf.SmoothDamp(currentZ, targetZoomPoint, ref refVelocity, smoothTime);
-		currentZ = zoom;
+		currentZ = Mathf.SmoothDamp(currentZ, targetZoomPoint, ref refVelocity, smoothTime);
 
 		Camera.main.transform.transform.position = new Vector3(Camera.main.transform.transform.position.x, Camera.main.transform.transform.position.y, currentZ);
 	}
