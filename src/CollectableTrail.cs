@@ -115,17 +115,17 @@ public class CollectableTrail : MonoBehaviour
 
   public Pip_QuestItem RemoveCollectableWithItem()
   {
-    Pip_QuestItem tmp = null;
+    Pip_QuestItem item = null;
     // An empty backpack gives null.
     if (_questItemStorage.Count > 0 && _questItemStorage[_questItemStorage.Count - 1])
     {
 
         
-        tmp = _questItemStorage[_questItemStorage.Count - 1];
+        item = _questItemStorage[_questItemStorage.Count - 1];
        _questItemStorage.RemoveAt(_questItemStorage.Count - 1);
     }
     Backpack_UpdateContent();
-    return tmp;
+    return item;
   }
 
   public void RemoveCollectable()

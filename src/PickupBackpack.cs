@@ -130,16 +130,16 @@ public class PickupBackpack : MonoBehaviour {
     /// </summary>
     public Pip_QuestItem RemoveCollectableWithItem()
     {
-        Pip_QuestItem _col = null;
+        Pip_QuestItem _item = null;
         if (_questItemStorage.Count > 0 && _questItemStorage[_questItemStorage.Count - 1])
         {
 
-            _col = _questItemStorage[_questItemStorage.Count - 1];
+            _item = _questItemStorage[_questItemStorage.Count - 1];
             _questItemStorage.RemoveAt(_questItemStorage.Count - 1);
         }
         Backpack_UpdateContent();
 
-        return _col;
+        return _item;
     }
 
     public void RemoveCollectable()
@@ -180,14 +180,14 @@ public class PickupBackpack : MonoBehaviour {
     public Pip_QuestItem GetCollectableItem()
     {
 
-        Pip_QuestItem _col = null;
+        Pip_QuestItem _item = null;
         if (_questItemStorage.Count > 0 && _questItemStorage[_questItemStorage.Count - 1])
         {
-            _col = _questItemStorage[_questItemStorage.Count - 1];
+            _item = _questItemStorage[_questItemStorage.Count - 1];
         }
 
 
-        return _col;
+        return _item;
     }
 
     void EnableAnimation(Image img)
