@@ -301,8 +301,8 @@ public class Collectable : MonoBehaviour
             Singleton<AudioObject>.Instance.Audio.Play_SFX(GartenixAudioManager.SFX.chainStart);
             
             EnableCollection();
-            var tempComponent = GetComponent<SpriteRenderer>(); // hide this item
-            if (tempComponent) { tempComponent.enabled = false; }
+            var rootSprite = GetComponent<SpriteRenderer>(); // hide this item
+            if (rootSprite) { rootSprite.enabled = false; }
         }
         else if (!isCollected && type == CollectableType.Currency)
         {
