@@ -223,7 +223,6 @@ public class TriggerObject : MonoBehaviour
 	{
 		// For Invisible, InitGraphic has just destroyed the graphic, so there is no material.
 		_Material = _Graphic ? _Graphic.GetComponent<SpriteRenderer>() : null;
-		Material tempMat = new Material(Shader.Find("Sprites/Default"));
 		switch(_type)
 		{
 		case MyTriggerType.Invisible:

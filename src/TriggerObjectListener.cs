@@ -131,8 +131,7 @@ public class TriggerObjectListener : TriggerObject
     Vector3 CalculateDirection(float _rotation)
     {
         Quaternion _quaternion = Quaternion.AngleAxis(_rotation, Vector3.back);
-        Vector3 _vec = _quaternion * Vector3.up;
-        return _vec;
+        return _quaternion * Vector3.up;
     }
     
     #region EDITOR
@@ -201,7 +200,6 @@ public class TriggerObjectListener : TriggerObject
                 break;
             case MyListenerAction.Rotate:
                 Debug.Log("Is Reset Rotate");
-                Vector3 _targetAngle = new Vector3(transform.localRotation.x, transform.localRotation.y, _ResetLocalRotation.z);
                 // Restores the local euler angles captured in InitListener.
                 transform.DOLocalRotate(_ResetLocalRotation, _Duration).SetEase(_BehaviorEase);
                 break;
