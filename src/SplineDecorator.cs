@@ -38,7 +38,7 @@ public class SplineDecorator : MonoBehaviour
 		{
 			for (int k = 0; k < items.Length; k++, j++)
 			{
-				Transform item = Instantiate(items[k]) as Transform;
+				Transform item = Instantiate(items[k]);
 				Vector3 position = spline.GetPoint(j * stepSize);
 				item.localPosition = position;
 

@@ -74,8 +74,7 @@ public class Trigger_Bounce : MonoBehaviour {
         newGraphic.transform.parent = this.transform;
         newGraphic.transform.localPosition = Vector3.zero;
         newGraphic.transform.rotation = graphic.transform.rotation;
-        Vector3 newScale = Vector3.one;
-        newGraphic.transform.localScale = newScale;
+        newGraphic.transform.localScale = Vector3.one;
 
         SpriteRenderer oldSpriteRenderer = graphic.GetComponent<SpriteRenderer>();
         SpriteRenderer newSpriteRenderer = newGraphic.AddComponent<SpriteRenderer>();
