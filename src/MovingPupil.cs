@@ -64,10 +64,10 @@ public class MovingPupil : MonoBehaviour {
     }
 
     void UpdateEye() {
-        Vector3 startVector = player.position - startPostion;
+        Vector3 toPlayer = player.position - startPostion;
         // The pupil follows the direction to the player but stays within MaximumOffset world
         // units, e.g. a player 30 away with offset 10 moves it 10.
-        Vector3 targetOffset = Vector3.ClampMagnitude(startVector, MaximumOffset);
+        Vector3 targetOffset = Vector3.ClampMagnitude(toPlayer, MaximumOffset);
         chilPupil.transform.position = startPostion + targetOffset;
     }
 }
