@@ -34,7 +34,7 @@ public class AnimationAnticipation : MonoBehaviour {
 	private FlightControlled flightControl;
 
 	private List<RayInformation> rayInformation = new List<RayInformation> ();
-	private int closestRayInfoDistance = -1;
+	private int closestRayInfoIndex = -1;
 
 	public List<RayInformation> GetRaysInformation(){
 		return rayInformation;
@@ -115,7 +115,7 @@ public class AnimationAnticipation : MonoBehaviour {
 
 	void GetClosest(){
 
-		closestRayInfoDistance = -1;
+		closestRayInfoIndex = -1;
 		// Any ray distance stays below 999, so the first impact always replaces it.
 		float min = 999.0f;
 		for (int i = 0; i < rayInformation.Count; i++) {
@@ -124,7 +124,7 @@ public class AnimationAnticipation : MonoBehaviour {
 			}
 			if(rayInformation[i].HasImpact() &&  rayInformation[i].raycastHit.distance  < min){
 				min = rayInformation[i].raycastHit.distance;
-				closestRayInfoDistance = i;
+				closestRayInfoIndex = i;
 			}
 		}
 
@@ -182,8 +182,8 @@ public class AnimationAnticipation : MonoBehaviour {
 			flightControl.WallDistance = Mathf.Clamp(ClosestDistance + 0.7f, 0, 1);
 			}
 
-		if (closestRayInfoDistance > -1) {
-			flightControl.rayInfo = rayInformation[closestRayInfoDistance] ;}
+		if (closestRayInfoIndex > -1) {
+			flightControl.rayInfo = rayInformation[closestRayInfoIndex] ;}
 				else{
 			flightControl.rayInfo = null;
 				}
