@@ -132,9 +132,9 @@ public class FlightAnimations : MonoBehaviour
         }
     }
 
-    public void HoldItem(bool _true)
+    public void HoldItem(bool _hold)
     {
-        spineGauge.HoldItem(_holdItemAnimationName, _true);
+        spineGauge.HoldItem(_holdItemAnimationName, _hold);
     }
 
     private void EnableGauge(bool onOff)
