@@ -133,15 +133,15 @@ public class CharacterForce : MonoBehaviour, IForce {
 	}
 
 	Vector2 AddAbsoluteForce(){
-		Vector2 zero = new Vector2(0,0); 
+		Vector2 _absoluteForce = new Vector2(0,0); 
 
-		zero += Vector2.right * flightControl.flightSettings.S_inputforce_X;
+		_absoluteForce += Vector2.right * flightControl.flightSettings.S_inputforce_X;
         if (!flightControl.InTunnel)
         {
-            zero += Vector2.up * AddUpForce_DecreaseOverPressTime();
+            _absoluteForce += Vector2.up * AddUpForce_DecreaseOverPressTime();
         }
 
-		return zero;
+		return _absoluteForce;
     }
 
 	float AddUpForce_DecreaseOverPressTime(){
