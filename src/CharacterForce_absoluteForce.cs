@@ -410,17 +410,17 @@ public class CharacterForce_absoluteForce : MonoBehaviour, IForce
 
 	float Rotation_OnVelocity ()
 	{
-		// 57.29578 converts radians to degrees; the -90 makes the character's up axis point along
+		// Rad2Deg converts radians to degrees; the -90 makes the character's up axis point along
 		// its velocity, and the current rotation is subtracted to give a change.
 		returnVel = Mathf.Atan2 (RB2d.velocity.y,
-			RB2d.velocity.x) * 57.29578f - 90f - currentRotation;
+			RB2d.velocity.x) * Mathf.Rad2Deg - 90f - currentRotation;
 		return returnVel;
 	}
 
 	float Rotation_OnDirection ()
 	{
 		returnVel = Mathf.Atan2 (GameManager.gameManager.moveDirection.y,
-			GameManager.gameManager.moveDirection.x) * 57.29578f - 90f - currentRotation;
+			GameManager.gameManager.moveDirection.x) * Mathf.Rad2Deg - 90f - currentRotation;
 		return returnVel;
 	}
 
