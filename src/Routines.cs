@@ -92,10 +92,7 @@ public class Routines{
 		routines.Add(Hide(_character, false));
 		routines.Add(moveTo(_character, new Vector3(0,0,0)));
 
-		BehaviorSequence bs = sequence (_character, routines) as BehaviorSequence;
-
-	
-		return bs;
+		return sequence (_character, routines);
 	}
 
 	/// <summary>
@@ -107,10 +104,7 @@ public class Routines{
 		routines.Add (idle (Idletime));
 		routines.Add(wander(_character));
 
-		BehaviorSequence bs = sequence (_character, routines) as BehaviorSequence;
-		
-		
-		return bs;
+		return sequence (_character, routines);
 	}
 
 
@@ -128,8 +122,6 @@ public class Routines{
 		// keeps the building while the seat replaces the shared target.
 		routines.Add (LeaveBuilding (_character, _character.pipData.pipTownData.targetObject)) ;
 
-		BehaviorSequence bs = sequence (_character, routines) as BehaviorSequence;
-
-		return bs;
+		return sequence (_character, routines);
 	}
 }
