@@ -64,18 +64,18 @@ public class CharacterManagerTown : MonoBehaviour {
 
     public void SelectRandomUnlockedCharacter()
     {
-        List<int> _index = new List<int>();
+        List<int> _unlockedIDs = new List<int>();
         for (int i = 0; i < characterList.Length; i ++)
         {
             if (characterList[i].isUnlocked)
             {
-                _index.Add(i);
+                _unlockedIDs.Add(i);
             }
         }
-        // If no character is unlocked, _index is empty and indexing it throws.
-        int _rand = UnityEngine.Random.Range(0, _index.Count);
+        // If no character is unlocked, _unlockedIDs is empty and indexing it throws.
+        int _rand = UnityEngine.Random.Range(0, _unlockedIDs.Count);
 
-        CharacterTown _charTown = characterList[_index[_rand]];
+        CharacterTown _charTown = characterList[_unlockedIDs[_rand]];
         SelectCharacter(_charTown);
     }
 }
