@@ -35,8 +35,7 @@ public class CharacterConstructor : MonoBehaviour {
         // exist when this runs.
         if (flightControlled.Model != null)
         {
-            var mod = flightControlled.Model;
-            Destroy(mod);
+            Destroy(flightControlled.Model);
         }
 
         if (characterBase == null)
