@@ -22,7 +22,7 @@ public class FaceColor : MonoBehaviour {
 	/// </summary>
 	public void ChangeColor(float amount)
 	{
-		// fÃ¤rg
+		// färg
 
 		Color faceColor;
 		faceColor = new Color ();
