@@ -72,11 +72,11 @@ public class DustEffect : MonoBehaviour
                     {
                         // Offset from the character to the hit point, handed to the character as
                         // the push from the top or bottom surface.
-                        parentObject.CounterForce_Top = (Vector2)hit.point - (Vector2)parentObject.transform.position;
+                        parentObject.CounterForce_Top = hit.point - (Vector2)parentObject.transform.position;
                     }
                     else
                     {
-                        parentObject.CounterForce_Bottom = (Vector2) hit.point - (Vector2) parentObject.transform.position;
+                        parentObject.CounterForce_Bottom = hit.point - (Vector2) parentObject.transform.position;
                     }
                 }
                 else
@@ -92,11 +92,11 @@ public class DustEffect : MonoBehaviour
 
                     if (UpDown > 0)
                     {
-                        parentObject.CounterForce_Top = (Vector2)hit_normal.point - (Vector2)parentObject.transform.position;
+                        parentObject.CounterForce_Top = hit_normal.point - (Vector2)parentObject.transform.position;
                     }
                     else
                     {
-                        parentObject.CounterForce_Bottom = (Vector2)hit_normal.point - (Vector2)parentObject.transform.position;
+                        parentObject.CounterForce_Bottom = hit_normal.point - (Vector2)parentObject.transform.position;
                     }
                 }
                     
