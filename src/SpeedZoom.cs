@@ -31,7 +31,7 @@ public class SpeedZoom : MonoBehaviour
 		// Eases over about one second so sudden speed changes do not jerk the camera.
 		currentZ = Mathf.SmoothDamp(currentZ, targetZoomPoint, ref refVelocity, smoothTime);
 
-		Camera.main.transform.transform.position = new Vector3(Camera.main.transform.transform.position.x, Camera.main.transform.transform.position.y, currentZ);
+		Camera.main.transform.position = new Vector3(Camera.main.transform.position.x, Camera.main.transform.position.y, currentZ);
 	}
 
 	void LateUpdate()

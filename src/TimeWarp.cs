@@ -41,7 +41,7 @@ public class TimeWarp : MonoBehaviour
         {
             // Adds scaled deltaTime each frame; at startAmount 0.5 this reaches 1 in about 0.5
             // seconds of scaled time.
-            Time.timeScale = Time.timeScale += (Time.deltaTime * 1);
+            Time.timeScale += (Time.deltaTime * 1);
             timeCurrent = Time.timeScale;
 
             yield return 0;
