@@ -102,10 +102,9 @@ public class Globals : MonoBehaviour {
 	/// startTime must be local time.
 	/// </summary>
 	public static float CheckTimeLeft(System.DateTime startTime, float duration) {
-		System.DateTime tempDate = startTime.AddSeconds(duration);
-		TimeSpan timeDiff = tempDate.Subtract(DateTime.Now);
-		int temp = DateTime.Compare(tempDate, DateTime.Now);
-        if (temp < 0) {
+		System.DateTime endTime = startTime.AddSeconds(duration);
+		TimeSpan timeDiff = endTime.Subtract(DateTime.Now);
+        if (DateTime.Compare(endTime, DateTime.Now) < 0) {
             return 0;
         }
 		else {
