@@ -44,13 +44,10 @@ public class Notification_Control : MonoBehaviour
         }
 
         // Set up the date this notification can next appear.
-        int notificationID = 0;
-        int notificationID2 = 1;
-
         if (Singleton<UM_NotificationController>.Instance)
         {
-            notificationID = Singleton<UM_NotificationController>.Instance.ScheduleLocalNotification("Still Here...", "Help the Pips explore and rebuild!", _24hBeforeNotification);
-            notificationID2 = Singleton<UM_NotificationController>.Instance.ScheduleLocalNotification("Still Here...", "Help the Pips explore and rebuild!", _48hBeforeNotification);
+            Singleton<UM_NotificationController>.Instance.ScheduleLocalNotification("Still Here...", "Help the Pips explore and rebuild!", _24hBeforeNotification);
+            Singleton<UM_NotificationController>.Instance.ScheduleLocalNotification("Still Here...", "Help the Pips explore and rebuild!", _48hBeforeNotification);
         }
     }
 }
