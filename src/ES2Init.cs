@@ -134,7 +134,7 @@ public class ES2Init : MonoBehaviour {
 		ES2TypeManager.types[typeof(QuestCatalogSave)] = new ES2UserType_QuestCatalogSave();
 		
 		// Registered here so audio clips can be saved as raw samples; the clip serializer is
-		// defined below.
+		// ES2_AudioClip.
 		ES2TypeManager.types[typeof(AudioClip)] = new ES2_AudioClip();
 
 	    ES2TypeManager.types[typeof(LevelData_Save)] = new ES2UserType_LevelData_Save();

@@ -118,8 +118,8 @@ public class GartenixAudioManager : MonoBehaviour
     //that clips can be stacked up to a certain point. Put in any gameobject you want.
     public void Play_SFX(SFX sfx)
     {
-        // Enum values without a case, such as Idle_Tune variants only via PlayFlute, fall to the
-        // default and play nothing.
+        // Without the one-shot source nothing plays, not even the jetpack or the idle tune, which
+        // have their own source.
         if (!source) return;
 
         switch (sfx)
